@@ -1,0 +1,153 @@
+using UnityEngine;
+
+public class EnemyBombSource : enemySource {
+	
+	public int bombCountDown;
+	public GameObject crackedPrefab;
+	public GameObject defeatedPrefab;
+	public GameObject explosionPrefab;
+	private Vector2[] dir = new Vector2[]{
+		new Vector2(0, 1f), //atas
+		new Vector2(1f, 0),//kanan
+		new Vector2(0, -1f), //bawah
+		new Vector2(-1f, 0f) //kiri
+	};
+	// Use this for initialization
+	void Start () {
+
+	}
+		
+	// Update is called once per frame
+	void Update () {	
+
+	}
+	//bomb explode
+	public void checkExplode()
+	{
+		//bomb exploded
+		Debug.Log("Check explode");
+		// Explodes only when the countdown has reached zero or gone below.
+		if(bombCountDown <= 0)
+		{
+			float xPos = gameObject.transform.position.x;
+			float yPos = gameObject.transform.position.y;
+
+			Tile[][] tilesArr = Board.tilesArray;
+			Tile currentTile = tilesArr[row][col];
+
+			objID = 0;
+
+			hurt("Player");
+			hurt("Enemy");
+
+			// The tag is changed before destruction so that searches this frame no longer find it
+			// as an enemy.
+			base.gameObject.tag = "enemyBomb";
+			Object.Destroy(gameObject);
+
+			// Type 14 marks a trap cell: instead of leaving a cracked floor, the trap there is
+			// triggered as if something were standing on it.
+			if(currentTile.type != 14)
+			{
+				Instantiate(crackedPrefab, new Vector3(xPos, yPos), Quaternion.identity);
+			}
+			else
+			{
+				GameObject[] balance = GameObject.FindGameObjectsWithTag("trap");
+				foreach(GameObject bGame in balance)
+				{
+					TileSource bSource = bGame.GetComponent<TileSource>();
+
+					if(bSource.row == row && bSource.col == col)
+					{
+						bSource.setObjID(1);
+						bSource.tileInteraction(true);
+						InteractionManager.scanTheLevel();
+					}
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// Offsets are 2.4 units per cell, with the x and y axes swapped; for example, direction (1,0)
+	/// places the effect 2.4 above.
+	/// </summary>
+	private void createExplotionEffect(int u)
+	{
+		//buat explotion
+		float v = dir[u].y * 2.4f;
+		float x = dir[u].x * 2.4f;
+		Vector3 gs = gameObject.transform.position;
+		Vector3 gPos = new Vector3(gs.x + v, gs.y + x);
+
+		// Effects beyond the board area are skipped.
+		if(gPos.x > 14.4f)
+		{
+			return;
+		}
+		if(gPos.x < -7.2f)
+		{
+			return;
+		}
+		if(gPos.y > 12f)
+		{
+			return;
+		}
+		if(gPos.y < -9.6f)
+		{
+			return;
+		}
+
+		Instantiate(explosionPrefab, gPos, Quaternion.identity);
+	}
+
+	private void hurt(string tagTarget)
+	{
+		Instantiate(explosionPrefab, gameObject.transform.position, Quaternion.identity);
+		GameObject[] targets = GameObject.FindGameObjectsWithTag(tagTarget);
+		foreach(GameObject target in targets)
+		{
+			HeroSource targetHero = target.GetComponent<HeroSource>();
+			// Cells are clamped to 0..9, so near an edge a neighbour folds back onto an edge cell;
+			// a target there may be hit more than once.
+			for(int i = 0; i < dir.Length; i++)
+			{
+				float x = dir[i].x + row;
+				float y = dir[i].y + col;
+
+				if(x > 9)
+				{
+					x = 9;
+				}
+				if(x < 0)
+				{
+					x = 0;
+				}
+				if(y > 9)
+				{
+					y = 9;
+				}
+				if(y < 0)
+				{
+					y = 0;
+				}
+				// The effects are spawned once per target for every direction.
+				createExplotionEffect(i);
+				if(targetHero.row == x && targetHero.col == y)
+				{
+					Debug.Log(tagTarget + " terkena bom");
+					targetHero.HP -= 1;
+					targetHero.showHeartsLeft();
+					if(targetHero.HP <= 0)
+					{
+						Debug.Log(tagTarget + " mati karena bom");
+						Instantiate(defeatedPrefab, target.transform.position, Quaternion.identity);
+						Destroy(target);
+					}
+						
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,1340 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Spine.Unity;
+using DigitalRuby.Tween;
+
+public class MovementSource : MonoBehaviour {
+
+	private int totalMove;
+	private int moveCount;
+	private float moveSpeed = 0.25f;
+	private Vector2 jumpDest = new Vector2();
+	private List<List<Dictionary<string, int[]>>> moveResult;
+	private GameObject objToMove;
+	private HeroSource objSource;
+	private GameObject gManager;
+	private GameManagerSource gmSource;
+	private int bombCount = 1;
+
+	public GameObject fireballPrefab;
+	public GameObject enemyBulletPrefab;
+	public GameObject heroHandPrefab;
+	public GameObject heroHandUpPrefab;
+	public GameObject enemyBombPrefab;
+	public GameObject enemyHandPrefab;
+	public GameObject haulOriginPrefab;
+	public GameObject haulOriginDownPrefab;
+	public GameObject haulLinePrefab;
+	public GameObject haulLineUpPrefab;
+	public GameObject dashPrefab;
+	public GameObject defeatedPrefab;
+	public GameObject fallPrefab;
+	public GameObject blueTeleportPrefab;
+	public GameObject shieldPrefab;
+	public GameObject pullerArmSidePrefab;
+
+	private GameObject quakeInstance;
+	private int totalSpikeInPath;
+	private bool crackedInPath;
+	private int crackedRow;
+	private int crackedCol;
+	private float enemyHauledDuration;
+
+	private List<Dictionary<string,int[]>> currentMove;
+	private int currentMoveIndex;
+	private int currentMoveCompletedAction;
+	private bool justQuake;
+	private int blastDir;
+	private int handBack;
+	private int prevObjID;
+	private int strikeTarget;
+	private int specialDeflector;
+	private int deflectorID;
+	private int enemyPullerID;
+	private int isGrappling;
+
+	private GameObject soundManager;
+	private AudioSource SMAudio;
+	private AudioClip SMClip;
+	private SoundManagerSource SMSource;
+
+	// Use this for initialization
+	void Start () {
+		gManager = GameObject.Find("GameManager");
+		gmSource = gManager.GetComponent<GameManagerSource>();
+		soundManager = GameObject.Find("SoundManager");
+		SMAudio = soundManager.GetComponent<AudioSource>();
+		SMSource = soundManager.GetComponent<SoundManagerSource>();
+	}
+
+	public void moveCharacter(List<List<Dictionary<string,int[]>>> MR, GameObject obj){
+		moveResult = MR;
+		totalMove = moveResult[0].Count;
+		moveCount = 0;
+		currentMoveIndex = -1;
+		processMoveList();
+	}
+
+	private void checkMove(){
+	}
+
+	/// <summary>
+	/// Starts with the hero as target, so an enemy ID that is not found falls back to the hero.
+	/// </summary>
+	private void checkAdditionalAction(int moreAction, int moreTarget){
+		GameObject targetObjectTemp = GameObject.FindGameObjectWithTag("Player");
+		HeroSource targetSourceTemp = targetObjectTemp.GetComponent<HeroSource>();
+		if(moreTarget == 1){
+			targetObjectTemp = GameObject.FindGameObjectWithTag("Player");
+			targetSourceTemp = targetObjectTemp.GetComponent<HeroSource>();
+		} else {
+			GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
+			foreach(GameObject enemyObject in enemies){
+				HeroSource curEnemySource = enemyObject.GetComponent<HeroSource>();
+				if(curEnemySource.objID == moreTarget){
+					targetObjectTemp = enemyObject;
+					targetSourceTemp = curEnemySource;
+					break;
+				}
+			}
+		}
+
+		if(moreAction == 7){
+			Debug.Log("Lukai obyek tambahan");
+			targetSourceTemp.HP--;
+			targetSourceTemp.showHeartsLeft();
+
+			if(targetSourceTemp.HP <= 0){
+				Debug.Log("HP habis");
+				Destroy(targetObjectTemp);
+			}
+		} else if(moreAction == 14){
+
+			// Reads the step after moveCount in moveResult, so that step must exist and its first
+			// action must carry from and to; a holeInPath entry redirects the destination to
+			// holePos and turns the landing into action 6.
+			int nextStep = moveCount+1;
+			float startPointTemp = moveResult[nextStep][0]["from"][0];
+			float endPointTemp = moveResult[nextStep][0]["from"][1];
+			float destPointTemp = moveResult[nextStep][0]["to"][0];
+			float destPointTemp2 = moveResult[nextStep][0]["to"][1];
+			int jumpTempAction = 14;
+			if(moveResult[nextStep][0].ContainsKey("holeInPath")){
+				destPointTemp = moveResult[nextStep][0]["holePos"][0];
+				destPointTemp2 = moveResult[nextStep][0]["holePos"][1];
+				jumpTempAction = 6;
+			}
+
+			if(moveResult[nextStep][0].ContainsKey("spikeInPath")){
+				totalSpikeInPath = moveResult[nextStep][0]["totalSpike"][0];
+				Debug.Log("ada spike sebanyak " + totalSpikeInPath);
+			}
+
+			if(moveResult[nextStep][0].ContainsKey("crackedInPath")){
+				crackedInPath = true;
+				crackedRow = moveResult[nextStep][0]["crackedPos"][0];
+				crackedCol = moveResult[nextStep][0]["crackedPos"][1];
+			}
+
+			float temp1 = (destPointTemp - startPointTemp) * GameManagerSource.snapY;
+			float temp2 = (destPointTemp2 - endPointTemp) * GameManagerSource.snapX;
+
+			// Past the first moves the hauled offset is pushed one extra tile in its direction of
+			// travel; a zero offset on an axis stays zero.
+			if(moveCount > 1){
+				
+				if(temp1 < 0){
+					temp1 -= GameManagerSource.snapY;
+				} else if(temp1 > 0){
+					temp1 += GameManagerSource.snapY;
+				} 
+
+				if(temp2 < 0){
+					temp2 -= GameManagerSource.snapX;
+				} else if(temp2 > 0){
+					temp2 += GameManagerSource.snapX;
+				}
+			}
+
+			float jarakPerpindahanRow = Mathf.Abs(destPointTemp - startPointTemp);
+			float jarakPerpindahanCol = Mathf.Abs(destPointTemp2 - endPointTemp);
+			float totalStepTemp = 0;
+			
+			// The step count is distance plus one along the only axis that changes; if both axes
+			// change it stays 0 and the tween runs with zero duration.
+			if(jarakPerpindahanRow == 0){
+				totalStepTemp = jarakPerpindahanCol + 1;
+			}
+
+			if(jarakPerpindahanCol == 0){
+				totalStepTemp = jarakPerpindahanRow + 1;
+			}
+
+			temp1 *= -1;
+			Vector3 moveToPointTemp = new Vector3(temp2, temp1);
+			Vector3 destinationMove = objToMove.transform.position + moveToPointTemp;
+			Debug.Log("gerakin obyek yg kena hauled. moveCount = " + moveCount + " totalStep = " + nextStep + " . moveTo point = " + moveToPointTemp.ToString() 
+			+ ". dest point = " + destinationMove.ToString() + " posisi obyek = " + objToMove.transform.position);
+			float moveSpeedHauled = totalStepTemp * moveSpeed;
+			animateTween(destPointTemp, destPointTemp2, jumpTempAction, destinationMove, targetObjectTemp, targetSourceTemp, "moveHauled", moveSpeedHauled);
+		}
+	}
+
+	/// <summary>
+	/// Target 300 leaves the previous object selected; other IDs not found among enemies also leave
+	/// objToMove unchanged.
+	/// </summary>
+	private void checkChangeTarget(int nextTarget){
+		if(nextTarget == 1){
+			objToMove = GameObject.FindGameObjectWithTag("Player");
+			if(objToMove != null){
+				objSource = objToMove.GetComponent<HeroSource>();
+			}
+		} else if (nextTarget == 100){
+			objToMove = GameObject.FindGameObjectWithTag("playerFireball");
+			if(objToMove != null){
+				objSource = objToMove.GetComponent<FireballSource>();
+			}
+		} else if (nextTarget == 101){
+			objToMove = GameObject.FindGameObjectWithTag("haulHand");
+			if(objToMove != null){
+				// Which hand component is used depends on the current order: HaulHandSource for
+				// 200, PullerHandSource for 201.
+				if(Board.currentOrder == 200){
+					objSource = objToMove.GetComponent<HaulHandSource>();
+				} else if(Board.currentOrder == 201){
+					objSource = objToMove.GetComponent<PullerHandSource>();
+				}
+			}
+		} else if(nextTarget != 300){
+			GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
+			foreach(GameObject enemyObject in enemies){
+				HeroSource curEnemySource = enemyObject.GetComponent<HeroSource>();
+				if(curEnemySource.objID == nextTarget){
+					objToMove = enemyObject;
+					objSource = curEnemySource;
+					break;
+				}
+			}
+		}
+	}
+
+	private void moveObject(){
+		float startPoint = moveResult[0][moveCount]["from"][0];
+		float endPoint = moveResult[0][moveCount]["from"][1];
+		float destPoint = moveResult[0][moveCount]["to"][0];
+		float destPoint2 = moveResult[0][moveCount]["to"][1];
+		float temp1 = (destPoint - startPoint) * GameManagerSource.snapY;
+		float temp2 = (destPoint2 - endPoint) * GameManagerSource.snapX;
+		int curAction = moveResult[0][moveCount]["action"][0];
+
+		temp1 *= -1;
+		Vector3 moveToPoint = new Vector3(temp2, temp1);
+		Vector3 destination = objToMove.transform.position + moveToPoint;
+		Debug.Log("from (" + startPoint + ", " + endPoint + "), to (" + destPoint + ", " + destPoint2 + "), action = " + curAction);
+
+		if(curAction == 0 || curAction == 1 || curAction == 6 || curAction == 7 || curAction == 10 || curAction == 9 || curAction == 13 || curAction == 12 || curAction == 14 || curAction == 16 || curAction == 201 || curAction == 202){
+			animateTween(destPoint, destPoint2, curAction, destination, objToMove, objSource, "move", 0.25f);
+			moveCount++;
+		} else if(curAction == 18){
+			//teleport
+			objToMove.transform.position = destination;
+			objSource.row = (int)destPoint;
+			objSource.col = (int)destPoint2;
+			moveCount++;
+			if(moveCount < totalMove){
+				checkMove();
+			}
+		}
+	}
+
+	private IEnumerator eraseQuake(){
+		yield return new WaitForSeconds(0.34f);
+		if(quakeInstance != null){
+			Destroy(quakeInstance);
+		}
+	}
+
+	private void animateTween(float destRow, float destCol, int curAction, Vector3 dest,
+		GameObject obj, HeroSource source, string tweenKey = "move", float duration = 0.25f){
+
+		// The tween key must differ between actions that run at once; reusing a key on the same
+		// object would replace the running tween instead of starting a second one.
+		obj.gameObject.Tween(tweenKey, obj.transform.position, dest, duration, TweenScaleFunctions.Linear, (t) =>{
+			if(obj != null){
+				obj.transform.position = t.CurrentValue;
+			} else {
+				t.Stop(TweenStopBehavior.Complete);
+				processMoveList();
+			}
+		}, (t) => {
+			actionCompleted(curAction, destRow, destCol, obj, source, dest);
+		});
+
+	}
+
+	private void endTurn(){
+		gmSource.nextTurn();
+	}
+
+	private void checkCrackedDestroy(){
+		GameObject[] traps = GameObject.FindGameObjectsWithTag("trap");
+		foreach(GameObject tileObj in traps){
+			TileSource tileSource = tileObj.GetComponent<TileSource>();
+			if(tileSource.row == crackedRow && tileSource.col == crackedCol){
+				
+				Tile currentTile = Board.tilesArray[tileSource.row][tileSource.col];
+				tileSource.setObjID(currentTile.ob);
+				tileSource.tileInteraction(true);
+
+			}
+		}
+	}
+
+	private void processMoveList(){
+
+		// Each call consumes one step of moveResult; once the index passes the last step the turn
+		// is closed exactly once here, and justQuake is cleared after the countdown check so a
+		// quake on this turn skips exactly one decrement.
+		currentMoveIndex++;
+		if(currentMoveIndex >= moveResult.Count){
+			//End Turn
+			prevObjID = 0;
+
+			if(Board.currentOrder == 200 && !justQuake){
+				processQuakeCountDown();
+			}
+
+			justQuake = false;
+			backToStand(objSource);
+			endTurn();
+			return;
+		}
+
+		currentMove = moveResult[currentMoveIndex];
+		currentMoveCompletedAction = 0;
+		processCurrentMove();
+	}
+
+	private void processCurrentMove(){
+		// Every action of a step starts in the same frame, so their tweens run side by side; each
+		// one later calls actionCompleted independently.
+		for(int i=0; i<currentMove.Count; i++){
+			Dictionary<string,int[]> action = currentMove[i];
+			processAction(action, i);
+		}
+
+		// An empty step would never reach actionCompleted, so it must advance the list itself or
+		// the turn would stall.
+		if(currentMove.Count == 0){
+			processMoveList();
+		}
+	}
+
+	private void processQuakeCountDown(){
+		GameObject targetPlayer = GameObject.FindGameObjectWithTag("Player");
+		if(targetPlayer != null){
+			HeroSource heroSourceNow = targetPlayer.GetComponent<HeroSource>();
+			heroSourceNow.quakeCountDown--;
+		}
+	}
+
+	private void checkAttackBomb(HeroSource source, GameObject obj){
+		if(source.isBomb){
+			EnemyBombSource enemyBombSource = obj.GetComponent<EnemyBombSource>();
+			enemyBombSource.bombCountDown = 0;	
+			enemyBombSource.checkExplode();
+		}
+	}
+
+	private void destroyHaulEffects(){
+		GameObject[] hauledEffects = GameObject.FindGameObjectsWithTag("haulEffect");
+		foreach(GameObject effect in hauledEffects){
+			Destroy(effect);
+		}
+	}
+
+	/// <summary>
+	/// Runs once per finished tween (or directly for action 18) and applies that action's board
+	/// effects, then counts it toward currentMove; the counter must be bumped last so
+	/// processMoveList is not reached while effects are still being applied.
+	/// </summary>
+	private void actionCompleted(int curAction, float destRow, float destCol, GameObject obj,
+			HeroSource source, Vector3 dest){
+
+		source.row = (int)destRow;
+		source.col = (int)destCol;
+
+		// The board is copied to the manager, rescanned, and copied back so the tile read below
+		// reflects the object's new row and col.
+		gmSource.tilesArray = gmSource.cloneTiles(Board.tilesArray);
+		gmSource.scanLevel();
+		Board.tilesArray = Board.cloneTiles(gmSource.tilesArray);
+
+		Tile currentTile = Board.tilesArray[(int)destRow][(int)destCol];
+		int curType = currentTile.type;
+
+		if(curAction == 6 && curType == 2){
+			source.HP = 0;
+			Instantiate(fallPrefab, dest, Quaternion.identity);
+		}
+
+		if(curAction == 7){
+
+			// A deflecting object loses no HP here.
+			if(!source.isDeflect){		//kalau deflect, hp gak - karena bakalan dimatiin kalau hp habis
+				source.HP--;
+				source.showHeartsLeft();
+			}
+			
+			if(obj != null){
+				checkAttackBomb(source, obj);
+			}
+
+			if(source.HP <= 0){
+				Instantiate(defeatedPrefab, dest, Quaternion.identity);
+			}
+
+			if(source.objID == 1){
+				Handheld.Vibrate();
+			}
+
+		}
+
+		// Action 34 takes three HP at once and always spawns the defeated effect unless the source
+		// is deflecting.
+		if(curAction == 34){
+			if(!source.isDeflect){
+				source.HP -= 3;
+				Instantiate(defeatedPrefab, dest, Quaternion.identity);
+			}
+
+			if(obj != null){
+				checkAttackBomb(source, obj);
+			}
+		}
+
+		if(curAction == 4 || curAction == 5){
+			objToMove.transform.position = dest;
+			objSource.row = (int)destRow;
+			objSource.col = (int)destCol;
+			jumpDest.x = dest.x;
+			jumpDest.y = dest.y;
+
+			// Tile centre in world space: columns go right from startingTileX and rows go down
+			// from startingTileY. Example: row 2, col 1 gives X = startingTileX + snapX and Y =
+			// startingTileY − 2 × snapY.
+			float X = GameManagerSource.startingTileX + GameManagerSource.snapX * destCol;
+		    float Y = GameManagerSource.startingTileY - GameManagerSource.snapY * destRow ;
+
+			// The quake effect spawns only once per activation: the flag is cleared and the
+			// countdown set back to 3 here.
+			if(objSource.isQuakeActive){
+				quakeInstance = Instantiate(objSource.quakePrefab, new Vector3(X, Y), Quaternion.identity) as GameObject;
+				AudioSource quakeAudio = quakeInstance.GetComponent<AudioSource>();
+				if(quakeAudio != null){
+					quakeAudio.mute = GameManagerSource.isSoundMute;
+					quakeAudio.Play();
+				}
+				StartCoroutine("eraseQuake");
+				objSource.isQuakeActive = false;
+				objSource.quakeCountDown = 3;
+				justQuake = true;
+				Debug.Log("quake count down direset jadi " + objSource.quakeCountDown + ", curAction = " + curAction);
+			}
+
+		}
+
+		// Action 37 puts the object back on the last position stored by action 4 or 5, so it
+		// relies on one of those having run earlier.
+		if(curAction == 37){
+
+			Vector3 tempDest = new Vector3(jumpDest.x, jumpDest.y);
+			objToMove.transform.position = tempDest;
+
+		}
+
+		// Spike damage and the cracked tile are queued when the hauled move is set up in
+		// checkAdditionalAction and applied only here, then cleared so they are not applied twice.
+		if(curAction == 14){
+			//hauled tapi destination itu spike, -- HP
+
+			if(totalSpikeInPath > 0){
+				source.HP -= totalSpikeInPath;
+				totalSpikeInPath = 0;
+				source.showHeartsLeft();
+			}
+
+			if(crackedInPath){
+				checkCrackedDestroy();
+				crackedInPath = false;
+			}
+		}
+
+		// In this branch objSource is the hand with ID 101; handBack 0 lays a line segment at each
+		// tile the hand reaches, and handBack 1 removes the segment at that tile on the way back.
+		if(curAction == 0 && objSource.objID == 101){
+			if(handBack == 0){
+				GameObject templateHandLine = new GameObject();
+				if(Board.currentOrder == 200){
+					templateHandLine = haulLinePrefab;
+					if(blastDir == 2 || blastDir == 3){
+						templateHandLine = haulLineUpPrefab;
+					}
+				} else if(Board.currentOrder == 201){
+					// The sprite is set on the prefab asset itself before it is instantiated, so
+					// the chosen direction also stays on the prefab for later spawns.
+					SpriteRenderer haulSpriteTemp = pullerArmSidePrefab.GetComponent<SpriteRenderer>();
+					PullerHandSource pullerHandSource = pullerArmSidePrefab.GetComponent<PullerHandSource>();
+					if(blastDir == 2){
+						haulSpriteTemp.sprite = pullerHandSource.handDown;
+					} else if (blastDir == 3){
+						haulSpriteTemp.sprite = pullerHandSource.handUp;
+					} else {
+						haulSpriteTemp.sprite = pullerHandSource.handSide;
+					}
+					templateHandLine = pullerArmSidePrefab;
+				}
+				GameObject hauledEffect = Instantiate(templateHandLine, dest, Quaternion.identity) as GameObject;
+				if(Board.currentOrder == 200){
+					Quaternion newRotTemp = new Quaternion();
+					if(blastDir == 2){
+						newRotTemp = Quaternion.Euler(0,0,-90f);
+					} else if (blastDir == 3){
+						newRotTemp = Quaternion.Euler(0,0,90f);
+					}
+					hauledEffect.transform.rotation = newRotTemp;
+				}
+
+			} else if (handBack == 1){ //ini kondisi kalau hand mundur kena contact hauled obj
+				//cuma kena tag haulEffect
+				destroyHaulLine(dest);
+			}
+		}
+
+		// While grappling, the haulEffect at the object's current spot is cleared once the move
+		// lands.
+		if(curAction == 0 || curAction == 16){
+			if(isGrappling == 1){
+				destroyHaulLine(objToMove.transform.position);
+			}
+		}
+
+		if(curAction == 16 && isGrappling == 1){ 
+			destroyHaulEffects();
+		}
+
+		if(curAction == 11){
+
+			GameObject templateHand = new GameObject();
+			if(Board.currentOrder == 200){
+				templateHand = heroHandPrefab;
+				if(blastDir == 2 || blastDir == 3){
+					templateHand = heroHandUpPrefab;
+				}
+			} else if(Board.currentOrder == 201){
+				templateHand = enemyHandPrefab;
+			}
+			float X = GameManagerSource.startingTileX + GameManagerSource.snapX * destCol;
+		    float Y = GameManagerSource.startingTileY - GameManagerSource.snapY * destRow ;
+			GameObject objEffect = Instantiate(templateHand, new Vector3(X, Y), Quaternion.identity) as GameObject;
+			HeroSource objSourceEffect = objEffect.GetComponent<HeroSource>();
+			objSourceEffect.objID = 101;
+			SpriteRenderer newObjSprite = objEffect.GetComponent<SpriteRenderer>();
+			Quaternion newRot = new Quaternion();
+
+			if(Board.currentOrder == 200){
+				//efek untuk yg roda
+				GameObject hauledOrigin = new GameObject();
+				if(blastDir == 2){
+					hauledOrigin = Instantiate(haulOriginDownPrefab, new Vector3(X, Y), Quaternion.identity) as GameObject;
+				} else {
+					hauledOrigin = Instantiate(haulOriginPrefab, new Vector3(X, Y), Quaternion.identity) as GameObject;
+				}
+				SpriteRenderer arrowOriginSprite = hauledOrigin.GetComponent<SpriteRenderer>();
+
+				if(blastDir == -1){
+					newObjSprite.flipX = true;
+					arrowOriginSprite.flipX = true;
+				} else if (blastDir == 2){
+					newRot = Quaternion.Euler(0,0,-90f);
+				} else if (blastDir == 3){
+					newRot = Quaternion.Euler(0,0,90f);
+					arrowOriginSprite.flipX = true;
+				}
+
+			} else if(Board.currentOrder == 201){
+				PullerHandSource pullerHandSourceTemp = objEffect.GetComponent<PullerHandSource>();
+				if(blastDir == -1){
+					newObjSprite.flipX = true;
+				} else if (blastDir == 2){
+					newObjSprite.sprite = pullerHandSourceTemp.handDown;
+				} else if (blastDir == 3){
+					newObjSprite.sprite = pullerHandSourceTemp.handUp;
+				}
+			}
+
+			objEffect.transform.rotation = newRot;
+		}
+
+		if(curAction == 13){
+			//terkena deflector hauled
+			Destroy(obj);
+		}
+
+		if(curAction == 15){
+			//pulled
+			Destroy(objToMove);
+			destroyHaulEffects();
+			//yg tag haulEffect harus dihapus juga, karena kalau objek dipull, dia jadiin reset haul atau lakuin push, jadi yg tag lain harus dihapus
+		}
+
+		if(curAction == 12){
+			//close the hand back again
+			HaulHandSource haulHandTemp = objToMove.GetComponent<HaulHandSource>();
+			if(haulHandTemp != null){
+				SpriteRenderer haulHandTempSprite = objToMove.GetComponent<SpriteRenderer>();
+				haulHandTempSprite.sprite = haulHandTemp.closedSprite;
+			}
+		}
+
+		if(curAction == 16){
+			//destroy hand source
+			destroyHaulHand();
+		}
+
+		if(curAction == 8){
+			//buat pelurunya
+			float X = GameManagerSource.startingTileX + GameManagerSource.snapX * destCol;
+		    float Y = GameManagerSource.startingTileY - GameManagerSource.snapY * destRow ;
+
+			GameObject templateBullet = new GameObject();
+			if(Board.currentOrder == 200){
+				templateBullet = fireballPrefab;
+			} else if(Board.currentOrder == 201){
+				templateBullet = enemyBulletPrefab;
+			}
+
+
+			GameObject objEffect = Instantiate(templateBullet, new Vector3(X, Y), Quaternion.identity) as GameObject;
+			FireballSource objSourceEffect = objEffect.GetComponent<FireballSource>();
+			objSourceEffect.objID = 100;
+		}
+
+		if(curAction == 10 || curAction == 9 || curAction == 33){
+			//enemy bullet collided to target, and dies
+
+			if(curAction == 9){
+				// Reads the action being completed by its completion count, which assumes the
+				// step's tweens finish in their list order.
+				int targetFireball = moveResult[currentMoveIndex][currentMoveCompletedAction]["targetFireball"][0];
+				fireballDamageEnemy(targetFireball);
+			}
+
+			if(curAction == 33){
+				fireballDamagePlayer();
+			}
+
+			Destroy(obj);
+		}
+
+		if(curAction == 24){
+			//enemy bomb gets blasted out to targeted location
+			StartCoroutine(waitCreateBomb(destCol, destRow));
+		}
+
+		if(curAction == 29 || curAction == 30){
+			float X = GameManagerSource.startingTileX + GameManagerSource.snapX * destCol;
+		    float Y = GameManagerSource.startingTileY - GameManagerSource.snapY * destRow ;
+			obj.transform.position = new Vector3(X, Y);
+		}
+
+		// Any action can leave the source at zero HP; resetting objID to 0 afterwards keeps later
+		// ID lookups from matching the defeated object.
+		if (source.HP <= 0){
+            Debug.Log("ID = " + source.objID + ", HP habis, aksi yg barusan adalah " + curAction);
+            if(source.objID == 1){		//Hero
+            	// For the hero, actions 6, 29 and 0 remove the object outright; other causes play
+            	// the Defeat animation and leave the hero in the scene.
+            	if(curAction == 6 || curAction == 29 || curAction == 0){ //hauled jatuh || teleport entrance || hauled ke spike
+            		Destroy(obj);
+            	} else {
+            		if(objSource.spineAnimation){
+            			objSource.spineAnimation.state.SetAnimation(0, "Defeat" , false);
+            		}
+            	}
+                
+            } else{
+                Destroy(obj);
+            }
+            source.objID = 0;
+        }
+
+		//cek interaction
+		if(curAction != 37){
+			InteractionManager.checkAllButtons();
+		}
+
+		currentMoveCompletedAction++;
+		// A step ends only when every action in it has reported completion, so the last tween to
+		// finish is the one that advances the list; in order 201 a moving object with an ID below
+		// 100 gets a 0.3 second pause before the next step unless the action was 0.
+		if(currentMoveCompletedAction == currentMove.Count){
+			if(Board.currentOrder == 200){
+				processMoveList();
+			} else if(Board.currentOrder == 201){
+				if(objSource.objID < 100){							//'object' yg bergerak adalah enemy
+					if(curAction == 0){
+						processMoveList();
+					} else {
+						StartCoroutine(waitForAnimationDuration(0.3f));
+					}
+				} else {
+					processMoveList();
+				}
+			}
+		}
+	}
+
+	private void destroyHaulLine(Vector3 dest){
+		GameObject[] hauledEffects = GameObject.FindGameObjectsWithTag("haulEffect");
+		foreach(GameObject effect in hauledEffects){
+			if(effect.transform.position == dest){
+				Destroy(effect);
+			}
+		}
+	}
+
+	private IEnumerator waitCreateBomb(float destCol, float destRow){
+		// The delay lets the throw animation play before the bomb appears on its tile.
+		yield return new WaitForSeconds(0.45f);
+
+		float bombX = GameManagerSource.startingTileX + GameManagerSource.snapX * destCol;
+	    float bombY = GameManagerSource.startingTileY - GameManagerSource.snapY * destRow ;
+		GameObject eBomb = Instantiate(enemyBombPrefab, new Vector3(bombX, bombY), Quaternion.identity) as GameObject;
+		EnemyBombSource bombSource = eBomb.GetComponent<EnemyBombSource>();
+		bombSource.bombCountDown = 3;
+		// Bomb IDs start at 301 and increase by one per bomb created by this component, keeping
+		// them above the ranges used for enemies, 100 and 101.
+		bombSource.objID = 300 + bombCount;		//diusahain gak ada yg sama. bakalan dicek total bomb dulu
+		bombCount++;
+
+	}
+
+	private IEnumerator waitForAnimationDuration(float duration){
+		yield return new WaitForSeconds(duration);
+		processMoveList();
+	}
+
+	private void processAction(Dictionary<string,int[]> action, int unique){
+		int targetID = action["target"][0];
+		float startPoint = action["from"][0];
+		float endPoint = action["from"][1];
+		float destPoint = action["to"][0];
+		float destPoint2 = action["to"][1];
+		int curAction = action["action"][0];
+
+		float temp1 = (destPoint - startPoint) * GameManagerSource.snapY;
+		float temp2 = (destPoint2 - endPoint) * GameManagerSource.snapX;
+
+		if(action.ContainsKey("blastDirection")){
+			blastDir = action["blastDirection"][0];
+		} else {
+			blastDir = 0;
+		}
+
+		if(action.ContainsKey("handBack")){
+			// handBack reads the second element of its array, unlike the other keys, which read
+			// the first.
+			handBack = action["handBack"][1];
+		} else {
+			handBack = 0;
+		}
+
+		if(action.ContainsKey("strikeTarget")){
+			strikeTarget = action["strikeTarget"][0];
+		} else {
+			strikeTarget = 0;
+		}
+
+		if(action.ContainsKey("specialDeflector")){
+			specialDeflector = action["specialDeflector"][0];
+			deflectorID = action["deflectorID"][0];
+		} else {
+			specialDeflector = 0;
+			deflectorID = 0;
+		}
+
+		if(action.ContainsKey("isGrappling")){
+			isGrappling = action["isGrappling"][0];
+		} else {
+			isGrappling = 0;
+		}
+
+		// enemyPullerID is not reset when the key is missing; it is cleared only after the
+		// puller's Stand animation is set.
+		if(action.ContainsKey("enemyPullerID")){
+			enemyPullerID = action["enemyPullerID"][0];
+		}
+
+		temp1 *= -1;
+
+		checkChangeTarget(targetID);
+
+		Vector3 moveToPoint = new Vector3(temp2, temp1);
+
+		// A target that no longer exists is skipped by advancing to the next step, so the
+		// remaining actions of this step are not processed.
+		if(objToMove == null){
+			processMoveList();
+			return;
+		}
+		Vector3 destination = objToMove.transform.position + moveToPoint;
+
+		if(curAction == 0){
+			if(isGrappling == 1){
+				//pastiin haul hand udh destroy
+				destroyHaulLine(objToMove.transform.position);
+			}
+		}
+
+		//temporarily to handle play sfx respective to actions
+		playSFX(curAction, targetID);
+
+		// Hauling spans several tiles, so the duration scales with the distance in cells. Example:
+		// a move from column 2 to column 5 gives temp2 = 3 after dividing by snapX, so the
+		// duration is 3 × 0.25 = 0.75 seconds.
+		if(curAction == 14 || curAction == 17){
+			Vector3 originalObjPosition = objToMove.transform.position;
+			// temp1 and temp2 were scaled to world units above; dividing restores cell counts,
+			// with temp1 already sign-flipped, which Mathf.Abs removes.
+			temp1 /= GameManagerSource.snapY;
+			temp2 /= GameManagerSource.snapX;
+
+			int totalStepTemp = 0;
+			if(temp1 == 0){
+				totalStepTemp = Mathf.Abs((int)temp2);
+			}
+
+			if(temp2 == 0){
+				totalStepTemp = Mathf.Abs((int)temp1);
+			}
+
+			// Action 17 is carried out as action 15 for the moved object while haulSwitchPosition
+			// tweens the other object into the vacated spot.
+			if(curAction == 17){
+				curAction = 15;
+				haulSwitchPosition(destPoint, destPoint2);
+			}
+
+			enemyHauledDuration = totalStepTemp * moveSpeed;
+		}
+
+		// moveSpeed keeps the hauled duration for this action only; enemyHauledDuration is reset
+		// right after so the next action falls back to 0.25 seconds.
+		if(enemyHauledDuration > 0){
+			moveSpeed = enemyHauledDuration;
+		} else {
+			moveSpeed = 0.25f;
+		}
+		enemyHauledDuration = 0;
+
+		changeSpineAnimation(curAction, new Vector2(startPoint, endPoint), new Vector2(destPoint, destPoint2), destination);
+
+		if(curAction != 18){
+			animateTween(destPoint, destPoint2, curAction, destination, objToMove, objSource, "action_" + curAction + "_" + unique, moveSpeed);
+		}
+		if(curAction == 18){
+			//teleport
+			objToMove.transform.position = destination;
+			objSource.row = (int)destPoint;
+			objSource.col = (int)destPoint2;
+			actionCompleted(curAction, destPoint, destPoint2, objToMove, objSource, destination);
+		}
+	}
+
+	/// <summary>
+	/// Only hauls by objects with IDs below 100 play a sound for actions 0 and 1; actions with no
+	/// listed clip stay silent.
+	/// </summary>
+	private void playSFX(int curAction, int targetID){
+		SMClip = null;
+		switch (curAction){
+			case 0: case 1:										//hauled, rolled
+				if(targetID < 100){								//hauled by enemy
+					SMClip = SMSource.sfxList[0];
+				}
+				break;
+			case 8: 											//blast - hero roll
+				SMClip = SMSource.sfxList[1];
+				break;
+			case 10:											//bullet collide
+				SMClip = SMSource.sfxList[2];
+				break;
+			case 9: case 33:											//hero damaged
+				SMClip = SMSource.sfxList[3];
+				break;
+			case 4: case 5:										//quake, quake in hole
+				SMClip = SMSource.sfxList[4];
+				break;
+			case 6:												//fall in hole
+				SMClip = SMSource.sfxList[5];
+				break;
+		}
+
+		if(SMClip != null){
+			SMAudio.clip = SMClip;
+			SMAudio.Play();
+		}
+	}
+
+	/// <summary>
+	/// The shield is placed with a fixed 2.4 spacing rather than snapX and snapY, and is pinned to
+	/// the enemy whose objID matches deflectorID.
+	/// </summary>
+	private IEnumerator createDeflectorShield(float destRow, float destCol, int deflectorID){
+		yield return new WaitForSeconds(0.24f);
+		float startTileX = GameManagerSource.startingTileX;
+		float startTileY = GameManagerSource.startingTileY;
+		float shieldX = destCol * 2.4f;
+		float shieldY = destRow * 2.4f;
+		Vector3 shieldPos = new Vector3(startTileX + shieldX, startTileY + shieldY, 0);
+		GameObject shieldPref = Instantiate(shieldPrefab, shieldPos, Quaternion.identity);
+
+		GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
+		foreach(GameObject enemy in enemies){
+			HeroSource tempHS = enemy.GetComponent<HeroSource>();
+			if(tempHS.objID == deflectorID){
+				PinSource shieldPinSource = shieldPref.GetComponent<PinSource>();
+				shieldPinSource.objToFollow = enemy;
+			}
+		}
+		Debug.Log("special deflector, posisi (" + destRow + ", " + destCol + "), deflectorID = " + deflectorID);
+	}
+
+	private void changeSpineAnimation(int curAction, Vector2 curPos, Vector2 destPos, Vector3 dest){
+		float curRow = curPos.x;
+		float curCol = curPos.y;
+		float destRow = destPos.x;
+		float destCol = destPos.y;
+
+		if(objSource.objID == 100){
+			SpriteRenderer fireSaurRend = objToMove.GetComponent<SpriteRenderer>();
+			float rotateZ = 0f;
+			if(curCol < destCol){
+				fireSaurRend.flipX = false;
+			} else if(curCol > destCol){
+				fireSaurRend.flipX = true;
+			}
+
+			if(curRow < destRow){
+				rotateZ = 270f;
+			} 
+
+			if(curRow > destRow){
+				rotateZ = 90f;
+			} 
+			Quaternion newRot = Quaternion.Euler(0, 0, rotateZ);
+			objToMove.transform.rotation = newRot;
+
+			if(curAction == 9 || curAction == 33){
+				if(Board.currentOrder == 200){
+					FireballSource fireballScrprt = objToMove.GetComponent<FireballSource>();
+					GameObject blastEffect = fireballScrprt.blastPrefab;
+					Instantiate(blastEffect, dest, Quaternion.identity);
+				}
+			}
+		} 
+
+		if(objSource.objID == 101){
+			if(curAction == 15){ //hauled
+				if(Board.currentOrder == 200){
+					GameObject targetPlayer = GameObject.FindGameObjectWithTag("Player");
+					HeroSource heroSourceNow = targetPlayer.GetComponent<HeroSource>();
+					heroSourceNow.spineAnimation.state.SetAnimation(0, "Stand" , false);
+				} else if(Board.currentOrder == 201){
+					GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
+					foreach(GameObject enemyObject in enemies){
+						HeroSource curEnemySource = enemyObject.GetComponent<HeroSource>();
+						if(curEnemySource.objID == enemyPullerID){
+							curEnemySource.spineAnimation.state.SetAnimation(0, "Stand", true); //dia mesti kaya gini, kalau non array, dia gak ada animasi
+							break;
+						}
+					}
+					enemyPullerID = 0;
+				}
+			}
+		}
+
+		if(specialDeflector == 1){
+			StartCoroutine(createDeflectorShield(destRow, destCol, deflectorID));
+		}
+
+		// Fireballs, hands and bombs have no Spine skeleton, so the animation code below is
+		// skipped for them.
+		if (objSource.objID == 100 || objSource.objID == 101 || objSource.isBomb){		//fireball, hand
+			return;
+		}
+
+		if(objSource.spineAnimation == null){
+			objSource.spineAnimation = objToMove.GetComponent<SkeletonAnimation>();
+		}
+
+		AudioSource SMAudio = objToMove.GetComponent<AudioSource>();
+		if(curRow < destRow){
+			objSource.spineAnimation.skeleton.FlipX = false;                    
+		}
+		else if(curRow > destRow){
+			objSource.spineAnimation.skeleton.FlipX = true;
+		} else {
+			// prevObjID holds the first object this turn whose move did not change its row, and is
+			// cleared at the end of the turn.
+			if(prevObjID == 0){
+				prevObjID = objSource.objID;
+			}
+		}
+
+		objSource.spineAnimation.loop = false;
+		if(Board.currentOrder == 200){
+			if(objSource.objID == 1){
+				switch (curAction){
+					case 0:
+						objSource.spineAnimation.state.SetAnimation(0, "Strike_Move" , false).TimeScale = 0.4f;
+						GameObject temporary = Instantiate(dashPrefab, objToMove.transform.position, Quaternion.identity) as GameObject;
+						SpriteRenderer tempRenderer = temporary.GetComponent<SpriteRenderer>();
+						tempRenderer.flipX = objSource.spineAnimation.skeleton.FlipX;
+						break;
+					case 1:
+						objSource.spineAnimation.state.SetAnimation(0, "Strike_Attack" , false);
+						objSource.spineAnimation.state.AddAnimation(0, "Stand", true, 0);
+						StartCoroutine(createStrikeExplosion(curAction, curPos, destPos, dest, prevObjID, strikeTarget));
+						break;
+					case 8:
+						//blast
+						objSource.spineAnimation.state.SetAnimation(0, "Blast" , false);
+						objSource.spineAnimation.state.AddAnimation(0, "Stand", true, 0);
+						
+						if(blastDir == 1){
+							objSource.spineAnimation.skeleton.FlipX = false;
+						} else if(blastDir == -1){
+							objSource.spineAnimation.skeleton.FlipX = true;
+						}
+						break;	
+					case 11:
+						//shoot hand out
+						objSource.spineAnimation.state.SetAnimation(0, "Grapple" , false);
+						if(blastDir == 1 || blastDir == 2){
+							objSource.spineAnimation.skeleton.FlipX = false;
+						} else if(blastDir == -1 || blastDir == 3) {
+							objSource.spineAnimation.skeleton.FlipX = true;
+						}
+						break;
+					case 4: case 5:
+						objSource.spineAnimation.state.AddAnimation(0, "Land" , false, 0.1f);
+						break;
+					case 37:
+						objSource.spineAnimation.state.SetAnimation(0, "Jump" , false);
+						break;
+				default:
+					break;
+				}
+			} else {
+				switch (curAction){
+					case 7:
+						objSource.spineAnimation.AnimationName = "Hitted";
+						if(SMAudio != null){
+							SMAudio.Play();
+						}
+						break;
+				default:
+					break;
+				}
+
+				if(prevObjID > 0){
+					GameObject playerSource = GameObject.FindGameObjectWithTag("Player");
+					if(playerSource){
+						HeroSource playerSourceComponent = playerSource.GetComponent<HeroSource>();
+
+						if(playerSourceComponent.col < objSource.col){
+							playerSourceComponent.spineAnimation.skeleton.FlipX = false;
+						} else if(playerSourceComponent.col > objSource.col){
+							playerSourceComponent.spineAnimation.skeleton.FlipX = true;
+						}
+					}
+				}
+			}
+		} else if(Board.currentOrder == 201){
+			if(objSource.objID < 100){
+				GameObject targetPlayer = GameObject.FindGameObjectWithTag("Player");
+				if(targetPlayer == null){
+					return;
+				}
+				HeroSource heroSourceNow = targetPlayer.GetComponent<HeroSource>();
+				switch (curAction){
+					case 0:
+						if(!objSource.isDeflect){
+							if(objSource.objID > 1){
+								objSource.spineAnimation.state.SetAnimation(0, "Move" , false).TimeScale = 2f;
+							} else {
+								objSource.spineAnimation.state.SetAnimation(0, "Strike_Move" , false).TimeScale = 2f;
+							}
+						}
+						break;
+					case 1:
+						if(!objSource.isDeflect && !objSource.isBomb){
+
+							if(objSource.objID <= 1){
+								objSource.spineAnimation.state.SetAnimation(0, "Strike_Attack" , false);
+							}
+						}
+
+						objSource.spineAnimation.state.AddAnimation(0, "Stand", true, 0);
+
+						if(prevObjID > 0){
+							if(heroSourceNow.col > objSource.col){
+								objSource.spineAnimation.skeleton.FlipX = false;
+							} else if(heroSourceNow.col < objSource.col){
+								objSource.spineAnimation.skeleton.FlipX = true;
+							}
+						}
+						StartCoroutine(playerDelayHit(heroSourceNow, objSource));
+						
+						break;	
+					case 8:
+						//enemyblast
+						objSource.spineAnimation.state.SetAnimation(0, "Attack" , false);
+						objSource.spineAnimation.state.AddAnimation(0, "Stand", true, 0);
+
+						if(heroSourceNow.col > objSource.col || heroSourceNow.row > objSource.row){
+							objSource.spineAnimation.skeleton.FlipX = false;
+						} else if(heroSourceNow.col < objSource.col || heroSourceNow.row < objSource.row){
+							objSource.spineAnimation.skeleton.FlipX = true;
+						}
+						
+						break;
+					case 24:
+						objSource.spineAnimation.state.SetAnimation(0, "Trow" , false);
+						objSource.spineAnimation.state.AddAnimation(0, "Stand", true, 0);
+
+						if(heroSourceNow.col > objSource.col || heroSourceNow.row > objSource.row){
+							objSource.spineAnimation.skeleton.FlipX = false;
+						} else if(heroSourceNow.col < objSource.col || heroSourceNow.row < objSource.row){
+							objSource.spineAnimation.skeleton.FlipX = true;
+						}
+
+						break;
+					case 38:
+						//ini enemy teleporter
+						Debug.Log("ini enemy teleporter");
+						objSource.spineAnimation.state.SetAnimation(0, "Attack" , false);
+						objSource.spineAnimation.state.AddAnimation(0, "Stand", true, 0);
+						break;
+					case 29: case 30:
+						//door xx
+						Instantiate(blueTeleportPrefab, dest, Quaternion.identity);
+						break;
+					case 11:
+						//grapple - aim it
+						//intinya kaya Puller, dia langsung berubah ke posisi muncul aja
+						if(heroSourceNow.col > objSource.col){
+							objSource.spineAnimation.skeleton.FlipX = false;
+							objSource.spineAnimation.state.SetAnimation(0, "Attack_Side" , false);
+						} else if(heroSourceNow.col < objSource.col){
+							objSource.spineAnimation.skeleton.FlipX = true;
+							objSource.spineAnimation.state.SetAnimation(0, "Attack_Side" , false);
+						} else if(heroSourceNow.row > objSource.row){
+							objSource.spineAnimation.state.SetAnimation(0, "Attack_Down" , false);
+						} else if(heroSourceNow.row < objSource.row){
+							objSource.spineAnimation.state.SetAnimation(0, "Attack_Up" , false);
+						}
+						break;
+				default:
+					break;
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// The short delay lines the hero's hit reaction up with the enemy's attack, with the hero
+	/// turned to face the attacker.
+	/// </summary>
+	private IEnumerator playerDelayHit(HeroSource plSource, HeroSource objSource){
+		yield return new WaitForSeconds(0.2f);
+		if(plSource.col > objSource.col){
+			plSource.spineAnimation.skeleton.FlipX = true;
+		} else if(plSource.col < objSource.col){
+			plSource.spineAnimation.skeleton.FlipX = false;
+		}
+		plSource.spineAnimation.state.SetAnimation(0, "Hitted", false);
+	}
+
+	private IEnumerator createStrikeExplosion(int curAction, Vector2 curPos, Vector2 destPos, Vector3 dest, int prevID, int strikeTarget){
+		yield return new WaitForSeconds(0.25f);
+		float curRow = curPos.x;
+		float curCol = curPos.y;
+		float destRow = destPos.x;
+		float destCol = destPos.y;
+		bool isFlipX = false;
+		float rotateZ = 0f;
+
+		Vector3 strikeDest = dest;
+		// The explosion sits one tile past the destination in the direction of travel; a row
+		// change is checked last, so it wins over a column change.
+		if(curCol < destCol){
+			strikeDest = new Vector3(dest.x + GameManagerSource.snapX, dest.y, dest.z);
+		}
+
+		if(curCol > destCol){
+			strikeDest = new Vector3(dest.x - GameManagerSource.snapX, dest.y, dest.z);
+			isFlipX = true;
+		}
+
+		if(curRow < destRow){
+			strikeDest = new Vector3(dest.x, dest.y - GameManagerSource.snapY, dest.z);
+			rotateZ = 270f;
+		} 
+
+		if(curRow > destRow){
+			strikeDest = new Vector3(dest.x, dest.y + GameManagerSource.snapY, dest.z);
+			rotateZ = 90f;
+		} 
+
+		GameObject strikeExplosion = Instantiate(objSource.strikeAnimation, strikeDest, Quaternion.identity) as GameObject;
+		SpriteRenderer strikeRend = strikeExplosion.GetComponent<SpriteRenderer>();
+		AudioSource strikeAudio = strikeExplosion.GetComponent<AudioSource>();
+		if(strikeAudio != null){
+			strikeAudio.mute = GameManagerSource.isSoundMute;
+			strikeAudio.Play();
+		}
+
+		// When the stored prevID is 1, the explosion is moved to the side where the strike target
+		// actually stands, measured from the starting column.
+		if(prevID == 1){
+			GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
+			foreach(GameObject enemyObject in enemies){
+				HeroSource curEnemySource = enemyObject.GetComponent<HeroSource>();
+				if(curEnemySource.objID == strikeTarget){
+					if(curEnemySource.col > curCol){
+						isFlipX = false;
+						strikeDest = new Vector3(dest.x + GameManagerSource.snapX, dest.y, dest.z);
+					} else if(curEnemySource.col < curCol){
+						isFlipX = true;
+						strikeDest = new Vector3(dest.x - GameManagerSource.snapX, dest.y, dest.z);
+					}
+
+					strikeExplosion.transform.position = strikeDest;
+				}
+			}
+		}
+
+		strikeRend.flipX = isFlipX;
+		Quaternion newRot = Quaternion.Euler(0, 0, rotateZ);
+		strikeExplosion.transform.rotation = newRot;
+	}
+
+	/// <summary>
+	/// Objects at zero HP keep their Defeat animation instead of queuing Stand.
+	/// </summary>
+	private void backToStand(HeroSource objSource){
+		System.GC.Collect();
+
+		if (objSource.objID == 100 || objSource.objID == 101 || objSource.isBomb){		//fireball, hand
+			return;
+		}
+
+		if(objSource.HP <= 0){
+			return;
+		}
+
+		objSource.spineAnimation.timeScale = 1f;
+		objSource.spineAnimation.state.AddAnimation(0, "Stand" , true, 0);
+	}
+
+	private void haulSwitchPosition(float destRow, float destCol){
+		Vector3 position = objToMove.transform.position;
+		// The switch tween also reports through actionCompleted, so the completed counter is
+		// lowered first to keep the step from ending one action early.
+		currentMoveCompletedAction--;
+		if(Board.currentOrder == 200){
+			GameObject heroObject = GameObject.FindGameObjectWithTag("Player");
+			HeroSource heroSource = heroObject.GetComponent<HeroSource>();
+			animateTween(destRow, destCol, 0, position, heroObject, heroSource, "switch", moveSpeed);
+
+		} else if(Board.currentOrder == 201){
+			GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
+			foreach(GameObject enemyObject in enemies){
+				HeroSource curEnemySource = enemyObject.GetComponent<HeroSource>();
+				if(curEnemySource.objID == Board.enemyObjectId){
+					animateTween(destRow, destCol, 0, position, enemyObject, curEnemySource, "switch", moveSpeed);
+				}
+			}
+		}
+	}
+
+	private void destroyHaulHand(){
+		GameObject targetObject = GameObject.FindGameObjectWithTag("haulHand");
+		if(targetObject != null){
+			Destroy(targetObject);
+		}
+	}
+
+	private void fireballDamagePlayer(){
+		GameObject targetPlayer = GameObject.FindGameObjectWithTag("Player");
+		HeroSource heroSourceNow = targetPlayer.GetComponent<HeroSource>();
+		if(heroSourceNow != null){
+			heroSourceNow.HP--;
+			heroSourceNow.spineAnimation.state.SetAnimation(0, "Hitted", false);
+
+			if(heroSourceNow.HP <= 0){
+				Instantiate(defeatedPrefab, targetPlayer.transform.position, Quaternion.identity);
+				Destroy(targetPlayer);
+				Debug.Log("player mati kena deflect");
+			}
+		}
+	}
+
+	private void fireballDamageEnemy(int targetFireball){
+		GameObject targetObject = null;
+		HeroSource objectHeroSource = null;
+		GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
+
+		foreach(GameObject enemyObject in enemies){
+			HeroSource curEnemySource = enemyObject.GetComponent<HeroSource>();
+			if(curEnemySource.objID == targetFireball){
+				targetObject = enemyObject;
+				objectHeroSource = curEnemySource;
+				break;
+			}
+		}
+
+		if(objectHeroSource != null){
+			objectHeroSource.HP--;
+			objectHeroSource.showHeartsLeft();
+			if(objectHeroSource.HP <= 0){
+				Instantiate(defeatedPrefab, targetObject.transform.position, Quaternion.identity);
+				Destroy(targetObject);
+				// Setting moveCount past totalMove stops moveObject-driven movement for the rest
+				// of this list.
+				moveCount = totalMove + 1;
+			}
+
+			if(targetObject != null){
+				checkAttackBomb(objectHeroSource, targetObject);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Keeps the shared audio source in sync with the global mute flag every frame.
+	/// </summary>
+	void Update(){
+		if(SMAudio != null){
+			SMAudio.mute = GameManagerSource.isSoundMute;
+		}
+	}
+}
