@@ -22,3 +22,16 @@ public class EnemyActions : MonoBehaviour {
 		
 	}
 }
+
+/// <summary>
+/// Each value is the Board action id of the enemy's attack.
+/// </summary>
+public enum EnemyAttack{
+	pusher = Board.ACTION_STRIKE,
+	puller = Board.ACTION_HAUL,
+	soldier = Board.ACTION_BLAST,
+	grapling = Board.ACTION_CLAWER,
+	specialNoRange = Board.ACTION_EXPLODER,
+	teleporter = Board.ACTION_ENEMY_TELEPORTER,
+	specialBomb = Board.ACTION_SPECIAL_BOMB
+};

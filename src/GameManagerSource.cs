@@ -6,7 +6,6 @@ using System.Linq;
 using System.Collections.Generic;
 using UnityEngine.SceneManagement;
 using DigitalRuby.Tween;
-using SimpleJSON;
 using Spine.Unity;
 
 public class GameManagerSource : MonoBehaviour {

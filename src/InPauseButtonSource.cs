@@ -336,3 +336,16 @@ public class InPauseButtonSource : MonoBehaviour {
 	}
 
 }
+
+public enum buttonType{
+	credit,
+	music,
+	sound,
+	restart,
+	quit,
+	mainMenu,
+	yesQuit,
+	noQuit,
+	yesRate,
+	noRate
+};

@@ -51,3 +51,8 @@ public class WorldmapArrowSource : MonoBehaviour {
 		}
 	}
 }
+
+public enum arrowDirection{
+	up,
+	down
+};
