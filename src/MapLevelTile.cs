@@ -162,9 +162,9 @@ public class MapLevelTile : MonoBehaviour {
 	}
 
 	void checkIsUnlocked () {
-		isUnlocked = Data.isLevelUnlocked [whatLevel];
-		// Level 0 is forced unlocked, but only after this tile has read its own flag.
+		// Level 0 is forced unlocked before this tile reads its own flag.
 		Data.isLevelUnlocked [0] = true;
+		isUnlocked = Data.isLevelUnlocked [whatLevel];
 	}
 		
 	void Update () {

@@ -31,7 +31,10 @@ public class WorldmapArrowSource : MonoBehaviour {
 
 	void arrowClick () {
 		if (direction == arrowDirection.up) {
+			// A tap lasts one frame, so 120 units a second scrolls 2 units.
+			moveCameraAndButtons (120f);
 		} else if (direction == arrowDirection.down) {
+			moveCameraAndButtons (-120f);
 		}
 	}
 
