@@ -45,7 +45,7 @@ public static class Scenes {
 		"##########"
 	};
 	static readonly Vector2[] tutorialSteps = {
-		new Vector2(5, 4), new Vector2(3, 4), new Vector2(3, 6), new Vector2(1, 5), new Vector2(2, 5), new Vector2(1, 4)
+		new Vector2(5, 4), new Vector2(3, 4), new Vector2(3, 6), new Vector2(1, 5), new Vector2(5, 5), new Vector2(4, 5)
 	};
 	static readonly int[] tutorialButtons = { 0, 0, 0, 2, 3, 5 };
 
@@ -420,13 +420,16 @@ public static class Scenes {
 
 	static GameObject fireball(string name, GameObject explosion) {
 		GameObject p = prefab(name, "playerFireball");
-		p.AddComponent<FireballSource>().blastPrefab = explosion;
+		FireballSource f = p.AddComponent<FireballSource>();
+		f.blastPrefab = explosion;
+		f.HP = 1;
 		return p;
 	}
 
 	static GameObject heroHand(string name) {
 		GameObject p = prefab(name, "haulHand");
 		HaulHandSource h = p.AddComponent<HaulHandSource>();
+		h.HP = 1;
 		h.openSprite = sprite("handOpen");
 		h.closedSprite = sprite("handClosed");
 		return p;
@@ -435,6 +438,7 @@ public static class Scenes {
 	static GameObject pullerHand(string name, string tag) {
 		GameObject p = prefab(name, tag);
 		PullerHandSource h = p.AddComponent<PullerHandSource>();
+		h.HP = 1;
 		h.handSide = sprite("armSide");
 		h.handDown = sprite("armDown");
 		h.handUp = sprite("armUp");
