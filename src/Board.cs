@@ -307,8 +307,8 @@ public class Board : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// This returns the first tile of checkType that is not in the row or column of otherPos. If
-	/// there is none, it returns (0,0).
+	/// This returns the first tile of checkType other than the one at otherPos. If there is none,
+	/// it returns (0,0).
 	/// </summary>
 	static Vector2 findOtherTeleporter(Vector2 otherPos, int checkType, Tile[][] tiles){
 		int r = (int)otherPos.y;
@@ -318,7 +318,7 @@ public class Board : MonoBehaviour {
 		
 		for(int i = 0; i < 10; ++i){
 			for(int j = 0; j < 10; ++j){
-				if(i == r || j == c){
+				if(i == r && j == c){
 					continue;
 				}
 				Tile tile = tiles[i][j];
@@ -934,9 +934,7 @@ public class Board : MonoBehaviour {
 					case Board.TYPE_TELEPORTER_BLUE:
 						newDict.Add("action", new int[]{ACTION_TELEPORT, 0});
 						
-						// findOtherTeleporter skips every tile that shares the row or column of
-						// this pad, so a second pad in line with it cannot be found and (0,0) is
-						// returned instead.
+						// The unit lands on the other blue pad, in line with this one or not.
 						Vector2 telepA = new Vector2((float)c2, (float)r2);
 						Vector2 telepB = findOtherTeleporter(telepA, Board.TYPE_TELEPORTER_BLUE, tiles);
 						r1 = telepB.y;

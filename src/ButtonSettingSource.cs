@@ -139,6 +139,14 @@ public class ButtonSettingSource : MonoBehaviour {
 			board.transform.position = t.CurrentValue;
 		}, (t) => 
 		{
+			// The labels show once the board is in place; names not in this scene are skipped.
+			showSettingText("Setting1");
+			showSettingText("Setting2");
+			showSettingText("Music");
+			showSettingText("Sound");
+			showSettingText("Credit");
+			showSettingText("Restart");
+			showSettingText("Quit");
 		});
 
 		for(int i = 0 ; i < numberOfButtons ; i++){

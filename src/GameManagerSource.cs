@@ -441,7 +441,7 @@ public class GameManagerSource : MonoBehaviour {
 			List< Dictionary<string, int[]> > innerTileResult = tileResult [a];
 
 			for (int b = 0; b < innerTileResult.Count; b++) {
-				Dictionary<string, int[]> data = innerTileResult [0];
+				Dictionary<string, int[]> data = innerTileResult [b];
 
 				int attackType =  data ["action"][0];
 				int toRow =  data ["to"][0];

@@ -25,6 +25,7 @@ public class TutorialManager : MonoBehaviour {
     // Use this for initialization
     void Start () {
         actionButtons = GameObject.FindGameObjectsWithTag("ActionButton");
+        hideOrShowActionButtons();
 
         // Runs before handRend is read, so hand must be assigned or this throws.
         pulseOut();
@@ -61,10 +62,12 @@ public class TutorialManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Fades back in, then moves the hand to handPositions[handStep].
+    /// Fades back in, then moves the hand to handPositions[handStep]. A step is done, so the
+    /// buttons of the steps reached show.
     /// </summary>
     public void tutorialHandReappear()
     {
+        hideOrShowActionButtons();
         Color currColor = handRend.color;
         Color newColor = new Color(1f, 1f, 1f);
         hand.Tween("reappear", currColor, newColor, 0.5f, TweenScaleFunctions.Linear, (t) =>
