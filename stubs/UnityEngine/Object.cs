@@ -11,7 +11,9 @@ namespace UnityEngine
 {
 	public class Object
 	{
-		public string name = "";
+		string objectName = "";
+
+		public virtual string name { get { return objectName; } set { objectName = value; } }
 
 		internal virtual bool alive { get { return true; } }
 
@@ -139,6 +141,9 @@ namespace UnityEngine
 		public Transform transform { get { return gameObject.transform; } }
 
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
+
+		/// <summary>A component's name is its object's.</summary>
+		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 
 		internal override bool alive { get { return !ReferenceEquals(gameObject, null) && !gameObject.destroyed; } }
 
