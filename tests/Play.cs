@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -28,6 +29,7 @@ static class Play {
 		PlayerPrefs.filePath = prefs ?? Path.GetTempFileName();
 		Scenes.Register(levels ?? Scenes.ReadLevels(LevelsFolder));
 		Engine.errors.Clear();
+		UnityEngine.Random.InitState(1);
 		Engine.Start(scene);
 		Engine.Frame();
 	}
@@ -40,5 +42,37 @@ static class Play {
 
 	public static GameObject Find(string name) {
 		return GameObject.Find(name);
+	}
+
+	/// <summary>Level 1 of the example: two strikes on its pusher win it with the hero at 2 HP.</summary>
+	public static void WinLevelOne() {
+		Do("wait 1", "tap Button_Move", "tap 0 -7.2", "wait 3", "tap Button_Move", "tap -2.4 -7.2", "wait 4");
+	}
+
+	/// <summary>
+	/// A level scene from rows of the example's level format that stand inside a walled 10x10
+	/// board: rows[r-1][c-1] is cell (r, c), and what the rows leave out is floor.
+	/// </summary>
+	public static void Level(params string[] rows) {
+		string[] board = new string[10];
+		for (int r = 0; r < 10; r++) {
+			board[r] = r == 0 || r == 9 ? "##########" : "#" + (r <= rows.Length ? rows[r - 1] : "").PadRight(8, '.') + "#";
+		}
+		Start(Scenes.FIRST_LEVEL, new List<string[]> { board });
+	}
+
+	/// <summary>A move result as "target:action>row,col" entries, steps split by " | ".</summary>
+	public static string Steps(List<List<Dictionary<string, int[]>>> moves) {
+		return string.Join(" | ", moves.Select(step => string.Join(" ", step.Select(d =>
+			d["target"][0] + ":" + d["action"][0] + ">" + d["to"][0] + "," + d["to"][1]))));
+	}
+
+	/// <summary>Board.applyMove on the scanned board, from and to as (row, col).</summary>
+	public static string Move(int action, int fromRow, int fromCol, int toRow, int toCol) {
+		return Steps(Board.applyMove(Board.tilesArray, action, new Vector2(fromCol, fromRow), new Vector2(toCol, toRow)));
+	}
+
+	public static T Get<T>(string name) {
+		return GameObject.Find(name).GetComponent<T>();
 	}
 }
