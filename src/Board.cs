@@ -307,8 +307,8 @@ public class Board : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// This returns the first tile of checkType other than the one at otherPos. If there is none,
-	/// it returns (0,0).
+	/// This returns a tile of checkType other than the one at otherPos: the first of the last row
+	/// that holds one. If there is none, it returns (0,0).
 	/// </summary>
 	static Vector2 findOtherTeleporter(Vector2 otherPos, int checkType, Tile[][] tiles){
 		int r = (int)otherPos.y;
