@@ -288,8 +288,7 @@ public static class Scenes {
 		text("Stage", 3.6f, 16f, 0f, "", true);
 		text("Success1", 3.8f, 14f, 0f, "Stage", false);
 		text("Success2", 3.8f, 12f, 0f, "Clear!", false);
-		rend(obj("BGM_object", 0f, 0f), "bgm");
-		sound(GameObject.Find("BGM_object"), "bgm");
+		sound(obj("BGM_object", 0f, 0f), "bgm");
 
 		GameObject soundManager = obj("SoundManager", 0f, 0f);
 		sound(soundManager, "sfx");
