@@ -91,6 +91,14 @@ public class RuleTests {
 		Assert.NotNull(Play.Find("cracked(Clone)"));
 		Assert.Equal(2, Play.Get<HeroSource>("Hero").HP);
 		Assert.Empty(Engine.errors);
+
+		// A strike on a bomb shows the strike effect and sets the bomb off at once.
+		Play.Level("H.B");
+		Play.Do("wait 1", "tap Button_Move", "tap 0 9.6", "wait 0.5");
+		Assert.NotNull(Play.Find("Strike(Clone)"));
+		Play.Do("wait 3");
+		Assert.Equal(2, Play.Get<HeroSource>("Hero").HP);
+		Assert.Empty(Engine.errors);
 	}
 
 	[Fact]
