@@ -340,7 +340,7 @@ public static class Scenes {
 		gm.victorySFX = new AudioClip { name = "victory" };
 		GameObject endButton = prefab("EndButton");
 		box(endButton, 4f, 4f);
-		rend(obj("icon", 0f, 0f, "Untagged", endButton), "endIcon");
+		rend(Engine.Prefab(obj("icon", 0f, 0f, "Untagged", endButton)), "endIcon");
 		EndGameButton eb = endButton.AddComponent<EndGameButton>();
 		eb.spritesList = new[] { "back", "next", "replay", "backPressed", "nextPressed", "replayPressed" }.Select(sprite).ToArray();
 		eb.normalSprite = sprite("endButton");

@@ -191,6 +191,9 @@ public class JobTests {
 		Assert.Equal(2, Engine.SceneObjects().Count(o => o.name == "Star(Clone)"));
 		Assert.Single(Engine.SceneObjects(), o => o.name == "BlankStar(Clone)");
 		Assert.Equal(3, Engine.SceneObjects().Count(o => o.name == "EndButton(Clone)"));
+		Assert.Equal(new[] { "back", "replay", "next" }, Engine.SceneObjects().Where(o => o.name == "icon" && o.transform.position.y == -11f)
+			.Select(o => o.GetComponent<SpriteRenderer>().sprite.name));
+		Assert.DoesNotContain(Engine.SceneObjects(), o => o.GetComponent<SpriteRenderer>()?.sprite.name == "endIcon");
 		Assert.True(Data.isLevelCleared[0] && Data.isLevelUnlocked[1]);
 		Assert.Equal(2, Data.levelStar[0]);
 		Play.Do("tap 9.5 -11", "wait 0.6");
