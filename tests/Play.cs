@@ -31,7 +31,6 @@ static class Play {
 		Engine.errors.Clear();
 		UnityEngine.Random.InitState(1);
 		Engine.Start(scene);
-		Engine.Frame();
 	}
 
 	public static void Do(params string[] commands) {

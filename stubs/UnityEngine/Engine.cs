@@ -31,12 +31,13 @@ namespace UnityEngine
 			scenes[buildIndex] = new KeyValuePair<string, Action>(name, build);
 		}
 
-		/// <summary>Loads a scene at once, as playing it in the editor does.</summary>
+		/// <summary>Loads a scene at once and runs its first frame, as playing it in the editor does.</summary>
 		public static void Start(int buildIndex)
 		{
 			Input.Clear();
 			quitRequested = false;
 			Load(buildIndex);
+			Frame();
 		}
 
 		/// <summary>Objects in the active scene, in creation order.</summary>
