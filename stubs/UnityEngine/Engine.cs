@@ -36,6 +36,7 @@ namespace UnityEngine
 		{
 			Input.Clear();
 			quitRequested = false;
+			Time.time = 0f;
 			Load(buildIndex);
 			Frame();
 		}
