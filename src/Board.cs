@@ -1247,8 +1247,8 @@ public class Board : MonoBehaviour {
 					
 					// When the hand meets a grapple point more than one tile away, the player is
 					// pulled along instead: i is set to -1 so the loop starts again from the
-					// source as a grappling move. A grapple point right next to the player only
-					// ends the hand's path.
+					// source as a grappling move, one tile back to meet the step at the loop's
+					// end. A grapple point right next to the player only ends the hand's path.
 					if(tileType == Board.TYPE_GRAPLING){
 						if(i > 1){
 							newDict.Remove("action");
@@ -1256,8 +1256,8 @@ public class Board : MonoBehaviour {
 							targetId = 1;
 							i = -1;
 							actionType = Board.ACTION_MOVE;
-							r1 = src.y;
-							c1 = src.x;
+							r1 = src.y - moveRowDir;
+							c1 = src.x - moveColDir;
 							isGrappling = true;
 						}else if(i == 1){
 							i = (int)moveLength-1;
