@@ -36,17 +36,15 @@ public class TeleporterSource : TileSource {
     }
 
     /// <summary>
-    /// The flag is set from the argument and then flipped. Called with false it moves to the active
-    /// sprite (+1); called with true it moves back (-1).
+    /// An object over the pad moves an idle pad to its active sprite (+1); none moves an active pad
+    /// back (-1).
     /// </summary>
     public override void tileInteraction(bool isObjectOverTile)
     {
-        isActive = isObjectOverTile;
-
-        if (!isActive) {
+        if (isObjectOverTile && !isActive) {
             spriteID += 1;
             isActive = true;
-        } else {
+        } else if (!isObjectOverTile && isActive) {
             spriteID -= 1;
             isActive = false;
         }
