@@ -268,8 +268,8 @@ public class MovementSource : MonoBehaviour {
 			if(obj != null){
 				obj.transform.position = t.CurrentValue;
 			} else {
-				t.Stop(TweenStopBehavior.Complete);
-				processMoveList();
+				t.Stop(TweenStopBehavior.DoNotModify);
+				skipAction();
 			}
 		}, (t) => {
 			actionCompleted(curAction, destRow, destCol, obj, source, dest);
@@ -322,15 +322,27 @@ public class MovementSource : MonoBehaviour {
 
 	private void processCurrentMove(){
 		// Every action of a step starts in the same frame, so their tweens run side by side; each
-		// one later calls actionCompleted independently.
-		for(int i=0; i<currentMove.Count; i++){
-			Dictionary<string,int[]> action = currentMove[i];
+		// one later calls actionCompleted independently. An action that completes at once (a
+		// teleport) may move the list on, so the loop keeps to the step it started.
+		List<Dictionary<string,int[]>> step = currentMove;
+		for(int i=0; i<step.Count; i++){
+			Dictionary<string,int[]> action = step[i];
 			processAction(action, i);
 		}
 
 		// An empty step would never reach actionCompleted, so it must advance the list itself or
 		// the turn would stall.
-		if(currentMove.Count == 0){
+		if(step.Count == 0){
+			processMoveList();
+		}
+	}
+
+	/// <summary>
+	/// Counts an action whose object is gone as done, so the step ends once its other actions have.
+	/// </summary>
+	private void skipAction(){
+		currentMoveCompletedAction++;
+		if(currentMoveCompletedAction == currentMove.Count){
 			processMoveList();
 		}
 	}
@@ -787,10 +799,9 @@ public class MovementSource : MonoBehaviour {
 
 		Vector3 moveToPoint = new Vector3(temp2, temp1);
 
-		// A target that no longer exists is skipped by advancing to the next step, so the
-		// remaining actions of this step are not processed.
+		// A target that no longer exists is skipped; the remaining actions of this step go on.
 		if(objToMove == null){
-			processMoveList();
+			skipAction();
 			return;
 		}
 		Vector3 destination = objToMove.transform.position + moveToPoint;

@@ -71,6 +71,18 @@ public class RuleTests {
 		Assert.Equal(new[] { false, true }, cables.Select(c => c.isTrap));
 		Assert.Equal(Board.TYPE_FLOOR_HOLE, Board.tilesArray[2][4].type);
 
+		// A pusher hauled over a cable that is a hole drops in mid-haul; the haul still ends in
+		// order, with the hero in its place.
+		Play.Level("H.=.P.e.");
+		Play.Do("wait 1", "tap Button_Haul", "tap 4.8 9.6", "wait 4");
+		Assert.Empty(GameObject.FindGameObjectsWithTag("Enemy"));
+		Assert.Equal(3, Play.Get<HeroSource>("Hero").HP);
+
+		// A hero that walks across a teleporter onto a pusher strikes it once.
+		Play.Level("H.t.....", "", "", "...t.P..");
+		Play.Do("wait 1", "tap Button_Move", "tap 2.4 9.6", "wait 0.5");
+		Assert.Equal(1, Play.Get<AudioSource>("pusher").playCount);
+
 		// A cracked floor breaks once the hero has crossed it; spikes come on in the trap phase and
 		// take 2 HP.
 		Play.Level("Hc.");
