@@ -309,8 +309,7 @@ public static class Scenes {
 		GameObject enemyMarker = prefab("EnemyMarker", "marker");
 		enemyMarker.AddComponent<enemyMarkerSource>().spritesList = sprites("enemyMarker", 36);
 		GameObject cracked = Engine.Prefab(trap<CrackedFloorSource>(0, 0, "trap", Board.TYPE_CRACKED_FLOOR, "cracked", 1).gameObject);
-		GameObject strike = prefab("Strike", "Untagged", 0.5f);
-		ms.enemyBombPrefab = Engine.Prefab(bomb(0, 0, defeated, explosion, cracked, enemyMarker, strike));
+		ms.enemyBombPrefab = Engine.Prefab(bomb(0, 0, defeated, explosion, cracked, enemyMarker));
 		ms.haulOriginPrefab = prefab("HaulOrigin", "haulEffect");
 		ms.haulOriginDownPrefab = prefab("HaulOriginDown", "haulEffect");
 		ms.haulLinePrefab = prefab("HaulLine", "haulEffect");
@@ -358,6 +357,7 @@ public static class Scenes {
 		GameObject markerPrefab = prefab("Marker", "marker");
 		box(markerPrefab, 2.4f, 2.4f);
 		markerPrefab.AddComponent<PlayerMarkerSource>().spritesList = sprites("marker", 6);
+		GameObject strike = prefab("Strike", "Untagged", 0.5f);
 		GameObject quake = prefab("Quake", "Untagged", 0.5f);
 
 		for (int r = 0; r < 10; r++) {
@@ -387,7 +387,7 @@ public static class Scenes {
 				} else if ("PQSCXT".IndexOf(cell) >= 0) {
 					enemy(cell, r, c, enemyMarker, strike, isTutorial);
 				} else if (cell == 'B') {
-					bomb(r, c, defeated, explosion, cracked, enemyMarker, strike);
+					bomb(r, c, defeated, explosion, cracked, enemyMarker);
 				}
 			}
 		}
@@ -545,7 +545,7 @@ public static class Scenes {
 		ea.attackRange = isTutorial ? 0 : (attack == EnemyAttack.pusher ? 2 : 4);
 	}
 
-	static GameObject bomb(int r, int c, GameObject defeated, GameObject explosion, GameObject cracked, GameObject markerPrefab, GameObject strike) {
+	static GameObject bomb(int r, int c, GameObject defeated, GameObject explosion, GameObject cracked, GameObject markerPrefab) {
 		GameObject b = obj("Bomb", tileX(c), tileY(r), "Enemy");
 		rend(b, "bomb");
 		sound(b, "fuse");
@@ -559,7 +559,6 @@ public static class Scenes {
 		bs.explosionPrefab = explosion;
 		bs.crackedPrefab = cracked;
 		bs.markerPrefab = markerPrefab;
-		bs.strikeAnimation = strike;
 		b.AddComponent<EnemyActions>().attackType = EnemyAttack.specialBomb;
 		return b;
 	}

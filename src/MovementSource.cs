@@ -1185,6 +1185,8 @@ public class MovementSource : MonoBehaviour {
 	}
 
 	private IEnumerator createStrikeExplosion(int curAction, Vector2 curPos, Vector2 destPos, Vector3 dest, int prevID, int strikeTarget){
+		// The striker's effect is read now: the step's other actions change objSource during the wait.
+		GameObject strikeAnimation = objSource.strikeAnimation;
 		yield return new WaitForSeconds(0.25f);
 		float curRow = curPos.x;
 		float curCol = curPos.y;
@@ -1215,7 +1217,7 @@ public class MovementSource : MonoBehaviour {
 			rotateZ = 90f;
 		} 
 
-		GameObject strikeExplosion = Instantiate(objSource.strikeAnimation, strikeDest, Quaternion.identity) as GameObject;
+		GameObject strikeExplosion = Instantiate(strikeAnimation, strikeDest, Quaternion.identity) as GameObject;
 		SpriteRenderer strikeRend = strikeExplosion.GetComponent<SpriteRenderer>();
 		AudioSource strikeAudio = strikeExplosion.GetComponent<AudioSource>();
 		if(strikeAudio != null){
