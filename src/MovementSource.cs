@@ -491,7 +491,7 @@ public class MovementSource : MonoBehaviour {
 		// tile the hand reaches, and handBack 1 removes the segment at that tile on the way back.
 		if(curAction == 0 && objSource.objID == 101){
 			if(handBack == 0){
-				GameObject templateHandLine = new GameObject();
+				GameObject templateHandLine = null;
 				if(Board.currentOrder == 200){
 					templateHandLine = haulLinePrefab;
 					if(blastDir == 2 || blastDir == 3){
@@ -542,7 +542,7 @@ public class MovementSource : MonoBehaviour {
 
 		if(curAction == 11){
 
-			GameObject templateHand = new GameObject();
+			GameObject templateHand = null;
 			if(Board.currentOrder == 200){
 				templateHand = heroHandPrefab;
 				if(blastDir == 2 || blastDir == 3){
@@ -561,7 +561,7 @@ public class MovementSource : MonoBehaviour {
 
 			if(Board.currentOrder == 200){
 				//efek untuk yg roda
-				GameObject hauledOrigin = new GameObject();
+				GameObject hauledOrigin = null;
 				if(blastDir == 2){
 					hauledOrigin = Instantiate(haulOriginDownPrefab, new Vector3(X, Y), Quaternion.identity) as GameObject;
 				} else {
@@ -624,7 +624,7 @@ public class MovementSource : MonoBehaviour {
 			float X = GameManagerSource.startingTileX + GameManagerSource.snapX * destCol;
 		    float Y = GameManagerSource.startingTileY - GameManagerSource.snapY * destRow ;
 
-			GameObject templateBullet = new GameObject();
+			GameObject templateBullet = null;
 			if(Board.currentOrder == 200){
 				templateBullet = fireballPrefab;
 			} else if(Board.currentOrder == 201){
@@ -842,7 +842,7 @@ public class MovementSource : MonoBehaviour {
 				haulSwitchPosition(destPoint, destPoint2);
 			}
 
-			enemyHauledDuration = totalStepTemp * moveSpeed;
+			enemyHauledDuration = totalStepTemp * 0.25f;
 		}
 
 		// moveSpeed keeps the hauled duration for this action only; enemyHauledDuration is reset
