@@ -28,6 +28,7 @@ public class EndGameButton : MonoBehaviour {
 	SpriteRenderer childRend;
 
 	bool isPressed;
+	bool isClosing;
 	
 	void Start () {
 		child = gameObject.transform.GetChild(0).gameObject;
@@ -80,7 +81,9 @@ public class EndGameButton : MonoBehaviour {
 	}
 
 	void closeGate () {
-		if (gatePrefab){
+		// One gate a button: a click while it drops changes only the sprite.
+		if (gatePrefab && !isClosing){
+			isClosing = true;
 			BackButtonSource.hideSettingText("Success1");
 			BackButtonSource.hideSettingText("Success2");
 			BackButtonSource.hideSettingText("Stage");

@@ -15,6 +15,7 @@ public class MainMenuButton : MonoBehaviour {
 	private Color opaque;
 	private GameObject settingBtn;
 	private ButtonSettingSource sbSource;
+	private bool isSelected;
 
 	void Start () {
 		aSource = gameObject.GetComponent<AudioSource> ();
@@ -56,14 +57,16 @@ public class MainMenuButton : MonoBehaviour {
 	}
 
 	void mainMenuSelected () {
-		// Touches are ignored while the settings panel or the quit dialog is open.
+		// Touches are ignored while the settings panel or the quit dialog is open, and once the
+		// gate is dropping.
 		if (sbSource && sbSource.isShowing ()) {
 			return;
 		}
 			
-		if (MainMenuManager.isDialogueShowing) {
+		if (MainMenuManager.isDialogueShowing || isSelected) {
 			return;
 		}
+		isSelected = true;
 
 		aSource.Play ();
 		GameObject transitionGate = Instantiate (gatePrefab, new Vector3 (-0.6f, 25f, 0f), Quaternion.identity) as GameObject;

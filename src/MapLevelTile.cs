@@ -27,6 +27,7 @@ public class MapLevelTile : MonoBehaviour {
 	private GameObject mainCam;
 	private GameObject settingBtn;
 	private ButtonSettingSource sbSource;
+	private bool isSelected;
 
 	// Use this for initialization
 	void Start () {
@@ -50,9 +51,11 @@ public class MapLevelTile : MonoBehaviour {
 	}
 
 	void levelTileSelected () {
-		if (sbSource && sbSource.isShowing ()) {
+		// Once the gate is dropping, further taps on the tile are ignored.
+		if ((sbSource && sbSource.isShowing ()) || isSelected) {
 			return;
 		}
+		isSelected = true;
 
 		mySound.Play ();
 		// Gate starts 24 units above the camera and ends 0.79 below its centre, covering the
