@@ -39,6 +39,10 @@ public class EnemyBombSource : enemySource {
 
 			hurt("Player");
 			hurt("Enemy");
+			for(int i = 0; i < dir.Length; i++)
+			{
+				createExplotionEffect(i);
+			}
 
 			// The tag is changed before destruction so that searches this frame no longer find it
 			// as an enemy.
@@ -132,8 +136,6 @@ public class EnemyBombSource : enemySource {
 				{
 					y = 0;
 				}
-				// The effects are spawned once per target for every direction.
-				createExplotionEffect(i);
 				if(targetHero.row == x && targetHero.col == y)
 				{
 					Debug.Log(tagTarget + " terkena bom");

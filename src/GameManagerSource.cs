@@ -130,7 +130,9 @@ public class GameManagerSource : MonoBehaviour {
 			gate.gameObject.Tween ("gateOpen", gate.transform.position, toValue, duration, TweenScaleFunctions.Linear, t => {
 							gate.transform.position = t.CurrentValue;
 					}, t => {
-						stgText.enabled = true;
+						if (stgText) {
+							stgText.enabled = true;
+						}
 						Destroy(gate);
 					});
 		}

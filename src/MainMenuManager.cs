@@ -124,12 +124,12 @@ public class MainMenuManager : MonoBehaviour {
 				showEndText ("Quit no");
 			});
 
-			Vector3 inPauseStartPos = new Vector3 (-0.6f, 12f);
-			// Slot 0 (y 0) is the yes button, slot 1 (y -1.86) the no button.
+			Vector3 inPauseStartPos = new Vector3 (-0.6f, mainCam.transform.position.y + 12f);
+			// Slot 0 (y 0) is the yes button, slot 1 (y -1.86) the no button, from the camera height.
 			float[] positionY = new float[2] { 0f, -1.86f }; 
 			for (int i = 0; i < 2; i++) {
 				GameObject button = Instantiate (bsSource.inPauseButton, inPauseStartPos, Quaternion.identity) as GameObject;
-				Vector3 inPauseEndPos = new Vector3 (-0.6f, positionY[i]);
+				Vector3 inPauseEndPos = new Vector3 (-0.6f, mainCam.transform.position.y + positionY[i]);
 
 				InPauseButtonSource ipSource = button.GetComponent<InPauseButtonSource> ();
 				if (i == 0) {

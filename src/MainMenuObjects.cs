@@ -37,10 +37,13 @@ public class MainMenuObjects : MonoBehaviour {
 			childRend.color = finalEffectColor;
 		} else {
 			Color finalEffectColor = new Color (red, green, blue, 0f);
-			// ID in the key keeps each object's fade tween separate.
+			// ID in the key keeps each object's fade tween separate; a fade still running when the
+			// object darkens again leaves the dark overlay as it is.
 			child.Tween ("objectEffect_"+ID, childRend.color, finalEffectColor, .5f, TweenScaleFunctions.Linear, 
 			(t)=>{
-				childRend.color = t.CurrentValue;
+				if (!darkened) {
+					childRend.color = t.CurrentValue;
+				}
 			}, (t) => {
 			});
 		}

@@ -86,10 +86,11 @@ public class actionButtonSource : MonoBehaviour {
         }
         
         // Tapping the already selected type only removes the markers and leaves the sprites as
-        // they are.
+        // they are; the buttons were all un-pressed before this call.
         if (lastSelectedType == type)
         {
             plSource.destroyMarker();
+            aButtonIsPressed = false;
             return;
         }
 
