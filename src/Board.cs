@@ -655,7 +655,7 @@ public class Board : MonoBehaviour {
 				moves.Add(move);
 				break;
 			}else  if(actionType == Board.ACTION_TELEPORT && currentOrder == Board.ORDER_ENEMY){
-				Vector2 telepA = new Vector2((float)c1, (float)r1);
+				Vector2 telepA = new Vector2(c1, r1);
 				Vector2 telepB = findOtherTeleporter(telepA, Board.TYPE_TELEPORTER_BLUE, tiles);
 				r1 = telepB.y;
 				c1 = telepB.x;
@@ -935,7 +935,7 @@ public class Board : MonoBehaviour {
 						newDict.Add("action", new int[]{ACTION_TELEPORT, 0});
 						
 						// The unit lands on the other blue pad, in line with this one or not.
-						Vector2 telepA = new Vector2((float)c2, (float)r2);
+						Vector2 telepA = new Vector2(c2, r2);
 						Vector2 telepB = findOtherTeleporter(telepA, Board.TYPE_TELEPORTER_BLUE, tiles);
 						r1 = telepB.y;
 						c1 = telepB.x;
@@ -1057,7 +1057,7 @@ public class Board : MonoBehaviour {
 							}else{
 								if(tileSpecialType == Tile.SPECIAL_DEFLECTOR){
 									int deflectorId = tileName.ob;
-									Vector2 deflector = new Vector2((float)tileName.col, (float)tileName.row);
+									Vector2 deflector = new Vector2(tileName.col, tileName.row);
 									// A deflector makes this call re-run as a custom-target move
 									// of the deflector toward dest. Its steps are woven into the
 									// fireball steps one per step below, and any left over are
@@ -1097,7 +1097,7 @@ public class Board : MonoBehaviour {
 							}else{
 								if(tileSpecialType == Tile.SPECIAL_DEFLECTOR){
 									int deflectorId = tileName.ob;
-									Vector2 deflector = new Vector2((float)tileName.col, (float)tileName.row);
+									Vector2 deflector = new Vector2(tileName.col, tileName.row);
 									removeDeflectorFx = applyMove(tiles, 0, deflector, dest, deflectorId);
 									isFireballDeflected = true;
 									moveRowDir *= -1;
@@ -1132,7 +1132,7 @@ public class Board : MonoBehaviour {
 				}else{
 					if(tileSpecialType == Tile.SPECIAL_DEFLECTOR){
 						int deflectorId = tileName.ob;
-						Vector2 deflector = new Vector2((float)tileName.col, (float)tileName.row);
+						Vector2 deflector = new Vector2(tileName.col, tileName.row);
 						removeDeflectorFx = applyMove(tiles, 0, deflector, dest, deflectorId);
 						isFireballDeflected = true;
 						moveRowDir *= -1;
@@ -1332,14 +1332,14 @@ public class Board : MonoBehaviour {
 				Dictionary<string, int[]> haul1Final = haul1[i_haul1][0];
 				int r2_haul1 = haul1Final["to"][0];
 				int c2_haul1 = haul1Final["to"][1];
-				Vector2 dest_haul1 = new Vector2((float)c2_haul1, (float)r2_haul1);
-				Vector2 src_haul1 = new Vector2((float)src.x, (float)src.y);
+				Vector2 dest_haul1 = new Vector2(c2_haul1, r2_haul1);
+				Vector2 src_haul1 = new Vector2(src.x, src.y);
 				List<List<Dictionary<string, int[]>>> haul2 = applyMove(tiles, Board.ACTION_HAUL_SPECIAL_2, dest_haul1, src_haul1);
 				List<List<Dictionary<string, int[]>>> movePull = new List<List<Dictionary<string, int[]>>>();
 				movePull.AddRange(haul1.ToArray());
 				if(haul1Final.ContainsKey("grabbedID")){
 					enemyHaul3ID = haul1Final["grabbedID"][0];
-					Vector2 getXY = new Vector2((float)c2_haul1, (float)r2_haul1);
+					Vector2 getXY = new Vector2(c2_haul1, r2_haul1);
 					List<Tile> possibleMovement = getMovementList(tiles, ACTION_MOVE, getXY);
 					Tile destTile = tiles[(int)getXY.y][(int)getXY.x];
 					string grabbedSpecialType = destTile.enemySpecialType;

@@ -51,13 +51,13 @@ public class ButtonSettingSource : MonoBehaviour {
 		if(type == settingType.worldMap){
 			blackPos = new Vector3(-.27f, mainCam.transform.position.y);
 		}
-		blackBG = Instantiate(blackBack, blackPos, Quaternion.identity) as GameObject;
+		blackBG = Instantiate(blackBack, blackPos, Quaternion.identity);
 
 		Vector3 settingPos = new Vector3(-6f, 10.13f);
 		if(type == settingType.worldMap){
 			settingPos = new Vector3(-6f, mainCam.transform.position.y +9.83f);
 		}
-		GameObject backButtons = Instantiate(backButton, settingPos, Quaternion.identity) as GameObject;
+		GameObject backButtons = Instantiate(backButton, settingPos, Quaternion.identity);
 		BackButtonSource backBtnSrc = backButtons.GetComponent<BackButtonSource>();
 		backBtnSrc.setBtnSetting(this);
 
@@ -130,7 +130,7 @@ public class ButtonSettingSource : MonoBehaviour {
 		}
 
 		// Start position sits above the view so the board slides down into place.
-		GameObject board = Instantiate(settingBoard, firstPosBoard, Quaternion.identity) as GameObject;
+		GameObject board = Instantiate(settingBoard, firstPosBoard, Quaternion.identity);
 
 		board.transform.localScale = firstScaleBoard;
 
@@ -150,7 +150,7 @@ public class ButtonSettingSource : MonoBehaviour {
 		});
 
 		for(int i = 0 ; i < numberOfButtons ; i++){
-			GameObject button = Instantiate(inPauseButton, firstPosButton, Quaternion.identity) as GameObject;
+			GameObject button = Instantiate(inPauseButton, firstPosButton, Quaternion.identity);
 			Vector3 endPosButtonTween = new Vector3(endPosButtonX, endPosButton[i]);
 
 			InPauseButtonSource pScript = button.GetComponent<InPauseButtonSource>();

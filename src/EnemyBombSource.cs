@@ -46,8 +46,8 @@ public class EnemyBombSource : enemySource {
 
 			// The tag is changed before destruction so that searches this frame no longer find it
 			// as an enemy.
-			base.gameObject.tag = "enemyBomb";
-			Object.Destroy(gameObject);
+			gameObject.tag = "enemyBomb";
+			Destroy(gameObject);
 
 			// Type 14 marks a trap cell: instead of leaving a cracked floor, the trap there is
 			// triggered as if something were standing on it.

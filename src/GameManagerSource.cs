@@ -951,7 +951,7 @@ public class GameManagerSource : MonoBehaviour {
 			stgText.enabled = false;
 		}
 
-		endBoard = (GameObject)Instantiate (settingBoard, new Vector3 (3.7f, 30, 0), Quaternion.identity);
+		endBoard = Instantiate (settingBoard, new Vector3 (3.7f, 30, 0), Quaternion.identity);
 		Vector3 toValue = new Vector3 (3.8f, 8f, 0);
 		float duration = 0.8f;
 

@@ -214,28 +214,28 @@ public class InPauseButtonSource : MonoBehaviour {
     private void quitYes(){
         // With no gate prefab assigned, the button does nothing at all: no scene change and no
         // quit.
-        if ((bool)gatePrefab){
+        if (gatePrefab){
             showGate("quitYes", gatePrefab);
         }
     }
 
     private void toMainMenu()
     {
-        if ((bool)gatePrefab){
+        if (gatePrefab){
             showGate("mainMenu", gatePrefab);
         }
     }
 
     private void toLevelSelect()
     {   
-        if ((bool)gatePrefab){
+        if (gatePrefab){
             showGate("quit", gatePrefab);
         }
     }
 
     private void restartLevel()
     {   
-        if ((bool)gatePrefab){
+        if (gatePrefab){
             showGate("restart", gatePrefab);
         }
     }
@@ -264,7 +264,7 @@ public class InPauseButtonSource : MonoBehaviour {
         }
 
         AudioSource gateSound = gate.GetComponent<AudioSource>();
-        if ((bool)gateSound){
+        if (gateSound){
             gateSound.mute = GameManagerSource.isSoundMute;
             gateSound.Play();
         }

@@ -69,7 +69,7 @@ public class MainMenuButton : MonoBehaviour {
 		isSelected = true;
 
 		aSource.Play ();
-		GameObject transitionGate = Instantiate (gatePrefab, new Vector3 (-0.6f, 25f, 0f), Quaternion.identity) as GameObject;
+		GameObject transitionGate = Instantiate (gatePrefab, new Vector3 (-0.6f, 25f, 0f), Quaternion.identity);
 		AudioSource gateSource = transitionGate.GetComponent<AudioSource> ();
 		if (!GameManagerSource.isSoundMute) {
 			gateSource.Play ();

@@ -111,7 +111,7 @@ public class MainMenuManager : MonoBehaviour {
 			Vector3 scaleWanted = new Vector3 (1, 1);	
 			float moveDur = .5f;
 
-			GameObject board = Instantiate (bsSource.settingBoard, settingBoardPos, Quaternion.identity) as GameObject;
+			GameObject board = Instantiate (bsSource.settingBoard, settingBoardPos, Quaternion.identity);
 			board.transform.localScale = scaleWanted;
 
 			board.Tween ("settingBoard", board.transform.position, destinationSettingBoardPos, moveDur, TweenScaleFunctions.Linear,
@@ -128,7 +128,7 @@ public class MainMenuManager : MonoBehaviour {
 			// Slot 0 (y 0) is the yes button, slot 1 (y -1.86) the no button, from the camera height.
 			float[] positionY = new float[2] { 0f, -1.86f }; 
 			for (int i = 0; i < 2; i++) {
-				GameObject button = Instantiate (bsSource.inPauseButton, inPauseStartPos, Quaternion.identity) as GameObject;
+				GameObject button = Instantiate (bsSource.inPauseButton, inPauseStartPos, Quaternion.identity);
 				Vector3 inPauseEndPos = new Vector3 (-0.6f, mainCam.transform.position.y + positionY[i]);
 
 				InPauseButtonSource ipSource = button.GetComponent<InPauseButtonSource> ();

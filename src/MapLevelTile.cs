@@ -60,7 +60,7 @@ public class MapLevelTile : MonoBehaviour {
 		mySound.Play ();
 		// Gate starts 24 units above the camera and ends 0.79 below its centre, covering the
 		// current view.
-		GameObject transitionGate = Instantiate (gatePrefab, new Vector3 (0f, mainCam.transform.position.y + 24f, 0f), Quaternion.identity) as GameObject;
+		GameObject transitionGate = Instantiate (gatePrefab, new Vector3 (0f, mainCam.transform.position.y + 24f, 0f), Quaternion.identity);
 		Vector3 destinationPos = new Vector3 (0f, mainCam.transform.position.y - .79f, 0f);
 		transitionGate.Tween ("transition", transitionGate.transform.position, destinationPos, .5f, TweenScaleFunctions.Linear,
 		(t) => {

@@ -446,7 +446,7 @@ public class MovementSource : MonoBehaviour {
 			// The quake effect spawns only once per activation: the flag is cleared and the
 			// countdown set back to 3 here.
 			if(objSource.isQuakeActive){
-				quakeInstance = Instantiate(objSource.quakePrefab, new Vector3(X, Y), Quaternion.identity) as GameObject;
+				quakeInstance = Instantiate(objSource.quakePrefab, new Vector3(X, Y), Quaternion.identity);
 				AudioSource quakeAudio = quakeInstance.GetComponent<AudioSource>();
 				if(quakeAudio != null){
 					quakeAudio.mute = GameManagerSource.isSoundMute;
@@ -511,7 +511,7 @@ public class MovementSource : MonoBehaviour {
 					}
 					templateHandLine = pullerArmSidePrefab;
 				}
-				GameObject hauledEffect = Instantiate(templateHandLine, dest, Quaternion.identity) as GameObject;
+				GameObject hauledEffect = Instantiate(templateHandLine, dest, Quaternion.identity);
 				if(Board.currentOrder == 200){
 					Quaternion newRotTemp = new Quaternion();
 					if(blastDir == 2){
@@ -553,7 +553,7 @@ public class MovementSource : MonoBehaviour {
 			}
 			float X = GameManagerSource.startingTileX + GameManagerSource.snapX * destCol;
 		    float Y = GameManagerSource.startingTileY - GameManagerSource.snapY * destRow ;
-			GameObject objEffect = Instantiate(templateHand, new Vector3(X, Y), Quaternion.identity) as GameObject;
+			GameObject objEffect = Instantiate(templateHand, new Vector3(X, Y), Quaternion.identity);
 			HeroSource objSourceEffect = objEffect.GetComponent<HeroSource>();
 			objSourceEffect.objID = 101;
 			SpriteRenderer newObjSprite = objEffect.GetComponent<SpriteRenderer>();
@@ -563,9 +563,9 @@ public class MovementSource : MonoBehaviour {
 				//efek untuk yg roda
 				GameObject hauledOrigin = null;
 				if(blastDir == 2){
-					hauledOrigin = Instantiate(haulOriginDownPrefab, new Vector3(X, Y), Quaternion.identity) as GameObject;
+					hauledOrigin = Instantiate(haulOriginDownPrefab, new Vector3(X, Y), Quaternion.identity);
 				} else {
-					hauledOrigin = Instantiate(haulOriginPrefab, new Vector3(X, Y), Quaternion.identity) as GameObject;
+					hauledOrigin = Instantiate(haulOriginPrefab, new Vector3(X, Y), Quaternion.identity);
 				}
 				SpriteRenderer arrowOriginSprite = hauledOrigin.GetComponent<SpriteRenderer>();
 
@@ -632,7 +632,7 @@ public class MovementSource : MonoBehaviour {
 			}
 
 
-			GameObject objEffect = Instantiate(templateBullet, new Vector3(X, Y), Quaternion.identity) as GameObject;
+			GameObject objEffect = Instantiate(templateBullet, new Vector3(X, Y), Quaternion.identity);
 			FireballSource objSourceEffect = objEffect.GetComponent<FireballSource>();
 			objSourceEffect.objID = 100;
 		}
@@ -727,7 +727,7 @@ public class MovementSource : MonoBehaviour {
 
 		float bombX = GameManagerSource.startingTileX + GameManagerSource.snapX * destCol;
 	    float bombY = GameManagerSource.startingTileY - GameManagerSource.snapY * destRow ;
-		GameObject eBomb = Instantiate(enemyBombPrefab, new Vector3(bombX, bombY), Quaternion.identity) as GameObject;
+		GameObject eBomb = Instantiate(enemyBombPrefab, new Vector3(bombX, bombY), Quaternion.identity);
 		EnemyBombSource bombSource = eBomb.GetComponent<EnemyBombSource>();
 		bombSource.bombCountDown = 3;
 		// Bomb IDs start at 301 and increase by one per bomb created by this component, keeping
@@ -1015,7 +1015,7 @@ public class MovementSource : MonoBehaviour {
 				switch (curAction){
 					case 0:
 						objSource.spineAnimation.state.SetAnimation(0, "Strike_Move" , false).TimeScale = 0.4f;
-						GameObject temporary = Instantiate(dashPrefab, objToMove.transform.position, Quaternion.identity) as GameObject;
+						GameObject temporary = Instantiate(dashPrefab, objToMove.transform.position, Quaternion.identity);
 						SpriteRenderer tempRenderer = temporary.GetComponent<SpriteRenderer>();
 						tempRenderer.flipX = objSource.spineAnimation.skeleton.FlipX;
 						break;
@@ -1217,7 +1217,7 @@ public class MovementSource : MonoBehaviour {
 			rotateZ = 90f;
 		} 
 
-		GameObject strikeExplosion = Instantiate(strikeAnimation, strikeDest, Quaternion.identity) as GameObject;
+		GameObject strikeExplosion = Instantiate(strikeAnimation, strikeDest, Quaternion.identity);
 		SpriteRenderer strikeRend = strikeExplosion.GetComponent<SpriteRenderer>();
 		AudioSource strikeAudio = strikeExplosion.GetComponent<AudioSource>();
 		if(strikeAudio != null){

@@ -15,7 +15,7 @@ public class TheEndButton : MonoBehaviour {
 	void endButtonSelected () {
 		// The gate starts 23 units up and ends at y -1.5, where it covers the screen before the
 		// load.
-		GameObject gate = Instantiate (gatePrefab, new Vector3 (0f, 23f, 0f), Quaternion.identity) as GameObject;
+		GameObject gate = Instantiate (gatePrefab, new Vector3 (0f, 23f, 0f), Quaternion.identity);
 		Vector3 destinationPos = new Vector3 (0f, -1.5f, 0f);
 
 		gate.Tween ("endGate", gate.transform.position, destinationPos, .5f, TweenScaleFunctions.Linear,

@@ -51,7 +51,7 @@ public class WorldmapManager : MonoBehaviour {
 		Vector3 destinationSettingBoardPos = new Vector3 (-0.5f, mainCam.transform.position.y + 4f);
 		float moveDur = .5f;
 
-		GameObject board = Instantiate (bsSource.settingBoard, settingBoardPos, Quaternion.identity) as GameObject;
+		GameObject board = Instantiate (bsSource.settingBoard, settingBoardPos, Quaternion.identity);
 		board.Tween ("settingBoard", board.transform.position, destinationSettingBoardPos, moveDur, TweenScaleFunctions.Linear,
 		(t) => {
 			board.transform.position = t.CurrentValue;
@@ -65,7 +65,7 @@ public class WorldmapManager : MonoBehaviour {
 		// Slot 0 (y 0) is the yes button, slot 1 (y -1.86) the no button.
 		float[] positionY = new float[2] { 0f, -1.86f };
 		for (int i = 0; i < 2; i++) {
-			GameObject button = Instantiate (bsSource.inPauseButton, inPauseStartPos, Quaternion.identity) as GameObject;
+			GameObject button = Instantiate (bsSource.inPauseButton, inPauseStartPos, Quaternion.identity);
 			Vector3 inPauseEndPos = new Vector3 (-0.6f, positionY[i]);
 
 			InPauseButtonSource ipSource = button.GetComponent<InPauseButtonSource> ();
