@@ -29,7 +29,8 @@ public class ArrowButtonSource : TileSource {
 	}
 
     /// <summary>
-    /// Wraps 3 back to 0. The tile type becomes dir + 4, so arrow tiles take types 4 to 7.
+    /// Wraps 3 back to 0. The tile type becomes TYPE_ARROW_RIGHT + dir, so arrow tiles take the four
+    /// arrow types, right, down, left and up.
     /// </summary>
     void changeDir(){
         if (spritesList.Length > 0){
@@ -44,7 +45,7 @@ public class ArrowButtonSource : TileSource {
             }
 
             sRend.sprite = spritesList[dir];
-            tileType = dir + 4;
+            tileType = Board.TYPE_ARROW_RIGHT + dir;
 
             if (child == null){
                 child = this.gameObject.transform.GetChild(0).gameObject;

@@ -226,7 +226,7 @@ public class Board : MonoBehaviour {
 	/// is the full board of 10. With eActions, a move uses moveRange and any other action uses
 	/// attackRange. isTeleporter is set here as a side effect that applyMove later reads for holes.
 	/// </summary>
-	public static List<Tile> getMoveList(Tile[][] tiles, float row, float col, EnemyActions eActions = null, int actionType = -1){
+	public static List<Tile> getMoveList(Tile[][] tiles, float row, float col, EnemyActions eActions = null, int actionType = ACTION_NOTHING){
 		int mRange = 10, aRange = 0, moveRange = 0;
 		if(eActions != null){
 			mRange = eActions.moveRange;
@@ -350,7 +350,7 @@ public class Board : MonoBehaviour {
 		
 		if(i < tilesToMove-1){
 			
-			newDict.Add("action", new int[]{ 0, 0 });
+			newDict.Add("action", new int[]{ ACTION_MOVE, 0 });
 		}else{
 			
 			newDict.Add("originPos", new int[]{(int)dest.y, (int)dest.x });
@@ -429,7 +429,7 @@ public class Board : MonoBehaviour {
 		float totalMoveRow = dest.y - src.y;
 		float totalMoveCol = dest.x - src.x;
 		
-		int moveRowDir = 0, moveColDir = 0;
+		int moveRowDir = MOVE_NONE, moveColDir = MOVE_NONE;
 		float moveLength = 0;
 		if(totalMoveRow < 0){
 			moveRowDir = MOVE_UP;
@@ -706,7 +706,7 @@ public class Board : MonoBehaviour {
 									playerTarget = enemyObjectId;
 								}
 								if(tileOB == playerTarget){
-									newDict.Add("action", new int[]{0, 0});
+									newDict.Add("action", new int[]{ACTION_MOVE, 0});
 									haulHand3_switch = true;
 								}else{
 									newDict.Add("action", new int[]{ACTION_STRIKE, 0});
@@ -730,7 +730,7 @@ public class Board : MonoBehaviour {
 					case Board.TYPE_SPIKE_WALL_RIGHT:
 						// A unit pushed against the spiked face of a spike wall dies at once.
 						// Setting i past moveLength ends the loop.
-						if(justAttacked && moveColDir == -1){
+						if(justAttacked && moveColDir == MOVE_LEFT){
 							newDict.Add("action", new int[]{ACTION_INSTANT_KILL, 0});
 							i = (int)moveLength + 1;
 							break;
@@ -743,13 +743,13 @@ public class Board : MonoBehaviour {
 								actionType = ACTION_STRIKE;
 								targetId = tileName.ob;
 							}else{
-								newDict.Add("action", new int[]{ 0, 0 });
+								newDict.Add("action", new int[]{ ACTION_MOVE, 0 });
 								haulHand3_switch = true;
 							}
 						}
 						break;
 					case Board.TYPE_SPIKE_WALL_LEFT:
-						if(justAttacked && moveColDir == 1){
+						if(justAttacked && moveColDir == MOVE_RIGHT){
 							newDict.Add("action", new int[]{ACTION_INSTANT_KILL, 0});
 							i = (int)moveLength + 1;
 							break;
@@ -762,13 +762,13 @@ public class Board : MonoBehaviour {
 								actionType = ACTION_STRIKE;
 								targetId = tileName.ob;
 							}else{
-								newDict.Add("action", new int[]{ 0, 0 });
+								newDict.Add("action", new int[]{ ACTION_MOVE, 0 });
 								haulHand3_switch = true;
 							}
 						}
 						break;
 					case Board.TYPE_SPIKE_WALL_FRONT:
-						if(justAttacked && moveRowDir == -1){
+						if(justAttacked && moveRowDir == MOVE_UP){
 							newDict.Add("action", new int[]{ACTION_INSTANT_KILL, 0});
 							i = (int)moveLength + 1;
 							break;
@@ -781,13 +781,13 @@ public class Board : MonoBehaviour {
 								actionType = ACTION_STRIKE;
 								targetId = tileName.ob;
 							}else{
-								newDict.Add("action", new int[]{ 0, 0 });
+								newDict.Add("action", new int[]{ ACTION_MOVE, 0 });
 								haulHand3_switch = true;
 							}
 						}
 						break;
 					case Board.TYPE_SPIKE_WALL_BACK:
-						if(justAttacked && moveRowDir == 1){
+						if(justAttacked && moveRowDir == MOVE_DOWN){
 							newDict.Add("action", new int[]{ACTION_INSTANT_KILL, 0});
 							i = (int)moveLength + 1;
 							break;
@@ -800,7 +800,7 @@ public class Board : MonoBehaviour {
 								actionType = ACTION_STRIKE;
 								targetId = tileName.ob;
 							}else{
-								newDict.Add("action", new int[]{ 0, 0 });
+								newDict.Add("action", new int[]{ ACTION_MOVE, 0 });
 								haulHand3_switch = true;
 							}
 						}
@@ -815,16 +815,16 @@ public class Board : MonoBehaviour {
 								actionType = ACTION_STRIKE;
 								targetId = tileName.ob;
 							}else{
-								newDict.Add("action", new int[]{0, 0});
+								newDict.Add("action", new int[]{ACTION_MOVE, 0});
 								haulHand3_switch = true;
 								Debug.Log("haulHand3 switch jadi = "+ haulHand3_switch);
 							}
 						}
 						// An arrow tile turns the path. The counter is shifted back by one tile
 						// because the shared step at the end of the loop moves it forward again.
-						if(moveRowDir != -1){
-							moveRowDir = -1;
-							moveColDir = 0;
+						if(moveRowDir != MOVE_UP){
+							moveRowDir = MOVE_UP;
+							moveColDir = MOVE_NONE;
 							r1++;
 							c1 = c2;
 						}
@@ -839,14 +839,14 @@ public class Board : MonoBehaviour {
 								actionType = ACTION_STRIKE;
 								targetId = tileName.ob;
 							}else{
-								newDict.Add("action", new int[]{0, 0});
+								newDict.Add("action", new int[]{ACTION_MOVE, 0});
 								haulHand3_switch = true;
 								Debug.Log("haulHand3 switch jadi = "+ haulHand3_switch);
 							}
 						}
-						if(moveColDir != 1){
-							moveRowDir = 0;
-							moveColDir = 1;
+						if(moveColDir != MOVE_RIGHT){
+							moveRowDir = MOVE_NONE;
+							moveColDir = MOVE_RIGHT;
 							r1 = r2;
 							c1--;
 						}
@@ -861,14 +861,14 @@ public class Board : MonoBehaviour {
 								actionType = ACTION_STRIKE;
 								targetId = tileName.ob;
 							}else{
-								newDict.Add("action", new int[]{0, 0});
+								newDict.Add("action", new int[]{ACTION_MOVE, 0});
 								haulHand3_switch = true;
 								Debug.Log("haulHand3 switch jadi = "+ haulHand3_switch);
 							}
 						}
-						if(moveRowDir != 1){
-							moveRowDir = 1;
-							moveColDir = 0;
+						if(moveRowDir != MOVE_DOWN){
+							moveRowDir = MOVE_DOWN;
+							moveColDir = MOVE_NONE;
 							r1--;
 							c1 = c2;
 						}
@@ -883,21 +883,21 @@ public class Board : MonoBehaviour {
 								actionType = ACTION_STRIKE;
 								targetId = tileName.ob;
 							}else{
-								newDict.Add("action", new int[]{0, 0});
+								newDict.Add("action", new int[]{ACTION_MOVE, 0});
 								haulHand3_switch = true;
 								Debug.Log("haulHand3 switch jadi = "+ haulHand3_switch);
 							}
 						}
-						if(moveColDir != -1){
-							moveRowDir = 0;
-							moveColDir = -1;
+						if(moveColDir != MOVE_LEFT){
+							moveRowDir = MOVE_NONE;
+							moveColDir = MOVE_LEFT;
 							r1 = r2;
 							c1++;
 						}
 						break;
 					case Board.TYPE_FLOOR_HOLE:
 						if(isGrappling || isFlying || isTeleporter){
-							newDict.Add("action", new int[]{0, 0});
+							newDict.Add("action", new int[]{ACTION_MOVE, 0});
 						}else{
 							if(isCustomTarget){
 								haulHand3_fall = true;
@@ -917,14 +917,14 @@ public class Board : MonoBehaviour {
 							if(!isFlying){
 								newDict.Add("action", new int[]{ACTION_HURT, 0});
 							}else{
-								newDict.Add("action", new int[]{0, 0});
+								newDict.Add("action", new int[]{ACTION_MOVE, 0});
 							}
 						}else{
-							newDict.Add("action", new int[]{0, 0});
+							newDict.Add("action", new int[]{ACTION_MOVE, 0});
 						}
 						break;
 					case Board.TYPE_WALL: case Board.TYPE_ENEMY_BOMB:
-						newDict.Add("action", new int[]{0, 0});
+						newDict.Add("action", new int[]{ACTION_MOVE, 0});
 						// A wall or bomb tile ends the move on the tile before it, which is logged
 						// as a step that goes nowhere.
 						r2 = r1_i;
@@ -959,7 +959,7 @@ public class Board : MonoBehaviour {
 						if(isGrappling){
 							newDict.Add("action", new int[]{ACTION_END_GRAPLING, 0});
 						}else{
-							newDict.Add("action", new int[]{0, 0});
+							newDict.Add("action", new int[]{ACTION_MOVE, 0});
 							r2 = r1_i;
 							c2 = c1_i;
 						}
@@ -1003,7 +1003,7 @@ public class Board : MonoBehaviour {
 					strikedTarget.Add("from", new int[]{r2, c2});
 					strikedTarget.Add("to", new int[]{r2, c2});
 					bool pullTarget = false;
-					if(tileType == Board.TYPE_SPIKE_WALL_RIGHT && moveColDir == -1 || tileType == Board.TYPE_SPIKE_WALL_LEFT && moveColDir == 1 || tileType == Board.TYPE_SPIKE_WALL_BACK && moveRowDir == 1 || tileType == Board.TYPE_SPIKE_WALL_FRONT && moveRowDir == -1){
+					if(tileType == Board.TYPE_SPIKE_WALL_RIGHT && moveColDir == MOVE_LEFT || tileType == Board.TYPE_SPIKE_WALL_LEFT && moveColDir == MOVE_RIGHT || tileType == Board.TYPE_SPIKE_WALL_BACK && moveRowDir == MOVE_DOWN || tileType == Board.TYPE_SPIKE_WALL_FRONT && moveRowDir == MOVE_UP){
 						pullTarget = true;
 					}
 					if(pullTarget){
@@ -1027,7 +1027,7 @@ public class Board : MonoBehaviour {
 				// stepped back and moveLength is raised by one so that the fireball then walks
 				// every tile from the source.
 				if(i == 0){
-					newDict.Add("action", new int[]{8, 0});
+					newDict.Add("action", new int[]{ACTION_PLAYER_ANIMATE_BLAST, 0});
 					targetId = Board.ID_FIREBALL;
 					if(c1 < c2){
 						newDict.Add("blastDirection", new int[]{1, 0});
@@ -1041,7 +1041,7 @@ public class Board : MonoBehaviour {
 					moveLength++;
 				}else if(i < moveLength-1){
 					if(tileType == Board.TYPE_WALL){
-						newDict.Add("action", new int[]{ 10, 0 });
+						newDict.Add("action", new int[]{ ACTION_FIREBALL_DISAPPEAR, 0 });
 						i = (int)moveLength-1;
 					}else{
 						if(tileType == Board.TYPE_SPIKE_WALL_BACK || tileType == Board.TYPE_SPIKE_WALL_FRONT || tileType == Board.TYPE_SPIKE_WALL_LEFT || tileType == Board.TYPE_SPIKE_WALL_RIGHT){
@@ -1053,7 +1053,7 @@ public class Board : MonoBehaviour {
 									c2++;
 								}
 							}else if(tileOB == 0){
-								newDict.Add("action", new int[]{0, 0});
+								newDict.Add("action", new int[]{ACTION_MOVE, 0});
 							}else{
 								if(tileSpecialType == Tile.SPECIAL_DEFLECTOR){
 									int deflectorId = tileName.ob;
@@ -1062,7 +1062,7 @@ public class Board : MonoBehaviour {
 									// of the deflector toward dest. Its steps are woven into the
 									// fireball steps one per step below, and any left over are
 									// added after the last step.
-									removeDeflectorFx = applyMove(tiles, 0, deflector, dest, deflectorId);
+									removeDeflectorFx = applyMove(tiles, ACTION_MOVE, deflector, dest, deflectorId);
 									isFireballDeflected = true;
 									// Reversing the direction sends the fireball back. i is set so
 									// the remaining steps count the tiles it travels back toward
@@ -1073,7 +1073,7 @@ public class Board : MonoBehaviour {
 									c2 = c1_i + moveColDir;
 									i = (int)moveLength - i + 1;
 									if(i < moveLength-1){
-										newDict.Add("action", new int[]{0, 0});
+										newDict.Add("action", new int[]{ACTION_MOVE, 0});
 									}else{
 										if(isFireballDeflected){
 											r2=r1_i;
@@ -1084,7 +1084,7 @@ public class Board : MonoBehaviour {
 										}
 									}
 								}else{
-									newDict.Add("action", new int[]{9, 0}); //animasi hit
+									newDict.Add("action", new int[]{ACTION_FIREBALL_HIT_ENEMY, 0}); //animasi hit
 									targetId = tileName.ob;
 									justAttacked = true;
 									actionType = ACTION_MOVE;
@@ -1093,12 +1093,12 @@ public class Board : MonoBehaviour {
 							}
 						}else{ //ini buat tipe padet, bukan spike.
 							if(tileOB == 0){
-								newDict.Add("action", new int[]{0, 0});
+								newDict.Add("action", new int[]{ACTION_MOVE, 0});
 							}else{
 								if(tileSpecialType == Tile.SPECIAL_DEFLECTOR){
 									int deflectorId = tileName.ob;
 									Vector2 deflector = new Vector2(tileName.col, tileName.row);
-									removeDeflectorFx = applyMove(tiles, 0, deflector, dest, deflectorId);
+									removeDeflectorFx = applyMove(tiles, ACTION_MOVE, deflector, dest, deflectorId);
 									isFireballDeflected = true;
 									moveRowDir *= -1;
 									moveColDir *= -1;
@@ -1106,18 +1106,18 @@ public class Board : MonoBehaviour {
 									c2 = c1_i + moveColDir;
 									i = (int)moveLength - i + 1;
 									if(i < moveLength-1){
-										newDict.Add("action", new int[]{0, 0});
+										newDict.Add("action", new int[]{ACTION_MOVE, 0});
 									}else{
 										if(isFireballDeflected){
 											r2=r1_i;
 											c2=c1_i;
 											newDict.Add("action", new int[]{ACTION_FIREBALL_HIT_PLAYER, 0});
 										}else{
-											newDict.Add("action", new int[]{10, 0});
+											newDict.Add("action", new int[]{ACTION_FIREBALL_DISAPPEAR, 0});
 										}
 									}
 								}else{
-									newDict.Add("action", new int[]{9, 0}); //animasi hit
+									newDict.Add("action", new int[]{ACTION_FIREBALL_HIT_ENEMY, 0}); //animasi hit
 									targetId = tileName.ob;
 									justAttacked = true;
 									actionType = ACTION_MOVE;
@@ -1133,7 +1133,7 @@ public class Board : MonoBehaviour {
 					if(tileSpecialType == Tile.SPECIAL_DEFLECTOR){
 						int deflectorId = tileName.ob;
 						Vector2 deflector = new Vector2(tileName.col, tileName.row);
-						removeDeflectorFx = applyMove(tiles, 0, deflector, dest, deflectorId);
+						removeDeflectorFx = applyMove(tiles, ACTION_MOVE, deflector, dest, deflectorId);
 						isFireballDeflected = true;
 						moveRowDir *= -1;
 						moveColDir *= -1;
@@ -1141,14 +1141,14 @@ public class Board : MonoBehaviour {
 						c2 = c1_i + moveColDir;
 						i = (int)moveLength - i + 1;
 						if(i < moveLength-1){
-							newDict.Add("action", new int[]{0, 0});
+							newDict.Add("action", new int[]{ACTION_MOVE, 0});
 						}else{
 							if(isFireballDeflected){
 								r2=r1_i;
 								c2=c1_i;
 								newDict.Add("action", new int[]{ACTION_FIREBALL_HIT_PLAYER, 0});
 							}else{
-								newDict.Add("action", new int[]{10, 0});
+								newDict.Add("action", new int[]{ACTION_FIREBALL_DISAPPEAR, 0});
 							}
 						}
 						continue;
@@ -1156,7 +1156,7 @@ public class Board : MonoBehaviour {
 					if(isFireballDeflected){
 						newDict.Add("action", new int[]{ACTION_FIREBALL_HIT_PLAYER, 0});
 					}else{
-						newDict.Add("action", new int[]{10, 0});
+						newDict.Add("action", new int[]{ACTION_FIREBALL_DISAPPEAR, 0});
 					}
 					// On an enemy turn, a fireball that ends on object 1 counts as hitting the
 					// player.
@@ -1172,7 +1172,7 @@ public class Board : MonoBehaviour {
 						targetFinal.Add("from", new int[]{r2, c2});
 						targetFinal.Add("to", new int[]{r2, c2});
 						bool pullTarget = false;
-						if(tileType == Board.TYPE_SPIKE_WALL_RIGHT && moveColDir == -1 || tileType == Board.TYPE_SPIKE_WALL_LEFT && moveColDir == 1 || tileType == Board.TYPE_SPIKE_WALL_BACK && moveRowDir == 1 || tileType == Board.TYPE_SPIKE_WALL_FRONT && moveRowDir == -1){
+						if(tileType == Board.TYPE_SPIKE_WALL_RIGHT && moveColDir == MOVE_LEFT || tileType == Board.TYPE_SPIKE_WALL_LEFT && moveColDir == MOVE_RIGHT || tileType == Board.TYPE_SPIKE_WALL_BACK && moveRowDir == MOVE_DOWN || tileType == Board.TYPE_SPIKE_WALL_FRONT && moveRowDir == MOVE_UP){
 							pullTarget = true;
 						}
 						if(pullTarget){
@@ -1231,7 +1231,7 @@ public class Board : MonoBehaviour {
 					// When the hand reaches any object it grabs it and stops there; "grabbedID" on
 					// this last step is what the haul code checks afterwards.
 					if(tileOB < 1){
-						newDict.Add("action", new int[]{0, 0});
+						newDict.Add("action", new int[]{ACTION_MOVE, 0});
 					}else{
 						Dictionary<string, int[]> pulling = new Dictionary<string, int[]>();
 						pulling.Add("grabbedID", new int[]{ tileName.ob, 0 });
@@ -1296,7 +1296,7 @@ public class Board : MonoBehaviour {
 				}
 				// This re-runs the whole move for the grabbed object on every step and uses only
 				// entry i of it, so steps in the two sequences are matched by index.
-				List<List<Dictionary<string, int[]>>> fxRetract = applyMove(tiles, 0, src, dest, enemyHaul3ID);
+				List<List<Dictionary<string, int[]>>> fxRetract = applyMove(tiles, ACTION_MOVE, src, dest, enemyHaul3ID);
 				if(i < fxRetract.Count){
 					List<Dictionary<string, int[]>> fxAnimate = fxRetract[i];
 					for(int j = 0; j < fxAnimate.Count; ++j){

@@ -39,8 +39,8 @@ public class CrackedFloorSource : TileSource {
 	void destroyTile () {
 		sRend.sprite = spritesList[0];
 		findTile();
-		// Type 2 marks the tile as broken for movement checks.
-		tileType = 2;
+		// TYPE_FLOOR_HOLE marks the tile as broken for movement checks.
+		tileType = Board.TYPE_FLOOR_HOLE;
 
 		if (mySound != null) {
 			mySound.Play();
@@ -72,7 +72,7 @@ public class CrackedFloorSource : TileSource {
 			if (row == bSource.row && col == bSource.col) {
 				SpriteRenderer bRend = bGame.GetComponent<SpriteRenderer>();
 				bRend.sprite = spritesList[0];
-				bSource.tileType = 2;
+				bSource.tileType = Board.TYPE_FLOOR_HOLE;
 				break;
 			}
 		}

@@ -49,9 +49,9 @@ public class EnemyBombSource : enemySource {
 			gameObject.tag = "enemyBomb";
 			Destroy(gameObject);
 
-			// Type 14 marks a trap cell: instead of leaving a cracked floor, the trap there is
+			// On a cracked floor, a trap-tagged cell, no new cracked floor is left: the one there is
 			// triggered as if something were standing on it.
-			if(currentTile.type != 14)
+			if(currentTile.type != Board.TYPE_CRACKED_FLOOR)
 			{
 				Instantiate(crackedPrefab, new Vector3(xPos, yPos), Quaternion.identity);
 			}
@@ -74,14 +74,14 @@ public class EnemyBombSource : enemySource {
 	}
 
 	/// <summary>
-	/// Offsets are 2.4 units per cell, with the x and y axes swapped; for example, direction (1,0)
-	/// places the effect 2.4 above.
+	/// Offsets are one cell (snapX, snapY) per step, with the x and y axes swapped; for example,
+	/// direction (1,0) places the effect one cell above.
 	/// </summary>
 	private void createExplotionEffect(int u)
 	{
 		//buat explotion
-		float v = dir[u].y * 2.4f;
-		float x = dir[u].x * 2.4f;
+		float v = dir[u].y * GameManagerSource.snapX;
+		float x = dir[u].x * GameManagerSource.snapY;
 		Vector3 gs = gameObject.transform.position;
 		Vector3 gPos = new Vector3(gs.x + v, gs.y + x);
 
@@ -90,11 +90,11 @@ public class EnemyBombSource : enemySource {
 		{
 			return;
 		}
-		if(gPos.x < -7.2f)
+		if(gPos.x < GameManagerSource.startingTileX)
 		{
 			return;
 		}
-		if(gPos.y > 12f)
+		if(gPos.y > GameManagerSource.startingTileY)
 		{
 			return;
 		}

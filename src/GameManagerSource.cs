@@ -71,7 +71,7 @@ public class GameManagerSource : MonoBehaviour {
 		openGate ();
 
 		order = "player";
-		Board.currentOrder = 200;
+		Board.currentOrder = Board.ORDER_PLAYER;
 		curLevel = 1;
 		giveObjectID ();
 		tilesArray = Board.makeEmptyArray ();
@@ -222,9 +222,9 @@ public class GameManagerSource : MonoBehaviour {
 				tilesArray[tSource.row][tSource.col].ob = 0;
 				tilesArray[tSource.row][tSource.col].enemySpecialType = string.Empty;
 
-				// Trap cables are recorded as type 2 here.
+				// Trap cables are recorded as holes here.
 				if (tagName == "cable" && tSource.isTrap == true) {
-					tilesArray[tSource.row][tSource.col].type = 2;
+					tilesArray[tSource.row][tSource.col].type = Board.TYPE_FLOOR_HOLE;
 				}
 
 			} else {
@@ -263,7 +263,7 @@ public class GameManagerSource : MonoBehaviour {
 
 			// Only walls at or below the top row (y 12, row 0) enter the array, though every wall
 			// gets a row and col. They draw one sorting order above the tiles of their row.
-			if(wallObject.transform.position.y <= 12) {
+			if(wallObject.transform.position.y <= startingTileY) {
 				float posX = wallObject.transform.position.x;
 				float posY = wallObject.transform.position.y;
 				float moveZ = 1;
@@ -289,7 +289,7 @@ public class GameManagerSource : MonoBehaviour {
 			int col = tSource.col;
 
 			if(tSource.isTrap == true) {
-				tilesArray[row][col].type = 9;
+				tilesArray[row][col].type = Board.TYPE_CABLE;
 			}
 			
 		}
@@ -314,7 +314,7 @@ public class GameManagerSource : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Phases cycle player, trap, enemy, player, with Board.currentOrder 200, 202, 201. While
+	/// Phases cycle player, trap, enemy, player, with Board.currentOrder ORDER_PLAYER, ORDER_TRAP, ORDER_ENEMY. While
 	/// enemies are still acting, each call moves the next enemy instead of changing phase.
 	/// </summary>
 	public void nextTurn () {
@@ -332,13 +332,13 @@ public class GameManagerSource : MonoBehaviour {
 
 				playerSource.isMoving = false;
 				order = "trap";
-				Board.currentOrder = 202;
+				Board.currentOrder = Board.ORDER_TRAP;
 			} else if (order == "trap") {
 				order = "enemy";
-				Board.currentOrder = 201;
+				Board.currentOrder = Board.ORDER_ENEMY;
 			} else if (order == "enemy") {
 				order = "player";
-				Board.currentOrder = 200;
+				Board.currentOrder = Board.ORDER_PLAYER;
 			}
 
 			if (!move) {
@@ -432,9 +432,9 @@ public class GameManagerSource : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Scores each step of a simulated outcome. Later checks overwrite earlier ones, so for action
-	/// 24 the final-step 0 is replaced by 300. A step is scored at its destination, except action
-	/// 18 when attacking (its from tile) and action 12 (one tile past the destination in the
+	/// Scores each step of a simulated outcome. Later checks overwrite earlier ones, so for a placed
+	/// bomb the final-step 0 is replaced by 300. A step is scored at its destination, except a
+	/// teleport when attacking (its from tile) and a haul grab (one tile past the destination in the
 	/// direction of travel).
 	/// </summary>
 	List<PointsData> checkTileScore (int i, int tileResultLength, List< List< Dictionary<string, int[]> > > tileResult, bool isAttack = false, Tile attackTile = null) {
@@ -457,9 +457,9 @@ public class GameManagerSource : MonoBehaviour {
 
 				int obTarget =  data ["target"][0];
 
-				// Action 6 scores -200. When an attack tile is given, it also sets moveThroughHole
+				// A fall scores -200. When an attack tile is given, it also sets moveThroughHole
 				// if that tile lies beyond the destination on the same row or column.
-				if (attackType == 6) {
+				if (attackType == Board.ACTION_FALL) {
 					if (attackTile != null) {
 						if (fromRow == toRow) {
 							if (fromCol < toCol && attackTile.col > toCol) {
@@ -489,12 +489,12 @@ public class GameManagerSource : MonoBehaviour {
 					if (a == tileResultLength - 1) {
 						pointsData.points = 300;
 
-						if (attackType == 24 || attackType == 2) {
+						if (attackType == Board.ACTION_PLACE_BOMB || attackType == Board.ACTION_HAUL) {
 							pointsData.points = 0;
 						}
 					}
 
-					if (attackType == 18) {
+					if (attackType == Board.ACTION_TELEPORT) {
 						int childFromRow =  data ["from"][0];
 						int childFromCol =  data ["from"][1];
 						pointsData.row = childFromRow;
@@ -504,7 +504,7 @@ public class GameManagerSource : MonoBehaviour {
 				}
 
 
-				if (attackType == 12) {
+				if (attackType == Board.ACTION_HAUL_GRAB) {
 					if (fromRow == toRow) {
 						if (fromCol < toCol) {
 							pointsData.col += 1;
@@ -527,11 +527,11 @@ public class GameManagerSource : MonoBehaviour {
 				}
 
 
-				if (attackType == 9) {
+				if (attackType == Board.ACTION_FIREBALL_HIT_ENEMY) {
 					pointsData.points = 400;
 				}
 
-				if (attackType == 7) {
+				if (attackType == Board.ACTION_HURT) {
 					if(obTarget == Board.enemyObjectId){
 						pointsData.points = -100;
 					} else {
@@ -540,15 +540,15 @@ public class GameManagerSource : MonoBehaviour {
 					}
 				}
 
-				if (attackType == 10 && obTarget != Board.enemyObjectId) {
+				if (attackType == Board.ACTION_FIREBALL_DISAPPEAR && obTarget != Board.enemyObjectId) {
 					pointsData.points = 300;
 				}
 
-				if (attackType == 18) {
-					pointsData.actionType = 18;
+				if (attackType == Board.ACTION_TELEPORT) {
+					pointsData.actionType = Board.ACTION_TELEPORT;
 				}
 
-				if (attackType == 24) {
+				if (attackType == Board.ACTION_PLACE_BOMB) {
 					pointsData.points = 300;
 				}
 
@@ -616,7 +616,7 @@ public class GameManagerSource : MonoBehaviour {
 		getType = type;
 		// Types not listed pass through unchanged as the marker type.
 		switch (type) {
-		case 1:
+		case (int)EnemyAttack.pusher:
 			getType = 0;
 			break;
 
@@ -651,7 +651,7 @@ public class GameManagerSource : MonoBehaviour {
 		GameObject enemy = enemyArray[enemyMovingIdx];
 		enemySource eSource = enemy.GetComponent<enemySource> ();
 		EnemyActions actionSource = enemy.GetComponent<EnemyActions> ();
-		// Set before scoring so actions 7 and 10 can tell a hit on this enemy itself from a hit on
+		// Set before scoring so a hurt and a fireball's end can tell a hit on this enemy itself from a hit on
 		// someone else.
 		Board.enemyObjectId = eSource.objID;
 
@@ -679,7 +679,7 @@ public class GameManagerSource : MonoBehaviour {
 			Vector2 pusherMaxRange = new Vector2 ();
 
 			List<Tile> posAttacks = checkAttackPos (eSource.row, eSource.col, actionSource);
-			List<Tile> posMoves = searchPosMove (eSource.col, eSource.row, 0, actionSource);
+			List<Tile> posMoves = searchPosMove (eSource.col, eSource.row, Board.ACTION_MOVE, actionSource);
 
 			List<PointsData> allPointsData = new List<PointsData> ();
 			List<PointsData> tempPointsData = new List<PointsData> ();
@@ -689,7 +689,7 @@ public class GameManagerSource : MonoBehaviour {
 				Tile moveTile = posMoves [j];
 				Vector2 moveTileV = new Vector2 (moveTile.col, moveTile.row);
 
-				List< List< Dictionary<string, int[]> > > tileResult = Board.applyMove (positions, 0, startingEnemy, moveTileV);
+				List< List< Dictionary<string, int[]> > > tileResult = Board.applyMove (positions, Board.ACTION_MOVE, startingEnemy, moveTileV);
 				int tileResultLength = tileResult.Count;
 				tempPointsData = checkTileScore (j, tileResultLength, tileResult);
 				allPointsData.AddRange(tempPointsData.ToArray());
@@ -762,7 +762,7 @@ public class GameManagerSource : MonoBehaviour {
 
 
 			// right the best decision
-			int moveActionType = 0;
+			int moveActionType = Board.ACTION_MOVE;
 			PointsData allPointTemp = new PointsData ();
 			List<PointsData> bestChoice = new List<PointsData> ();
 			// Picks the highest score. A new best is stored as its points plus its index n, so a
@@ -800,22 +800,22 @@ public class GameManagerSource : MonoBehaviour {
 					
 			}
 
-			// For type 1 the end point becomes the farthest tile found, unless the push passes the
-			// hole. The action is then carried out as type 0.
-			if (moveActionType == 1) {
+			// For a strike the end point becomes the farthest tile found, unless the push passes the
+			// hole. The action is then carried out as a move.
+			if (moveActionType == Board.ACTION_STRIKE) {
 				if(moveThroughHole == false) {
 					endTileRow = (int)pusherMaxRange.y;
 					endTileCol = (int)pusherMaxRange.x;
 				}
-				moveActionType = 0;
+				moveActionType = Board.ACTION_MOVE;
 			}
 			
-			if (moveActionType == 23) {
-				moveActionType = 25;
+			if (moveActionType == Board.ACTION_EXPLODER) {
+				moveActionType = Board.ACTION_THROW_BOMB;
 			}
 
-			if (moveActionType == 26) {
-				moveActionType = 28;
+			if (moveActionType == Board.ACTION_ENEMY_TELEPORTER) {
+				moveActionType = Board.ACTION_ENEMY_TELEPORT_2;
 			}
 
 			// no choice

@@ -144,14 +144,14 @@ public class HeroSource : MonoBehaviour {
 
 	
 	/// <summary>
-	/// Clears every existing marker first. Tiles of type 1 are skipped; returns only the markers
+	/// Clears every existing marker first. Spike floor tiles are skipped; returns only the markers
 	/// made now, empty when none qualify.
 	/// </summary>
 	public List<GameObject> createMarker(int type, List<Tile>possibleMoves, actionButtonSource actionBtnSource=null){
 		destroyMarker();
 		List<GameObject> returnList = new List<GameObject>();
 		for(int i=0;i<possibleMoves.Count;i++){
-		if(possibleMoves[i].type == 1) continue;
+		if(possibleMoves[i].type == Board.TYPE_SPIKE_FLOOR) continue;
 		float t= possibleMoves[i].x;
 		float v = possibleMoves[i].y;
 		GameObject marker = Instantiate(markerPrefab,new Vector3(t,v,0),Quaternion.identity);

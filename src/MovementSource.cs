@@ -103,7 +103,7 @@ public class MovementSource : MonoBehaviour {
 			}
 		}
 
-		if(moreAction == 7){
+		if(moreAction == Board.ACTION_HURT){
 			Debug.Log("Lukai obyek tambahan");
 			targetSourceTemp.HP--;
 			targetSourceTemp.showHeartsLeft();
@@ -112,21 +112,21 @@ public class MovementSource : MonoBehaviour {
 				Debug.Log("HP habis");
 				Destroy(targetObjectTemp);
 			}
-		} else if(moreAction == 14){
+		} else if(moreAction == Board.ACTION_ENEMY_HAULED){
 
 			// Reads the step after moveCount in moveResult, so that step must exist and its first
 			// action must carry from and to; a holeInPath entry redirects the destination to
-			// holePos and turns the landing into action 6.
+			// holePos and turns the landing into a fall.
 			int nextStep = moveCount+1;
 			float startPointTemp = moveResult[nextStep][0]["from"][0];
 			float endPointTemp = moveResult[nextStep][0]["from"][1];
 			float destPointTemp = moveResult[nextStep][0]["to"][0];
 			float destPointTemp2 = moveResult[nextStep][0]["to"][1];
-			int jumpTempAction = 14;
+			int jumpTempAction = Board.ACTION_ENEMY_HAULED;
 			if(moveResult[nextStep][0].ContainsKey("holeInPath")){
 				destPointTemp = moveResult[nextStep][0]["holePos"][0];
 				destPointTemp2 = moveResult[nextStep][0]["holePos"][1];
-				jumpTempAction = 6;
+				jumpTempAction = Board.ACTION_FALL;
 			}
 
 			if(moveResult[nextStep][0].ContainsKey("spikeInPath")){
@@ -185,7 +185,7 @@ public class MovementSource : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Target 300 leaves the previous object selected; other IDs not found among enemies also leave
+	/// Target ID_BOMB leaves the previous object selected; other IDs not found among enemies also leave
 	/// objToMove unchanged.
 	/// </summary>
 	private void checkChangeTarget(int nextTarget){
@@ -194,23 +194,23 @@ public class MovementSource : MonoBehaviour {
 			if(objToMove != null){
 				objSource = objToMove.GetComponent<HeroSource>();
 			}
-		} else if (nextTarget == 100){
+		} else if (nextTarget == Board.ID_FIREBALL){
 			objToMove = GameObject.FindGameObjectWithTag("playerFireball");
 			if(objToMove != null){
 				objSource = objToMove.GetComponent<FireballSource>();
 			}
-		} else if (nextTarget == 101){
+		} else if (nextTarget == Board.ID_HAND_HAUL){
 			objToMove = GameObject.FindGameObjectWithTag("haulHand");
 			if(objToMove != null){
-				// Which hand component is used depends on the current order: HaulHandSource for
-				// 200, PullerHandSource for 201.
-				if(Board.currentOrder == 200){
+				// Which hand component is used depends on the current order: HaulHandSource on the
+				// player's turn, PullerHandSource on the enemies'.
+				if(Board.currentOrder == Board.ORDER_PLAYER){
 					objSource = objToMove.GetComponent<HaulHandSource>();
-				} else if(Board.currentOrder == 201){
+				} else if(Board.currentOrder == Board.ORDER_ENEMY){
 					objSource = objToMove.GetComponent<PullerHandSource>();
 				}
 			}
-		} else if(nextTarget != 300){
+		} else if(nextTarget != Board.ID_BOMB){
 			GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
 			foreach(GameObject enemyObject in enemies){
 				HeroSource curEnemySource = enemyObject.GetComponent<HeroSource>();
@@ -237,10 +237,10 @@ public class MovementSource : MonoBehaviour {
 		Vector3 destination = objToMove.transform.position + moveToPoint;
 		Debug.Log("from (" + startPoint + ", " + endPoint + "), to (" + destPoint + ", " + destPoint2 + "), action = " + curAction);
 
-		if(curAction == 0 || curAction == 1 || curAction == 6 || curAction == 7 || curAction == 10 || curAction == 9 || curAction == 13 || curAction == 12 || curAction == 14 || curAction == 16 || curAction == 201 || curAction == 202){
+		if(curAction == Board.ACTION_MOVE || curAction == Board.ACTION_STRIKE || curAction == Board.ACTION_FALL || curAction == Board.ACTION_HURT || curAction == Board.ACTION_FIREBALL_DISAPPEAR || curAction == Board.ACTION_FIREBALL_HIT_ENEMY || curAction == Board.ACTION_HAUL_HAND_DISAPPEAR || curAction == Board.ACTION_HAUL_GRAB || curAction == Board.ACTION_ENEMY_HAULED || curAction == Board.ACTION_END_GRAPLING || curAction == 201 || curAction == 202){
 			animateTween(destPoint, destPoint2, curAction, destination, objToMove, objSource, "move", 0.25f);
 			moveCount++;
-		} else if(curAction == 18){
+		} else if(curAction == Board.ACTION_TELEPORT){
 			//teleport
 			objToMove.transform.position = destination;
 			objSource.row = (int)destPoint;
@@ -305,7 +305,7 @@ public class MovementSource : MonoBehaviour {
 			//End Turn
 			prevObjID = 0;
 
-			if(Board.currentOrder == 200 && !justQuake){
+			if(Board.currentOrder == Board.ORDER_PLAYER && !justQuake){
 				processQuakeCountDown();
 			}
 
@@ -371,7 +371,7 @@ public class MovementSource : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Runs once per finished tween (or directly for action 18) and applies that action's board
+	/// Runs once per finished tween (or directly for a teleport) and applies that action's board
 	/// effects, then counts it toward currentMove; the counter must be bumped last so
 	/// processMoveList is not reached while effects are still being applied.
 	/// </summary>
@@ -390,12 +390,12 @@ public class MovementSource : MonoBehaviour {
 		Tile currentTile = Board.tilesArray[(int)destRow][(int)destCol];
 		int curType = currentTile.type;
 
-		if(curAction == 6 && curType == 2){
+		if(curAction == Board.ACTION_FALL && curType == Board.TYPE_FLOOR_HOLE){
 			source.HP = 0;
 			Instantiate(fallPrefab, dest, Quaternion.identity);
 		}
 
-		if(curAction == 7){
+		if(curAction == Board.ACTION_HURT){
 
 			// A deflecting object loses no HP here.
 			if(!source.isDeflect){		//kalau deflect, hp gak - karena bakalan dimatiin kalau hp habis
@@ -417,9 +417,9 @@ public class MovementSource : MonoBehaviour {
 
 		}
 
-		// Action 34 takes three HP at once and always spawns the defeated effect unless the source
+		// An instant kill takes three HP at once and always spawns the defeated effect unless the source
 		// is deflecting.
-		if(curAction == 34){
+		if(curAction == Board.ACTION_INSTANT_KILL){
 			if(!source.isDeflect){
 				source.HP -= 3;
 				Instantiate(defeatedPrefab, dest, Quaternion.identity);
@@ -430,7 +430,7 @@ public class MovementSource : MonoBehaviour {
 			}
 		}
 
-		if(curAction == 4 || curAction == 5){
+		if(curAction == Board.ACTION_JUMP || curAction == Board.ACTION_QUAKE){
 			objToMove.transform.position = dest;
 			objSource.row = (int)destRow;
 			objSource.col = (int)destCol;
@@ -461,9 +461,9 @@ public class MovementSource : MonoBehaviour {
 
 		}
 
-		// Action 37 puts the object back on the last position stored by action 4 or 5, so it
+		// A jump's start puts the object back on the last position stored by a jump or quake, so it
 		// relies on one of those having run earlier.
-		if(curAction == 37){
+		if(curAction == Board.ACTION_START_JUMP){
 
 			Vector3 tempDest = new Vector3(jumpDest.x, jumpDest.y);
 			objToMove.transform.position = tempDest;
@@ -472,7 +472,7 @@ public class MovementSource : MonoBehaviour {
 
 		// Spike damage and the cracked tile are queued when the hauled move is set up in
 		// checkAdditionalAction and applied only here, then cleared so they are not applied twice.
-		if(curAction == 14){
+		if(curAction == Board.ACTION_ENEMY_HAULED){
 			//hauled tapi destination itu spike, -- HP
 
 			if(totalSpikeInPath > 0){
@@ -487,17 +487,17 @@ public class MovementSource : MonoBehaviour {
 			}
 		}
 
-		// In this branch objSource is the hand with ID 101; handBack 0 lays a line segment at each
+		// In this branch objSource is the hand with ID_HAND_HAUL; handBack 0 lays a line segment at each
 		// tile the hand reaches, and handBack 1 removes the segment at that tile on the way back.
-		if(curAction == 0 && objSource.objID == 101){
+		if(curAction == Board.ACTION_MOVE && objSource.objID == Board.ID_HAND_HAUL){
 			if(handBack == 0){
 				GameObject templateHandLine = null;
-				if(Board.currentOrder == 200){
+				if(Board.currentOrder == Board.ORDER_PLAYER){
 					templateHandLine = haulLinePrefab;
 					if(blastDir == 2 || blastDir == 3){
 						templateHandLine = haulLineUpPrefab;
 					}
-				} else if(Board.currentOrder == 201){
+				} else if(Board.currentOrder == Board.ORDER_ENEMY){
 					// The sprite is set on the prefab asset itself before it is instantiated, so
 					// the chosen direction also stays on the prefab for later spawns.
 					SpriteRenderer haulSpriteTemp = pullerArmSidePrefab.GetComponent<SpriteRenderer>();
@@ -512,7 +512,7 @@ public class MovementSource : MonoBehaviour {
 					templateHandLine = pullerArmSidePrefab;
 				}
 				GameObject hauledEffect = Instantiate(templateHandLine, dest, Quaternion.identity);
-				if(Board.currentOrder == 200){
+				if(Board.currentOrder == Board.ORDER_PLAYER){
 					Quaternion newRotTemp = new Quaternion();
 					if(blastDir == 2){
 						newRotTemp = Quaternion.Euler(0,0,-90f);
@@ -530,36 +530,36 @@ public class MovementSource : MonoBehaviour {
 
 		// While grappling, the haulEffect at the object's current spot is cleared once the move
 		// lands.
-		if(curAction == 0 || curAction == 16){
+		if(curAction == Board.ACTION_MOVE || curAction == Board.ACTION_END_GRAPLING){
 			if(isGrappling == 1){
 				destroyHaulLine(objToMove.transform.position);
 			}
 		}
 
-		if(curAction == 16 && isGrappling == 1){ 
+		if(curAction == Board.ACTION_END_GRAPLING && isGrappling == 1){ 
 			destroyHaulEffects();
 		}
 
-		if(curAction == 11){
+		if(curAction == Board.ACTION_PLAYER_START_HAUL){
 
 			GameObject templateHand = null;
-			if(Board.currentOrder == 200){
+			if(Board.currentOrder == Board.ORDER_PLAYER){
 				templateHand = heroHandPrefab;
 				if(blastDir == 2 || blastDir == 3){
 					templateHand = heroHandUpPrefab;
 				}
-			} else if(Board.currentOrder == 201){
+			} else if(Board.currentOrder == Board.ORDER_ENEMY){
 				templateHand = enemyHandPrefab;
 			}
 			float X = GameManagerSource.startingTileX + GameManagerSource.snapX * destCol;
 		    float Y = GameManagerSource.startingTileY - GameManagerSource.snapY * destRow ;
 			GameObject objEffect = Instantiate(templateHand, new Vector3(X, Y), Quaternion.identity);
 			HeroSource objSourceEffect = objEffect.GetComponent<HeroSource>();
-			objSourceEffect.objID = 101;
+			objSourceEffect.objID = Board.ID_HAND_HAUL;
 			SpriteRenderer newObjSprite = objEffect.GetComponent<SpriteRenderer>();
 			Quaternion newRot = new Quaternion();
 
-			if(Board.currentOrder == 200){
+			if(Board.currentOrder == Board.ORDER_PLAYER){
 				//efek untuk yg roda
 				GameObject hauledOrigin = null;
 				if(blastDir == 2){
@@ -579,7 +579,7 @@ public class MovementSource : MonoBehaviour {
 					arrowOriginSprite.flipX = true;
 				}
 
-			} else if(Board.currentOrder == 201){
+			} else if(Board.currentOrder == Board.ORDER_ENEMY){
 				PullerHandSource pullerHandSourceTemp = objEffect.GetComponent<PullerHandSource>();
 				if(blastDir == -1){
 					newObjSprite.flipX = true;
@@ -593,19 +593,19 @@ public class MovementSource : MonoBehaviour {
 			objEffect.transform.rotation = newRot;
 		}
 
-		if(curAction == 13){
+		if(curAction == Board.ACTION_HAUL_HAND_DISAPPEAR){
 			//terkena deflector hauled
 			Destroy(obj);
 		}
 
-		if(curAction == 15){
+		if(curAction == Board.ACTION_HAUL_HAND_RETURN){
 			//pulled
 			Destroy(objToMove);
 			destroyHaulEffects();
 			//yg tag haulEffect harus dihapus juga, karena kalau objek dipull, dia jadiin reset haul atau lakuin push, jadi yg tag lain harus dihapus
 		}
 
-		if(curAction == 12){
+		if(curAction == Board.ACTION_HAUL_GRAB){
 			//close the hand back again
 			HaulHandSource haulHandTemp = objToMove.GetComponent<HaulHandSource>();
 			if(haulHandTemp != null){
@@ -614,52 +614,52 @@ public class MovementSource : MonoBehaviour {
 			}
 		}
 
-		if(curAction == 16){
+		if(curAction == Board.ACTION_END_GRAPLING){
 			//destroy hand source
 			destroyHaulHand();
 		}
 
-		if(curAction == 8){
+		if(curAction == Board.ACTION_PLAYER_ANIMATE_BLAST){
 			//buat pelurunya
 			float X = GameManagerSource.startingTileX + GameManagerSource.snapX * destCol;
 		    float Y = GameManagerSource.startingTileY - GameManagerSource.snapY * destRow ;
 
 			GameObject templateBullet = null;
-			if(Board.currentOrder == 200){
+			if(Board.currentOrder == Board.ORDER_PLAYER){
 				templateBullet = fireballPrefab;
-			} else if(Board.currentOrder == 201){
+			} else if(Board.currentOrder == Board.ORDER_ENEMY){
 				templateBullet = enemyBulletPrefab;
 			}
 
 
 			GameObject objEffect = Instantiate(templateBullet, new Vector3(X, Y), Quaternion.identity);
 			FireballSource objSourceEffect = objEffect.GetComponent<FireballSource>();
-			objSourceEffect.objID = 100;
+			objSourceEffect.objID = Board.ID_FIREBALL;
 		}
 
-		if(curAction == 10 || curAction == 9 || curAction == 33){
+		if(curAction == Board.ACTION_FIREBALL_DISAPPEAR || curAction == Board.ACTION_FIREBALL_HIT_ENEMY || curAction == Board.ACTION_FIREBALL_HIT_PLAYER){
 			//enemy bullet collided to target, and dies
 
-			if(curAction == 9){
+			if(curAction == Board.ACTION_FIREBALL_HIT_ENEMY){
 				// Reads the action being completed by its completion count, which assumes the
 				// step's tweens finish in their list order.
 				int targetFireball = moveResult[currentMoveIndex][currentMoveCompletedAction]["targetFireball"][0];
 				fireballDamageEnemy(targetFireball);
 			}
 
-			if(curAction == 33){
+			if(curAction == Board.ACTION_FIREBALL_HIT_PLAYER){
 				fireballDamagePlayer();
 			}
 
 			Destroy(obj);
 		}
 
-		if(curAction == 24){
+		if(curAction == Board.ACTION_PLACE_BOMB){
 			//enemy bomb gets blasted out to targeted location
 			StartCoroutine(waitCreateBomb(destCol, destRow));
 		}
 
-		if(curAction == 29 || curAction == 30){
+		if(curAction == Board.ACTION_ENEMY_TELEPORT_PLAYER || curAction == Board.ACTION_ENEMY_TELEPORT_ENEMY){
 			float X = GameManagerSource.startingTileX + GameManagerSource.snapX * destCol;
 		    float Y = GameManagerSource.startingTileY - GameManagerSource.snapY * destRow ;
 			obj.transform.position = new Vector3(X, Y);
@@ -670,9 +670,9 @@ public class MovementSource : MonoBehaviour {
 		if (source.HP <= 0){
             Debug.Log("ID = " + source.objID + ", HP habis, aksi yg barusan adalah " + curAction);
             if(source.objID == 1){		//Hero
-            	// For the hero, actions 6, 29 and 0 remove the object outright; other causes play
+            	// For the hero, a fall, a teleport entrance and a move remove the object outright; other causes play
             	// the Defeat animation and leave the hero in the scene.
-            	if(curAction == 6 || curAction == 29 || curAction == 0){ //hauled jatuh || teleport entrance || hauled ke spike
+            	if(curAction == Board.ACTION_FALL || curAction == Board.ACTION_ENEMY_TELEPORT_PLAYER || curAction == Board.ACTION_MOVE){ //hauled jatuh || teleport entrance || hauled ke spike
             		Destroy(obj);
             	} else {
             		if(objSource.spineAnimation){
@@ -687,20 +687,20 @@ public class MovementSource : MonoBehaviour {
         }
 
 		//cek interaction
-		if(curAction != 37){
+		if(curAction != Board.ACTION_START_JUMP){
 			InteractionManager.checkAllButtons();
 		}
 
 		currentMoveCompletedAction++;
 		// A step ends only when every action in it has reported completion, so the last tween to
-		// finish is the one that advances the list; in order 201 a moving object with an ID below
-		// 100 gets a 0.3 second pause before the next step unless the action was 0.
+		// finish is the one that advances the list; on the enemies' turn a moving object with an ID
+		// below ID_FIREBALL gets a 0.3 second pause before the next step unless the action was a move.
 		if(currentMoveCompletedAction == currentMove.Count){
-			if(Board.currentOrder == 200){
+			if(Board.currentOrder == Board.ORDER_PLAYER){
 				processMoveList();
-			} else if(Board.currentOrder == 201){
-				if(objSource.objID < 100){							//'object' yg bergerak adalah enemy
-					if(curAction == 0){
+			} else if(Board.currentOrder == Board.ORDER_ENEMY){
+				if(objSource.objID < Board.ID_FIREBALL){							//'object' yg bergerak adalah enemy
+					if(curAction == Board.ACTION_MOVE){
 						processMoveList();
 					} else {
 						StartCoroutine(waitForAnimationDuration(0.3f));
@@ -730,9 +730,9 @@ public class MovementSource : MonoBehaviour {
 		GameObject eBomb = Instantiate(enemyBombPrefab, new Vector3(bombX, bombY), Quaternion.identity);
 		EnemyBombSource bombSource = eBomb.GetComponent<EnemyBombSource>();
 		bombSource.bombCountDown = 3;
-		// Bomb IDs start at 301 and increase by one per bomb created by this component, keeping
-		// them above the ranges used for enemies, 100 and 101.
-		bombSource.objID = 300 + bombCount;		//diusahain gak ada yg sama. bakalan dicek total bomb dulu
+		// Bomb IDs start at ID_BOMB + 1 and increase by one per bomb created by this component, keeping
+		// them above the ranges used for enemies, ID_FIREBALL and ID_HAND_HAUL.
+		bombSource.objID = Board.ID_BOMB + bombCount;		//diusahain gak ada yg sama. bakalan dicek total bomb dulu
 		bombCount++;
 
 	}
@@ -806,7 +806,7 @@ public class MovementSource : MonoBehaviour {
 		}
 		Vector3 destination = objToMove.transform.position + moveToPoint;
 
-		if(curAction == 0){
+		if(curAction == Board.ACTION_MOVE){
 			if(isGrappling == 1){
 				//pastiin haul hand udh destroy
 				destroyHaulLine(objToMove.transform.position);
@@ -819,7 +819,7 @@ public class MovementSource : MonoBehaviour {
 		// Hauling spans several tiles, so the duration scales with the distance in cells. Example:
 		// a move from column 2 to column 5 gives temp2 = 3 after dividing by snapX, so the
 		// duration is 3 × 0.25 = 0.75 seconds.
-		if(curAction == 14 || curAction == 17){
+		if(curAction == Board.ACTION_ENEMY_HAULED || curAction == Board.ACTION_ENEMY_END_HAULED){
 			Vector3 originalObjPosition = objToMove.transform.position;
 			// temp1 and temp2 were scaled to world units above; dividing restores cell counts,
 			// with temp1 already sign-flipped, which Mathf.Abs removes.
@@ -835,10 +835,10 @@ public class MovementSource : MonoBehaviour {
 				totalStepTemp = Mathf.Abs((int)temp1);
 			}
 
-			// Action 17 is carried out as action 15 for the moved object while haulSwitchPosition
+			// An end of a haul is carried out as the hand's return for the moved object while haulSwitchPosition
 			// tweens the other object into the vacated spot.
-			if(curAction == 17){
-				curAction = 15;
+			if(curAction == Board.ACTION_ENEMY_END_HAULED){
+				curAction = Board.ACTION_HAUL_HAND_RETURN;
 				haulSwitchPosition(destPoint, destPoint2);
 			}
 
@@ -856,10 +856,10 @@ public class MovementSource : MonoBehaviour {
 
 		changeSpineAnimation(curAction, new Vector2(startPoint, endPoint), new Vector2(destPoint, destPoint2), destination);
 
-		if(curAction != 18){
+		if(curAction != Board.ACTION_TELEPORT){
 			animateTween(destPoint, destPoint2, curAction, destination, objToMove, objSource, "action_" + curAction + "_" + unique, moveSpeed);
 		}
-		if(curAction == 18){
+		if(curAction == Board.ACTION_TELEPORT){
 			//teleport
 			objToMove.transform.position = destination;
 			objSource.row = (int)destPoint;
@@ -869,30 +869,30 @@ public class MovementSource : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Only hauls by objects with IDs below 100 play a sound for actions 0 and 1; actions with no
+	/// Only hauls by objects with IDs below ID_FIREBALL play a sound for a move or a strike; actions with no
 	/// listed clip stay silent.
 	/// </summary>
 	private void playSFX(int curAction, int targetID){
 		SMClip = null;
 		switch (curAction){
-			case 0: case 1:										//hauled, rolled
-				if(targetID < 100){								//hauled by enemy
+			case Board.ACTION_MOVE: case Board.ACTION_STRIKE:	//hauled, rolled
+				if(targetID < Board.ID_FIREBALL){	//hauled by enemy
 					SMClip = SMSource.sfxList[0];
 				}
 				break;
-			case 8: 											//blast - hero roll
+			case Board.ACTION_PLAYER_ANIMATE_BLAST:	//blast - hero roll
 				SMClip = SMSource.sfxList[1];
 				break;
-			case 10:											//bullet collide
+			case Board.ACTION_FIREBALL_DISAPPEAR:	//bullet collide
 				SMClip = SMSource.sfxList[2];
 				break;
-			case 9: case 33:											//hero damaged
+			case Board.ACTION_FIREBALL_HIT_ENEMY: case Board.ACTION_FIREBALL_HIT_PLAYER:	//hero damaged
 				SMClip = SMSource.sfxList[3];
 				break;
-			case 4: case 5:										//quake, quake in hole
+			case Board.ACTION_JUMP: case Board.ACTION_QUAKE:	//quake, quake in hole
 				SMClip = SMSource.sfxList[4];
 				break;
-			case 6:												//fall in hole
+			case Board.ACTION_FALL:	//fall in hole
 				SMClip = SMSource.sfxList[5];
 				break;
 		}
@@ -904,15 +904,15 @@ public class MovementSource : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The shield is placed with a fixed 2.4 spacing rather than snapX and snapY, and is pinned to
-	/// the enemy whose objID matches deflectorID.
+	/// The shield is placed from the first tile by snapX and snapY a cell, the row added upward, and
+	/// is pinned to the enemy whose objID matches deflectorID.
 	/// </summary>
 	private IEnumerator createDeflectorShield(float destRow, float destCol, int deflectorID){
 		yield return new WaitForSeconds(0.24f);
 		float startTileX = GameManagerSource.startingTileX;
 		float startTileY = GameManagerSource.startingTileY;
-		float shieldX = destCol * 2.4f;
-		float shieldY = destRow * 2.4f;
+		float shieldX = destCol * GameManagerSource.snapX;
+		float shieldY = destRow * GameManagerSource.snapY;
 		Vector3 shieldPos = new Vector3(startTileX + shieldX, startTileY + shieldY, 0);
 		GameObject shieldPref = Instantiate(shieldPrefab, shieldPos, Quaternion.identity);
 
@@ -933,7 +933,7 @@ public class MovementSource : MonoBehaviour {
 		float destRow = destPos.x;
 		float destCol = destPos.y;
 
-		if(objSource.objID == 100){
+		if(objSource.objID == Board.ID_FIREBALL){
 			SpriteRenderer fireSaurRend = objToMove.GetComponent<SpriteRenderer>();
 			float rotateZ = 0f;
 			if(curCol < destCol){
@@ -952,8 +952,8 @@ public class MovementSource : MonoBehaviour {
 			Quaternion newRot = Quaternion.Euler(0, 0, rotateZ);
 			objToMove.transform.rotation = newRot;
 
-			if(curAction == 9 || curAction == 33){
-				if(Board.currentOrder == 200){
+			if(curAction == Board.ACTION_FIREBALL_HIT_ENEMY || curAction == Board.ACTION_FIREBALL_HIT_PLAYER){
+				if(Board.currentOrder == Board.ORDER_PLAYER){
 					FireballSource fireballScrprt = objToMove.GetComponent<FireballSource>();
 					GameObject blastEffect = fireballScrprt.blastPrefab;
 					Instantiate(blastEffect, dest, Quaternion.identity);
@@ -961,13 +961,13 @@ public class MovementSource : MonoBehaviour {
 			}
 		} 
 
-		if(objSource.objID == 101){
-			if(curAction == 15){ //hauled
-				if(Board.currentOrder == 200){
+		if(objSource.objID == Board.ID_HAND_HAUL){
+			if(curAction == Board.ACTION_HAUL_HAND_RETURN){ //hauled
+				if(Board.currentOrder == Board.ORDER_PLAYER){
 					GameObject targetPlayer = GameObject.FindGameObjectWithTag("Player");
 					HeroSource heroSourceNow = targetPlayer.GetComponent<HeroSource>();
 					heroSourceNow.spineAnimation.state.SetAnimation(0, "Stand" , false);
-				} else if(Board.currentOrder == 201){
+				} else if(Board.currentOrder == Board.ORDER_ENEMY){
 					GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
 					foreach(GameObject enemyObject in enemies){
 						HeroSource curEnemySource = enemyObject.GetComponent<HeroSource>();
@@ -987,7 +987,7 @@ public class MovementSource : MonoBehaviour {
 
 		// Fireballs, hands and bombs have no Spine skeleton, so the animation code below is
 		// skipped for them.
-		if (objSource.objID == 100 || objSource.objID == 101 || objSource.isBomb){		//fireball, hand
+		if (objSource.objID == Board.ID_FIREBALL || objSource.objID == Board.ID_HAND_HAUL || objSource.isBomb){		//fireball, hand
 			return;
 		}
 
@@ -1010,21 +1010,21 @@ public class MovementSource : MonoBehaviour {
 		}
 
 		objSource.spineAnimation.loop = false;
-		if(Board.currentOrder == 200){
+		if(Board.currentOrder == Board.ORDER_PLAYER){
 			if(objSource.objID == 1){
 				switch (curAction){
-					case 0:
+					case Board.ACTION_MOVE:
 						objSource.spineAnimation.state.SetAnimation(0, "Strike_Move" , false).TimeScale = 0.4f;
 						GameObject temporary = Instantiate(dashPrefab, objToMove.transform.position, Quaternion.identity);
 						SpriteRenderer tempRenderer = temporary.GetComponent<SpriteRenderer>();
 						tempRenderer.flipX = objSource.spineAnimation.skeleton.FlipX;
 						break;
-					case 1:
+					case Board.ACTION_STRIKE:
 						objSource.spineAnimation.state.SetAnimation(0, "Strike_Attack" , false);
 						objSource.spineAnimation.state.AddAnimation(0, "Stand", true, 0);
 						StartCoroutine(createStrikeExplosion(curAction, curPos, destPos, dest, prevObjID, strikeTarget));
 						break;
-					case 8:
+					case Board.ACTION_PLAYER_ANIMATE_BLAST:
 						//blast
 						objSource.spineAnimation.state.SetAnimation(0, "Blast" , false);
 						objSource.spineAnimation.state.AddAnimation(0, "Stand", true, 0);
@@ -1035,7 +1035,7 @@ public class MovementSource : MonoBehaviour {
 							objSource.spineAnimation.skeleton.FlipX = true;
 						}
 						break;	
-					case 11:
+					case Board.ACTION_PLAYER_START_HAUL:
 						//shoot hand out
 						objSource.spineAnimation.state.SetAnimation(0, "Grapple" , false);
 						if(blastDir == 1 || blastDir == 2){
@@ -1044,10 +1044,10 @@ public class MovementSource : MonoBehaviour {
 							objSource.spineAnimation.skeleton.FlipX = true;
 						}
 						break;
-					case 4: case 5:
+					case Board.ACTION_JUMP: case Board.ACTION_QUAKE:
 						objSource.spineAnimation.state.AddAnimation(0, "Land" , false, 0.1f);
 						break;
-					case 37:
+					case Board.ACTION_START_JUMP:
 						objSource.spineAnimation.state.SetAnimation(0, "Jump" , false);
 						break;
 				default:
@@ -1055,7 +1055,7 @@ public class MovementSource : MonoBehaviour {
 				}
 			} else {
 				switch (curAction){
-					case 7:
+					case Board.ACTION_HURT:
 						objSource.spineAnimation.AnimationName = "Hitted";
 						if(SMAudio != null){
 							SMAudio.Play();
@@ -1078,15 +1078,15 @@ public class MovementSource : MonoBehaviour {
 					}
 				}
 			}
-		} else if(Board.currentOrder == 201){
-			if(objSource.objID < 100){
+		} else if(Board.currentOrder == Board.ORDER_ENEMY){
+			if(objSource.objID < Board.ID_FIREBALL){
 				GameObject targetPlayer = GameObject.FindGameObjectWithTag("Player");
 				if(targetPlayer == null){
 					return;
 				}
 				HeroSource heroSourceNow = targetPlayer.GetComponent<HeroSource>();
 				switch (curAction){
-					case 0:
+					case Board.ACTION_MOVE:
 						if(!objSource.isDeflect){
 							if(objSource.objID > 1){
 								objSource.spineAnimation.state.SetAnimation(0, "Move" , false).TimeScale = 2f;
@@ -1095,7 +1095,7 @@ public class MovementSource : MonoBehaviour {
 							}
 						}
 						break;
-					case 1:
+					case Board.ACTION_STRIKE:
 						if(!objSource.isDeflect && !objSource.isBomb){
 
 							if(objSource.objID <= 1){
@@ -1115,7 +1115,7 @@ public class MovementSource : MonoBehaviour {
 						StartCoroutine(playerDelayHit(heroSourceNow, objSource));
 						
 						break;	
-					case 8:
+					case Board.ACTION_PLAYER_ANIMATE_BLAST:
 						//enemyblast
 						objSource.spineAnimation.state.SetAnimation(0, "Attack" , false);
 						objSource.spineAnimation.state.AddAnimation(0, "Stand", true, 0);
@@ -1127,7 +1127,7 @@ public class MovementSource : MonoBehaviour {
 						}
 						
 						break;
-					case 24:
+					case Board.ACTION_PLACE_BOMB:
 						objSource.spineAnimation.state.SetAnimation(0, "Trow" , false);
 						objSource.spineAnimation.state.AddAnimation(0, "Stand", true, 0);
 
@@ -1138,17 +1138,17 @@ public class MovementSource : MonoBehaviour {
 						}
 
 						break;
-					case 38:
+					case Board.ACTION_START_ANIMATE_TELEPORT:
 						//ini enemy teleporter
 						Debug.Log("ini enemy teleporter");
 						objSource.spineAnimation.state.SetAnimation(0, "Attack" , false);
 						objSource.spineAnimation.state.AddAnimation(0, "Stand", true, 0);
 						break;
-					case 29: case 30:
+					case Board.ACTION_ENEMY_TELEPORT_PLAYER: case Board.ACTION_ENEMY_TELEPORT_ENEMY:
 						//door xx
 						Instantiate(blueTeleportPrefab, dest, Quaternion.identity);
 						break;
-					case 11:
+					case Board.ACTION_PLAYER_START_HAUL:
 						//grapple - aim it
 						//intinya kaya Puller, dia langsung berubah ke posisi muncul aja
 						if(heroSourceNow.col > objSource.col){
@@ -1256,7 +1256,7 @@ public class MovementSource : MonoBehaviour {
 	private void backToStand(HeroSource objSource){
 		System.GC.Collect();
 
-		if (objSource.objID == 100 || objSource.objID == 101 || objSource.isBomb){		//fireball, hand
+		if (objSource.objID == Board.ID_FIREBALL || objSource.objID == Board.ID_HAND_HAUL || objSource.isBomb){		//fireball, hand
 			return;
 		}
 
@@ -1273,17 +1273,17 @@ public class MovementSource : MonoBehaviour {
 		// The switch tween also reports through actionCompleted, so the completed counter is
 		// lowered first to keep the step from ending one action early.
 		currentMoveCompletedAction--;
-		if(Board.currentOrder == 200){
+		if(Board.currentOrder == Board.ORDER_PLAYER){
 			GameObject heroObject = GameObject.FindGameObjectWithTag("Player");
 			HeroSource heroSource = heroObject.GetComponent<HeroSource>();
-			animateTween(destRow, destCol, 0, position, heroObject, heroSource, "switch", moveSpeed);
+			animateTween(destRow, destCol, Board.ACTION_MOVE, position, heroObject, heroSource, "switch", moveSpeed);
 
-		} else if(Board.currentOrder == 201){
+		} else if(Board.currentOrder == Board.ORDER_ENEMY){
 			GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
 			foreach(GameObject enemyObject in enemies){
 				HeroSource curEnemySource = enemyObject.GetComponent<HeroSource>();
 				if(curEnemySource.objID == Board.enemyObjectId){
-					animateTween(destRow, destCol, 0, position, enemyObject, curEnemySource, "switch", moveSpeed);
+					animateTween(destRow, destCol, Board.ACTION_MOVE, position, enemyObject, curEnemySource, "switch", moveSpeed);
 				}
 			}
 		}

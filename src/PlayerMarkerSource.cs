@@ -60,10 +60,10 @@ public class PlayerMarkerSource : MonoBehaviour {
         Vector2 target = new Vector2(col, row);
         int moveAction = actionType;
 
-        // Action 5 falls back to action 4 while the hero's quake is not active.
-        if (actionType == 5 && !plSource.isQuakeActive)
+        // A quake falls back to a jump while the hero's quake is not active.
+        if (actionType == Board.ACTION_QUAKE && !plSource.isQuakeActive)
         { //special quake
-            moveAction = 4;
+            moveAction = Board.ACTION_JUMP;
         }
 
         // In the tutorial only the hinted cell counts; once every tutorial position is used up,

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Scene tile; tileType 2 means a hole that kills whatever stands on it.
+/// Scene tile; tileType TYPE_FLOOR_HOLE means a hole that kills whatever stands on it.
 /// </summary>
 public class TileSource : MonoBehaviour {
 
@@ -51,7 +51,7 @@ public class TileSource : MonoBehaviour {
 
         isInstantKill = true;
         isTrap = true;
-        tileType = 2;
+        tileType = Board.TYPE_FLOOR_HOLE;
     }
 
     public void makeTile(Sprite tileSprite)
@@ -64,7 +64,7 @@ public class TileSource : MonoBehaviour {
         sRend.sprite = tileSprite;
         isInstantKill = false;
         isTrap = false;
-        tileType = 0;
+        tileType = Board.TYPE_NORMAL;
     }
 
     public virtual void checkMakeTrap()
@@ -92,7 +92,7 @@ public class TileSource : MonoBehaviour {
     {
         
         // Sets static flags for InteractionManager to check who fell.
-        if (tileType == 2 && isObjectOverTile)
+        if (tileType == Board.TYPE_FLOOR_HOLE && isObjectOverTile)
         {
             
             Debug.Log("tile cek jatuh, posisi = (" + row + ", " + col +")");

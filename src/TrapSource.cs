@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Spike-style trap; while on, its tileType is 1.
+/// Spike-style trap; while on, its tileType is TYPE_SPIKE_FLOOR.
 /// </summary>
 public class TrapSource : TileSource {
 
@@ -23,10 +23,10 @@ public class TrapSource : TileSource {
 
             if (isOn)
             {
-                tileType = 1;
+                tileType = Board.TYPE_SPIKE_FLOOR;
             } else
             {
-                tileType = 0;
+                tileType = Board.TYPE_NORMAL;
             }
 
             if (!sRend)

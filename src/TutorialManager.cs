@@ -124,11 +124,11 @@ public class TutorialManager : MonoBehaviour {
             GameObject child = aButton.transform.GetChild(0).gameObject;
             SpriteRenderer childRend = child.GetComponent<SpriteRenderer>();
 
-            // Below step 3 every button of type above 0 is hidden. Types 2, 3 and 5 come back at
-            // steps 3, 4 and 5, and each stays shown once revealed.
+            // Below step 3 every button but the move button is hidden. Haul, blast and quake come
+            // back at steps 3, 4 and 5, and each stays shown once revealed.
             if (tutorialStep < 3)
             {
-                if (source.type > 0)
+                if (source.type > Board.ACTION_MOVE)
                 {
                     buttonRend.enabled = false;
                     childRend.enabled = false;
@@ -136,7 +136,7 @@ public class TutorialManager : MonoBehaviour {
                 }                
             } else if (tutorialStep == 3)
             {
-                if (source.type == 2)
+                if (source.type == Board.ACTION_HAUL)
                 {
                     buttonRend.enabled = true;
                     childRend.enabled = true;
@@ -144,7 +144,7 @@ public class TutorialManager : MonoBehaviour {
                 }
             } else if (tutorialStep == 4)
             {
-                if (source.type == 3)
+                if (source.type == Board.ACTION_BLAST)
                 {
                     buttonRend.enabled = true;
                     childRend.enabled = true;
@@ -152,7 +152,7 @@ public class TutorialManager : MonoBehaviour {
                 }
             } else if (tutorialStep == 5)
             {
-                if (source.type == 5)
+                if (source.type == Board.ACTION_QUAKE)
                 {
                     buttonRend.enabled = true;
                     childRend.enabled = true;

@@ -54,8 +54,8 @@ public class actionButtonSource : MonoBehaviour {
         child = gameObject.transform.GetChild(0).gameObject;
         childRend = child.GetComponent<SpriteRenderer>();
 
-        // Type 5 is the jump/quake button; its second child shows the countdown.
-        if (type == 5)
+        // The quake type is the jump/quake button; its second child shows the countdown.
+        if (type == Board.ACTION_QUAKE)
         { //jump     
             countChild = gameObject.transform.GetChild(1).gameObject;
             if (countChild != null)
@@ -169,7 +169,7 @@ public class actionButtonSource : MonoBehaviour {
 
     private void changeJumpSprite()
     {
-        if (type != 5) return;
+        if (type != Board.ACTION_QUAKE) return;
 
         if (plSource.isQuakeActive)
         {
