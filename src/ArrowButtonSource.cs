@@ -91,15 +91,15 @@ public class ArrowButtonSource : TileSource {
                 isBrighter = true;
             }
 
-            float aa = childRend.color.a;
+            float alpha = childRend.color.a;
 
             if (isBrighter){
-                aa = aa + 0.01f;
+                alpha = alpha + 0.01f;
             } else {
-                aa = aa - 0.01f;
+                alpha = alpha - 0.01f;
             }
 
-            childRend.color = new Color(childRend.color.r, childRend.color.g, childRend.color.b, aa);
+            childRend.color = new Color(childRend.color.r, childRend.color.g, childRend.color.b, alpha);
         }
 	}
 }

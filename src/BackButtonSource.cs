@@ -70,8 +70,8 @@ public class BackButtonSource : MonoBehaviour {
 				}
 
 				for(int j = 0 ; j < allSettings.Length ; j++){
-					GameObject curObj2 = allSettings[j];
-					Destroy(curObj2);
+					GameObject settingObj = allSettings[j];
+					Destroy(settingObj);
 				}
 
 				// The board goes only after its tween ends, so the slide-up plays before the menu
@@ -91,10 +91,10 @@ public class BackButtonSource : MonoBehaviour {
 	}
 
 	public static void hideSettingText(string textName){
-		GameObject curName = GameObject.Find(textName);
-		if(curName){
-			Vector3 curPos = curName.transform.position;
-			curName.transform.position = new Vector3(curPos.x, curPos.y, 1001f);
+		GameObject textObject = GameObject.Find(textName);
+		if(textObject){
+			Vector3 curPos = textObject.transform.position;
+			textObject.transform.position = new Vector3(curPos.x, curPos.y, 1001f);
 		}
 	}
 
@@ -106,10 +106,10 @@ public class BackButtonSource : MonoBehaviour {
 
 		for(int i = 0 ; i < Input.touchCount ; i++){
 			if(Input.GetTouch(i).phase == TouchPhase.Began){
-				GameObject source = RaycastTouch.testRaycast();
+				GameObject touchedObject = RaycastTouch.testRaycast();
 				// Every touch that begins on this object closes the menu, so two touches in one
 				// frame close it twice.
-				if(source == this.gameObject){
+				if(touchedObject == this.gameObject){
 					backSelected();
 				}
 			}

@@ -57,15 +57,15 @@ public class ButtonSettingSource : MonoBehaviour {
 		if(type == settingType.worldMap){
 			settingPos = new Vector3(-6f, mainCam.transform.position.y +9.83f);
 		}
-		GameObject backButtons = Instantiate(backButton, settingPos, Quaternion.identity);
-		BackButtonSource backBtnSrc = backButtons.GetComponent<BackButtonSource>();
+		GameObject backBtn = Instantiate(backButton, settingPos, Quaternion.identity);
+		BackButtonSource backBtnSrc = backBtn.GetComponent<BackButtonSource>();
 		backBtnSrc.setBtnSetting(this);
 
 		// In game the back button and dim overlay get their own fixed positions after they are
 		// spawned.
 		if(type == settingType.inGame){
 			Vector3 newSettingPos = new Vector3(-6f, 15.5f);
-			backButtons.transform.position = newSettingPos;
+			backBtn.transform.position = newSettingPos;
 
 			Vector3 newBlackPos = new Vector3(2.4f, 0f);
 			blackBG.transform.position = newBlackPos;
@@ -201,10 +201,10 @@ public class ButtonSettingSource : MonoBehaviour {
 	}
 
 	void showSettingText(string textName){
-		GameObject curName = GameObject.Find(textName);
-		if(curName){
-			Vector3 curPos = curName.transform.position;
-			curName.transform.position = new Vector3(curPos.x, curPos.y, 0f);
+		GameObject textObject = GameObject.Find(textName);
+		if(textObject){
+			Vector3 curPos = textObject.transform.position;
+			textObject.transform.position = new Vector3(curPos.x, curPos.y, 0f);
 		}
 	}
 
@@ -227,8 +227,8 @@ public class ButtonSettingSource : MonoBehaviour {
 		for(int i = 0 ; i < Input.touchCount; i++){
 			// Touches are ignored while the board is open; the back button owns closing.
 			if(Input.GetTouch(i).phase == TouchPhase.Began && !showing){
-				GameObject source = RaycastTouch.testRaycast();
-				if(source == this.gameObject){
+				GameObject touchedObject = RaycastTouch.testRaycast();
+				if(touchedObject == this.gameObject){
 					Debug.Log("setting selected di android");
 					settingSelected();
 				}

@@ -66,13 +66,13 @@ public class CrackedFloorSource : TileSource {
 	}
 
 	void findTile () {
-		GameObject[] balance = GameObject.FindGameObjectsWithTag("Tile");
-		foreach (GameObject bGame in balance) {
-			TileSource bSource = bGame.GetComponent<TileSource>();
-			if (row == bSource.row && col == bSource.col) {
-				SpriteRenderer bRend = bGame.GetComponent<SpriteRenderer>();
-				bRend.sprite = spritesList[0];
-				bSource.tileType = Board.TYPE_FLOOR_HOLE;
+		GameObject[] tiles = GameObject.FindGameObjectsWithTag("Tile");
+		foreach (GameObject tileObj in tiles) {
+			TileSource tileSource = tileObj.GetComponent<TileSource>();
+			if (row == tileSource.row && col == tileSource.col) {
+				SpriteRenderer tileRend = tileObj.GetComponent<SpriteRenderer>();
+				tileRend.sprite = spritesList[0];
+				tileSource.tileType = Board.TYPE_FLOOR_HOLE;
 				break;
 			}
 		}

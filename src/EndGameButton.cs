@@ -89,9 +89,9 @@ public class EndGameButton : MonoBehaviour {
 			BackButtonSource.hideSettingText("Stage");
 
 			// The gate starts high above the view and drops to the centre position.
-			Vector3 stop = new Vector3(3.6f, 44f, 0f); //tengah
+			Vector3 gateStart = new Vector3(3.6f, 44f, 0f); //tengah
 			
-			GameObject gate = Instantiate(gatePrefab, stop, Quaternion.identity);
+			GameObject gate = Instantiate(gatePrefab, gateStart, Quaternion.identity);
 			Vector3 scaleChange = new Vector3(1.8f, 1.8f, 0f);
 			gate.transform.localScale = scaleChange;
 
@@ -102,9 +102,9 @@ public class EndGameButton : MonoBehaviour {
 				mySound.Play();
 			}
 
-			Vector3 lastStop = new Vector3(3.6f, -1f, 0f); //tengah
+			Vector3 gateStop = new Vector3(3.6f, -1f, 0f); //tengah
 
-			gate.gameObject.Tween("gateClose", gate.transform.position, lastStop, 0.5f, TweenScaleFunctions.Linear, delegate(ITween<Vector3> t) {
+			gate.gameObject.Tween("gateClose", gate.transform.position, gateStop, 0.5f, TweenScaleFunctions.Linear, delegate(ITween<Vector3> t) {
 				gate.transform.position = t.CurrentValue;
 			},
 			//setelah end animations

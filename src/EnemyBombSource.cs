@@ -57,15 +57,15 @@ public class EnemyBombSource : enemySource {
 			}
 			else
 			{
-				GameObject[] balance = GameObject.FindGameObjectsWithTag("trap");
-				foreach(GameObject bGame in balance)
+				GameObject[] traps = GameObject.FindGameObjectsWithTag("trap");
+				foreach(GameObject trapObj in traps)
 				{
-					TileSource bSource = bGame.GetComponent<TileSource>();
+					TileSource trapSource = trapObj.GetComponent<TileSource>();
 
-					if(bSource.row == row && bSource.col == col)
+					if(trapSource.row == row && trapSource.col == col)
 					{
-						bSource.setObjID(1);
-						bSource.tileInteraction(true);
+						trapSource.setObjID(1);
+						trapSource.tileInteraction(true);
 						InteractionManager.scanTheLevel();
 					}
 				}
@@ -77,33 +77,33 @@ public class EnemyBombSource : enemySource {
 	/// Offsets are one cell (snapX, snapY) per step, with the x and y axes swapped; for example,
 	/// direction (1,0) places the effect one cell above.
 	/// </summary>
-	private void createExplotionEffect(int u)
+	private void createExplotionEffect(int dirIndex)
 	{
 		//buat explotion
-		float v = dir[u].y * GameManagerSource.snapX;
-		float x = dir[u].x * GameManagerSource.snapY;
-		Vector3 gs = gameObject.transform.position;
-		Vector3 gPos = new Vector3(gs.x + v, gs.y + x);
+		float offsetX = dir[dirIndex].y * GameManagerSource.snapX;
+		float offsetY = dir[dirIndex].x * GameManagerSource.snapY;
+		Vector3 bombPos = gameObject.transform.position;
+		Vector3 effectPos = new Vector3(bombPos.x + offsetX, bombPos.y + offsetY);
 
 		// Effects beyond the board area are skipped.
-		if(gPos.x > 14.4f)
+		if(effectPos.x > 14.4f)
 		{
 			return;
 		}
-		if(gPos.x < GameManagerSource.startingTileX)
+		if(effectPos.x < GameManagerSource.startingTileX)
 		{
 			return;
 		}
-		if(gPos.y > GameManagerSource.startingTileY)
+		if(effectPos.y > GameManagerSource.startingTileY)
 		{
 			return;
 		}
-		if(gPos.y < -9.6f)
+		if(effectPos.y < -9.6f)
 		{
 			return;
 		}
 
-		Instantiate(explosionPrefab, gPos, Quaternion.identity);
+		Instantiate(explosionPrefab, effectPos, Quaternion.identity);
 	}
 
 	private void hurt(string tagTarget)
@@ -117,26 +117,26 @@ public class EnemyBombSource : enemySource {
 			// a target there may be hit more than once.
 			for(int i = 0; i < dir.Length; i++)
 			{
-				float x = dir[i].x + row;
-				float y = dir[i].y + col;
+				float hitRow = dir[i].x + row;
+				float hitCol = dir[i].y + col;
 
-				if(x > 9)
+				if(hitRow > 9)
 				{
-					x = 9;
+					hitRow = 9;
 				}
-				if(x < 0)
+				if(hitRow < 0)
 				{
-					x = 0;
+					hitRow = 0;
 				}
-				if(y > 9)
+				if(hitCol > 9)
 				{
-					y = 9;
+					hitCol = 9;
 				}
-				if(y < 0)
+				if(hitCol < 0)
 				{
-					y = 0;
+					hitCol = 0;
 				}
-				if(targetHero.row == x && targetHero.col == y)
+				if(targetHero.row == hitRow && targetHero.col == hitCol)
 				{
 					Debug.Log(tagTarget + " terkena bom");
 					targetHero.HP -= 1;

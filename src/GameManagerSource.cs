@@ -282,9 +282,9 @@ public class GameManagerSource : MonoBehaviour {
 	/// get trap cable, yang fungsinya untuk mengganti ground jadi trip cable
 	/// </summary>
 	public void scanCableTrap () {
-		GameObject[] wallListArray = GameObject.FindGameObjectsWithTag ("cable");
-		foreach (GameObject wallObject in wallListArray) {
-			TileSource tSource = wallObject.GetComponent<TileSource>();
+		GameObject[] cableListArray = GameObject.FindGameObjectsWithTag ("cable");
+		foreach (GameObject cableObject in cableListArray) {
+			TileSource tSource = cableObject.GetComponent<TileSource>();
 			int row = tSource.row;
 			int col = tSource.col;
 
@@ -612,28 +612,27 @@ public class GameManagerSource : MonoBehaviour {
 	}
 
 	private void createEnemyMarker (int type, List<Tile> posMoves, HeroSource eSource, Tile targetTile) {
-		int getType = 0;
-		getType = type;
+		int markerType = type;
 		// Types not listed pass through unchanged as the marker type.
 		switch (type) {
 		case (int)EnemyAttack.pusher:
-			getType = 0;
+			markerType = 0;
 			break;
 
 		case (int)EnemyAttack.specialNoRange:
-			getType = 1;
+			markerType = 1;
 			break;
 
 		case (int)EnemyAttack.grapling:
-			getType = 5;
+			markerType = 5;
 			break;
 
 		case (int)EnemyAttack.soldier:
-			getType = 4;
+			markerType = 4;
 			break;
 		}
 
-		List<GameObject> markers = eSource.createMarker (getType, posMoves);
+		List<GameObject> markers = eSource.createMarker (markerType, posMoves);
 		
 		for (int j = 0; j < markers.Count; j++) {
 			GameObject marker = markers [j];
@@ -902,8 +901,8 @@ public class GameManagerSource : MonoBehaviour {
 			if (playerList.Length == 0) {
 				endGame (false);
 			} else {
-				GameObject object1 = playerList [0];
-				HeroSource pSource = object1.GetComponent<HeroSource> ();
+				GameObject playerObject = playerList [0];
+				HeroSource pSource = playerObject.GetComponent<HeroSource> ();
 				// Only the first object tagged Player is checked.
 				if (pSource.HP <= 0) {
 					endGame (false);

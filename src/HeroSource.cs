@@ -33,12 +33,12 @@ public class HeroSource : MonoBehaviour {
  
 	protected AudioSource myAudio;
 	public void findTile(){
-		foreach (var Go in GameObject.FindGameObjectsWithTag("Tile")){
-	TileSource tSource = Go.GetComponent<TileSource>();
+		foreach (var tileObj in GameObject.FindGameObjectsWithTag("Tile")){
+	TileSource tSource = tileObj.GetComponent<TileSource>();
 			// Exact float match on both axes; if no tile sits precisely here, row and col keep
 			// their old values.
-			if(Go.transform.position.x == gameObject.transform.position.x){
-				if(Go.transform.position.y ==gameObject.transform.position.y){
+			if(tileObj.transform.position.x == gameObject.transform.position.x){
+				if(tileObj.transform.position.y ==gameObject.transform.position.y){
 					Debug.Log("posisi row dan col "+ tSource.row +", "+tSource.col);
 					row = tSource.row;
 					col = tSource.col;
@@ -152,9 +152,9 @@ public class HeroSource : MonoBehaviour {
 		List<GameObject> returnList = new List<GameObject>();
 		for(int i=0;i<possibleMoves.Count;i++){
 		if(possibleMoves[i].type == Board.TYPE_SPIKE_FLOOR) continue;
-		float t= possibleMoves[i].x;
-		float v = possibleMoves[i].y;
-		GameObject marker = Instantiate(markerPrefab,new Vector3(t,v,0),Quaternion.identity);
+		float markerX= possibleMoves[i].x;
+		float markerY = possibleMoves[i].y;
+		GameObject marker = Instantiate(markerPrefab,new Vector3(markerX,markerY,0),Quaternion.identity);
 		returnList.Add(marker);
 		SpriteRenderer myRend = marker.GetComponent<SpriteRenderer>();
 		PlayerMarkerSource pSource = marker.GetComponent<PlayerMarkerSource>();

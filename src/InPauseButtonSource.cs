@@ -88,11 +88,11 @@ public class InPauseButtonSource : MonoBehaviour {
 				isCreditShown = true;
                 GameObject creditCanvas = GameObject.Find("creditsCanvas");
                 if (creditCanvas != null){
-                    float xx = creditCanvas.transform.position.x;
-                    float yy = creditCanvas.transform.position.y;
+                    float xPos = creditCanvas.transform.position.x;
+                    float yPos = creditCanvas.transform.position.y;
 
                     // Forces the credits canvas to z 0, keeping x and y as they are.
-                    creditCanvas.transform.position = new Vector3(xx, yy, 0);
+                    creditCanvas.transform.position = new Vector3(xPos, yPos, 0);
                 }
 			});
         } else if (type == buttonType.music){
@@ -162,10 +162,10 @@ public class InPauseButtonSource : MonoBehaviour {
     /// </summary>
     private void setTextInvisible(string name){
         Debug.Log("namanya = "+name);
-        GameObject quitText = GameObject.Find(name);
-        if (quitText != null){
+        GameObject textObject = GameObject.Find(name);
+        if (textObject != null){
             Debug.Log("nemu "+name);
-            UnityEngine.UI.Text theText = quitText.GetComponent<UnityEngine.UI.Text>();
+            UnityEngine.UI.Text theText = textObject.GetComponent<UnityEngine.UI.Text>();
             theText.enabled = false;
         }
     }
@@ -183,28 +183,28 @@ public class InPauseButtonSource : MonoBehaviour {
     /// can slide off at once without sharing one key.
     /// </summary>
     private void closeSettingBoard(){
-        GameObject[] dialog = GameObject.FindGameObjectsWithTag("SettingBoard");
-        for (var i = 0; i < dialog.Length; i++)
+        GameObject[] boards = GameObject.FindGameObjectsWithTag("SettingBoard");
+        for (var i = 0; i < boards.Length; i++)
         {
-            GameObject dialoge_i = dialog[i];
+            GameObject board = boards[i];
 
             Vector3 to = new Vector3(-0.6f, 20, 0);
 
-            dialoge_i.Tween("setting_"+i, dialoge_i.transform.position, to, 0.5f, TweenScaleFunctions.Linear,  delegate(ITween<Vector3> t)
+            board.Tween("setting_"+i, board.transform.position, to, 0.5f, TweenScaleFunctions.Linear,  delegate(ITween<Vector3> t)
             {
-                dialoge_i.transform.position = t.CurrentValue;
+                board.transform.position = t.CurrentValue;
             },
             delegate(ITween<Vector3> t)
             {
                 // Runs once per board, so the dialog flag is cleared and one "Setting" object
                 // destroyed for each board that closes.
-                Destroy(dialoge_i);
+                Destroy(board);
 
                 MainMenuManager.isDialogueShowing = false;
 
-                GameObject unObj = GameObject.FindGameObjectWithTag("Setting");
-                if (unObj != null){
-                    Destroy(unObj);
+                GameObject settingObj = GameObject.FindGameObjectWithTag("Setting");
+                if (settingObj != null){
+                    Destroy(settingObj);
                 }
             }); 
         }
@@ -251,13 +251,13 @@ public class InPauseButtonSource : MonoBehaviour {
         if (InPauseButtonSource.camera == null){
             InPauseButtonSource.camera = Camera.main;
         }
-        float xx = 3.6f;
-        float yy = 44;
+        float gateX = 3.6f;
+        float gateY = 44;
         if (action == "mainMenu" || action == "quitYes"){
-            xx = -0.6f;
-            yy = InPauseButtonSource.camera.transform.position.y + 24;
+            gateX = -0.6f;
+            gateY = InPauseButtonSource.camera.transform.position.y + 24;
         }
-        GameObject gate = GameObject.Instantiate(gatePref, new Vector3(xx, yy, 0), Quaternion.identity);
+        GameObject gate = GameObject.Instantiate(gatePref, new Vector3(gateX, gateY, 0), Quaternion.identity);
         Vector3 scaler = new Vector3(1.8f, 1.8f, 0);
         if (action == "quit" || action == "restart"){
             gate.transform.localScale = scaler;
@@ -270,11 +270,11 @@ public class InPauseButtonSource : MonoBehaviour {
         }
 
         // Main-menu gates stop 0.7 below the camera; all others stop at y -1 in world space.
-        yy = -1.0f;
+        gateY = -1.0f;
         if (action == "mainMenu"){
-            yy = InPauseButtonSource.camera.transform.position.y - 0.7f;
+            gateY = InPauseButtonSource.camera.transform.position.y - 0.7f;
         }
-        Vector3 to = new Vector3(xx, yy, 0);
+        Vector3 to = new Vector3(gateX, gateY, 0);
 
         gate.gameObject.Tween("gateClose", gate.transform.position, to, 0.5f, TweenScaleFunctions.Linear,  delegate(ITween<Vector3> t)
         {
@@ -326,9 +326,9 @@ public class InPauseButtonSource : MonoBehaviour {
         // Each button raycasts every new touch and acts only when the hit object is itself.
         for (int i = 0; i < Input.touchCount; ++i) {
             if (Input.GetTouch(i).phase == TouchPhase.Began) {
-                GameObject obj = RaycastTouch.testRaycast();
+                GameObject touchedObject = RaycastTouch.testRaycast();
 
-                if (obj == this.gameObject){
+                if (touchedObject == this.gameObject){
                     this.inPauseSelected();
                 }
             }

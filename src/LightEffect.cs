@@ -22,9 +22,9 @@ public class LightEffect : MonoBehaviour {
     {
         // Alpha is set to 0.5 outright, not scaled, so a sprite that starts below 0.5 gets
         // brighter.
-        Color temp = new Color(myColor.r, myColor.g, myColor.b, 0.5f);
+        Color halfAlpha = new Color(myColor.r, myColor.g, myColor.b, 0.5f);
 
-        gameObject.Tween("fadeout", myColor, temp, 0.8f, TweenScaleFunctions.Linear, (t) =>
+        gameObject.Tween("fadeout", myColor, halfAlpha, 0.8f, TweenScaleFunctions.Linear, (t) =>
         {
             myRend.color = t.CurrentValue;
         }, (t) =>
@@ -35,9 +35,9 @@ public class LightEffect : MonoBehaviour {
 
     private void fadeIn()
     {
-        Color temp = new Color(myColor.r, myColor.g, myColor.b, 0.5f);
+        Color halfAlpha = new Color(myColor.r, myColor.g, myColor.b, 0.5f);
 
-        gameObject.Tween("fadeout", temp, myColor, 0.8f, TweenScaleFunctions.Linear, (t) =>
+        gameObject.Tween("fadeout", halfAlpha, myColor, 0.8f, TweenScaleFunctions.Linear, (t) =>
         {
             myRend.color = t.CurrentValue;
         }, (t) =>

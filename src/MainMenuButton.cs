@@ -96,10 +96,10 @@ public class MainMenuButton : MonoBehaviour {
 		if (Input.touchCount > 0) {
 			for (int i = 0; i < Input.touchCount; i++) {
 				if (Input.GetTouch (i).phase == TouchPhase.Began) {
-					GameObject square = RaycastTouch.testRaycast ();
+					GameObject touchedObject = RaycastTouch.testRaycast ();
 					// testRaycast hits from touch 0 only, so every began touch in the frame tests
 					// the same point.
-					if (square == this.gameObject) {
+					if (touchedObject == this.gameObject) {
 						Debug.Log ("Touch action main menu button di android");
 						mainMenuSelected ();
 					}

@@ -85,14 +85,14 @@ public class MainMenuManager : MonoBehaviour {
 		StartCoroutine (startEffect ());
 	}
 
-	void showEndText (string name) {
-		GameObject endTextobject = GameObject.Find (name);
-		if (endTextobject) {
-			Vector3 textPos = endTextobject.transform.position;
+	void showQuitText (string name) {
+		GameObject quitTextObject = GameObject.Find (name);
+		if (quitTextObject) {
+			Vector3 textPos = quitTextObject.transform.position;
 			// Z is forced to 0 so the text sits in the same plane as the board.
-			endTextobject.transform.position = new Vector3 (textPos.x, textPos.y, 0f);
-			Text endText = endTextobject.GetComponent<Text> ();
-			endText.enabled = true;
+			quitTextObject.transform.position = new Vector3 (textPos.x, textPos.y, 0f);
+			Text quitText = quitTextObject.GetComponent<Text> ();
+			quitText.enabled = true;
 		}
 	}
 
@@ -119,9 +119,9 @@ public class MainMenuManager : MonoBehaviour {
 				board.transform.position = t.CurrentValue;
 			}, (t) => {
 				// The quit labels appear only once the board reaches its place.
-				showEndText ("Quit text 1");
-				showEndText ("Quit yes");
-				showEndText ("Quit no");
+				showQuitText ("Quit text 1");
+				showQuitText ("Quit yes");
+				showQuitText ("Quit no");
 			});
 
 			Vector3 inPauseStartPos = new Vector3 (-0.6f, mainCam.transform.position.y + 12f);

@@ -95,16 +95,16 @@ public class MapLevelTile : MonoBehaviour {
 
 		// Displayed number is 1-based; e.g. whatLevel 11 shows 12 as sprites 1 and 2 on children 0
 		// and 1.
-		int levelGo = whatLevel + 1;
-		if (levelGo < 10) {
-			number1.sprite = numbersList [levelGo];
+		int levelNumber = whatLevel + 1;
+		if (levelNumber < 10) {
+			number1.sprite = numbersList [levelNumber];
 		} else {
-			int numToShow = levelGo / 10;
-			int number = levelGo % 10;
+			int tens = levelNumber / 10;
+			int ones = levelNumber % 10;
 			childSprite2 = gameObject.transform.GetChild (1).gameObject;
 			SpriteRenderer number2 = childSprite2.GetComponent<SpriteRenderer> ();
-			number1.sprite = numbersList [numToShow];
-			number2.sprite = numbersList [number];
+			number1.sprite = numbersList [tens];
+			number2.sprite = numbersList [ones];
 			Vector3 pos1 = new Vector3 (-.6f, .6f);
 			Vector3 pos2 = new Vector3 (.5f, .6f);
 			childSprite1.transform.localPosition = pos1;
@@ -179,8 +179,8 @@ public class MapLevelTile : MonoBehaviour {
 			for (int i = 0; i < Input.touchCount; i++) {
 				// Reacts on touch end, and only for unlocked tiles.
 				if (Input.GetTouch (i).phase == TouchPhase.Ended && isUnlocked) {
-					GameObject square = RaycastTouch.testRaycast ();
-					if (square == this.gameObject) {
+					GameObject touchedObject = RaycastTouch.testRaycast ();
+					if (touchedObject == this.gameObject) {
 						StartCoroutine ("waitSelected");
 					}
 				}

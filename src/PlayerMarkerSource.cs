@@ -153,11 +153,11 @@ public class PlayerMarkerSource : MonoBehaviour {
         // twice.
         for (int i = 0; i < Input.touchCount; i++)
         {
-            Touch temp = Input.GetTouch(i);
-            if (temp.phase == TouchPhase.Began)
+            Touch touch = Input.GetTouch(i);
+            if (touch.phase == TouchPhase.Began)
             {
-                GameObject temp2 = RaycastTouch.testRaycast();
-                if (temp2 == this.gameObject)
+                GameObject touchedObject = RaycastTouch.testRaycast();
+                if (touchedObject == this.gameObject)
                 {
                     Debug.Log("marker selected di android");
                     markerSelected();

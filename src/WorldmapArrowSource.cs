@@ -45,8 +45,8 @@ public class WorldmapArrowSource : MonoBehaviour {
 		if (Input.touchCount > 0) {
 			for (int i = 0; i < Input.touchCount; i++) {
 				if (Input.GetTouch (i).phase == TouchPhase.Began) {
-					GameObject square = RaycastTouch.testRaycast ();
-					if (square == this.gameObject) {
+					GameObject touchedObject = RaycastTouch.testRaycast ();
+					if (touchedObject == this.gameObject) {
 						arrowClick ();
 					}
 				}

@@ -258,13 +258,13 @@ public class actionButtonSource : MonoBehaviour {
         // type was selected last.
         foreach (GameObject btn in actionButtons)
         {
-            actionButtonSource temp = btn.GetComponent<actionButtonSource>();
-            if (temp.isPressed)
+            actionButtonSource btnSource = btn.GetComponent<actionButtonSource>();
+            if (btnSource.isPressed)
             {
                 SpriteRenderer rend = btn.GetComponent<SpriteRenderer>();
-                rend.sprite = temp.normalSprite;
-                temp.childRend.sprite = temp.normalChild;
-                temp.isPressed = false;
+                rend.sprite = btnSource.normalSprite;
+                btnSource.childRend.sprite = btnSource.normalChild;
+                btnSource.isPressed = false;
             }
         }
 
@@ -298,11 +298,11 @@ public class actionButtonSource : MonoBehaviour {
 
         for (int i = 0; i < Input.touchCount; i++)
         {
-            Touch temp = Input.GetTouch(i);
-            if (temp.phase == TouchPhase.Began)
+            Touch touch = Input.GetTouch(i);
+            if (touch.phase == TouchPhase.Began)
             {
-                GameObject temp2 = RaycastTouch.testRaycast();
-                if (temp2 == this.gameObject)
+                GameObject touchedObject = RaycastTouch.testRaycast();
+                if (touchedObject == this.gameObject)
                 {
                     actionButtonSelected();
                 }
