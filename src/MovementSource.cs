@@ -71,8 +71,8 @@ public class MovementSource : MonoBehaviour {
 		SMSource = soundManager.GetComponent<SoundManagerSource>();
 	}
 
-	public void moveCharacter(List<List<Dictionary<string,int[]>>> MR, GameObject obj){
-		moveResult = MR;
+	public void moveCharacter(List<List<Dictionary<string,int[]>>> moves, GameObject obj){
+		moveResult = moves;
 		totalMove = moveResult[0].Count;
 		moveCount = 0;
 		currentMoveIndex = -1;
@@ -118,14 +118,14 @@ public class MovementSource : MonoBehaviour {
 			// action must carry from and to; a holeInPath entry redirects the destination to
 			// holePos and turns the landing into a fall.
 			int nextStep = moveCount+1;
-			float startPointTemp = moveResult[nextStep][0]["from"][0];
-			float endPointTemp = moveResult[nextStep][0]["from"][1];
-			float destPointTemp = moveResult[nextStep][0]["to"][0];
-			float destPointTemp2 = moveResult[nextStep][0]["to"][1];
+			float fromRow = moveResult[nextStep][0]["from"][0];
+			float fromCol = moveResult[nextStep][0]["from"][1];
+			float toRow = moveResult[nextStep][0]["to"][0];
+			float toCol = moveResult[nextStep][0]["to"][1];
 			int jumpTempAction = Board.ACTION_ENEMY_HAULED;
 			if(moveResult[nextStep][0].ContainsKey("holeInPath")){
-				destPointTemp = moveResult[nextStep][0]["holePos"][0];
-				destPointTemp2 = moveResult[nextStep][0]["holePos"][1];
+				toRow = moveResult[nextStep][0]["holePos"][0];
+				toCol = moveResult[nextStep][0]["holePos"][1];
 				jumpTempAction = Board.ACTION_FALL;
 			}
 
@@ -140,28 +140,28 @@ public class MovementSource : MonoBehaviour {
 				crackedCol = moveResult[nextStep][0]["crackedPos"][1];
 			}
 
-			float temp1 = (destPointTemp - startPointTemp) * GameManagerSource.snapY;
-			float temp2 = (destPointTemp2 - endPointTemp) * GameManagerSource.snapX;
+			float offsetY = (toRow - fromRow) * GameManagerSource.snapY;
+			float offsetX = (toCol - fromCol) * GameManagerSource.snapX;
 
 			// Past the first moves the hauled offset is pushed one extra tile in its direction of
 			// travel; a zero offset on an axis stays zero.
 			if(moveCount > 1){
 				
-				if(temp1 < 0){
-					temp1 -= GameManagerSource.snapY;
-				} else if(temp1 > 0){
-					temp1 += GameManagerSource.snapY;
+				if(offsetY < 0){
+					offsetY -= GameManagerSource.snapY;
+				} else if(offsetY > 0){
+					offsetY += GameManagerSource.snapY;
 				} 
 
-				if(temp2 < 0){
-					temp2 -= GameManagerSource.snapX;
-				} else if(temp2 > 0){
-					temp2 += GameManagerSource.snapX;
+				if(offsetX < 0){
+					offsetX -= GameManagerSource.snapX;
+				} else if(offsetX > 0){
+					offsetX += GameManagerSource.snapX;
 				}
 			}
 
-			float jarakPerpindahanRow = Mathf.Abs(destPointTemp - startPointTemp);
-			float jarakPerpindahanCol = Mathf.Abs(destPointTemp2 - endPointTemp);
+			float jarakPerpindahanRow = Mathf.Abs(toRow - fromRow);
+			float jarakPerpindahanCol = Mathf.Abs(toCol - fromCol);
 			float totalStepTemp = 0;
 			
 			// The step count is distance plus one along the only axis that changes; if both axes
@@ -174,13 +174,13 @@ public class MovementSource : MonoBehaviour {
 				totalStepTemp = jarakPerpindahanRow + 1;
 			}
 
-			temp1 *= -1;
-			Vector3 moveToPointTemp = new Vector3(temp2, temp1);
+			offsetY *= -1;
+			Vector3 moveToPointTemp = new Vector3(offsetX, offsetY);
 			Vector3 destinationMove = objToMove.transform.position + moveToPointTemp;
 			Debug.Log("gerakin obyek yg kena hauled. moveCount = " + moveCount + " totalStep = " + nextStep + " . moveTo point = " + moveToPointTemp.ToString() 
 			+ ". dest point = " + destinationMove.ToString() + " posisi obyek = " + objToMove.transform.position);
 			float moveSpeedHauled = totalStepTemp * moveSpeed;
-			animateTween(destPointTemp, destPointTemp2, jumpTempAction, destinationMove, targetObjectTemp, targetSourceTemp, "moveHauled", moveSpeedHauled);
+			animateTween(toRow, toCol, jumpTempAction, destinationMove, targetObjectTemp, targetSourceTemp, "moveHauled", moveSpeedHauled);
 		}
 	}
 
@@ -224,27 +224,27 @@ public class MovementSource : MonoBehaviour {
 	}
 
 	private void moveObject(){
-		float startPoint = moveResult[0][moveCount]["from"][0];
-		float endPoint = moveResult[0][moveCount]["from"][1];
-		float destPoint = moveResult[0][moveCount]["to"][0];
-		float destPoint2 = moveResult[0][moveCount]["to"][1];
-		float temp1 = (destPoint - startPoint) * GameManagerSource.snapY;
-		float temp2 = (destPoint2 - endPoint) * GameManagerSource.snapX;
+		float fromRow = moveResult[0][moveCount]["from"][0];
+		float fromCol = moveResult[0][moveCount]["from"][1];
+		float toRow = moveResult[0][moveCount]["to"][0];
+		float toCol = moveResult[0][moveCount]["to"][1];
+		float offsetY = (toRow - fromRow) * GameManagerSource.snapY;
+		float offsetX = (toCol - fromCol) * GameManagerSource.snapX;
 		int curAction = moveResult[0][moveCount]["action"][0];
 
-		temp1 *= -1;
-		Vector3 moveToPoint = new Vector3(temp2, temp1);
+		offsetY *= -1;
+		Vector3 moveToPoint = new Vector3(offsetX, offsetY);
 		Vector3 destination = objToMove.transform.position + moveToPoint;
-		Debug.Log("from (" + startPoint + ", " + endPoint + "), to (" + destPoint + ", " + destPoint2 + "), action = " + curAction);
+		Debug.Log("from (" + fromRow + ", " + fromCol + "), to (" + toRow + ", " + toCol + "), action = " + curAction);
 
 		if(curAction == Board.ACTION_MOVE || curAction == Board.ACTION_STRIKE || curAction == Board.ACTION_FALL || curAction == Board.ACTION_HURT || curAction == Board.ACTION_FIREBALL_DISAPPEAR || curAction == Board.ACTION_FIREBALL_HIT_ENEMY || curAction == Board.ACTION_HAUL_HAND_DISAPPEAR || curAction == Board.ACTION_HAUL_GRAB || curAction == Board.ACTION_ENEMY_HAULED || curAction == Board.ACTION_END_GRAPLING || curAction == 201 || curAction == 202){
-			animateTween(destPoint, destPoint2, curAction, destination, objToMove, objSource, "move", 0.25f);
+			animateTween(toRow, toCol, curAction, destination, objToMove, objSource, "move", 0.25f);
 			moveCount++;
 		} else if(curAction == Board.ACTION_TELEPORT){
 			//teleport
 			objToMove.transform.position = destination;
-			objSource.row = (int)destPoint;
-			objSource.col = (int)destPoint2;
+			objSource.row = (int)toRow;
+			objSource.col = (int)toCol;
 			moveCount++;
 			if(moveCount < totalMove){
 				checkMove();
@@ -742,16 +742,16 @@ public class MovementSource : MonoBehaviour {
 		processMoveList();
 	}
 
-	private void processAction(Dictionary<string,int[]> action, int unique){
+	private void processAction(Dictionary<string,int[]> action, int actionIndex){
 		int targetID = action["target"][0];
-		float startPoint = action["from"][0];
-		float endPoint = action["from"][1];
-		float destPoint = action["to"][0];
-		float destPoint2 = action["to"][1];
+		float fromRow = action["from"][0];
+		float fromCol = action["from"][1];
+		float toRow = action["to"][0];
+		float toCol = action["to"][1];
 		int curAction = action["action"][0];
 
-		float temp1 = (destPoint - startPoint) * GameManagerSource.snapY;
-		float temp2 = (destPoint2 - endPoint) * GameManagerSource.snapX;
+		float offsetY = (toRow - fromRow) * GameManagerSource.snapY;
+		float offsetX = (toCol - fromCol) * GameManagerSource.snapX;
 
 		if(action.ContainsKey("blastDirection")){
 			blastDir = action["blastDirection"][0];
@@ -793,11 +793,11 @@ public class MovementSource : MonoBehaviour {
 			enemyPullerID = action["enemyPullerID"][0];
 		}
 
-		temp1 *= -1;
+		offsetY *= -1;
 
 		checkChangeTarget(targetID);
 
-		Vector3 moveToPoint = new Vector3(temp2, temp1);
+		Vector3 moveToPoint = new Vector3(offsetX, offsetY);
 
 		// A target that no longer exists is skipped; the remaining actions of this step go on.
 		if(objToMove == null){
@@ -817,29 +817,29 @@ public class MovementSource : MonoBehaviour {
 		playSFX(curAction, targetID);
 
 		// Hauling spans several tiles, so the duration scales with the distance in cells. Example:
-		// a move from column 2 to column 5 gives temp2 = 3 after dividing by snapX, so the
+		// a move from column 2 to column 5 gives offsetX = 3 after dividing by snapX, so the
 		// duration is 3 × 0.25 = 0.75 seconds.
 		if(curAction == Board.ACTION_ENEMY_HAULED || curAction == Board.ACTION_ENEMY_END_HAULED){
 			Vector3 originalObjPosition = objToMove.transform.position;
-			// temp1 and temp2 were scaled to world units above; dividing restores cell counts,
-			// with temp1 already sign-flipped, which Mathf.Abs removes.
-			temp1 /= GameManagerSource.snapY;
-			temp2 /= GameManagerSource.snapX;
+			// offsetY and offsetX were scaled to world units above; dividing restores cell counts,
+			// with offsetY already sign-flipped, which Mathf.Abs removes.
+			offsetY /= GameManagerSource.snapY;
+			offsetX /= GameManagerSource.snapX;
 
 			int totalStepTemp = 0;
-			if(temp1 == 0){
-				totalStepTemp = Mathf.Abs((int)temp2);
+			if(offsetY == 0){
+				totalStepTemp = Mathf.Abs((int)offsetX);
 			}
 
-			if(temp2 == 0){
-				totalStepTemp = Mathf.Abs((int)temp1);
+			if(offsetX == 0){
+				totalStepTemp = Mathf.Abs((int)offsetY);
 			}
 
 			// An end of a haul is carried out as the hand's return for the moved object while haulSwitchPosition
 			// tweens the other object into the vacated spot.
 			if(curAction == Board.ACTION_ENEMY_END_HAULED){
 				curAction = Board.ACTION_HAUL_HAND_RETURN;
-				haulSwitchPosition(destPoint, destPoint2);
+				haulSwitchPosition(toRow, toCol);
 			}
 
 			enemyHauledDuration = totalStepTemp * 0.25f;
@@ -854,17 +854,17 @@ public class MovementSource : MonoBehaviour {
 		}
 		enemyHauledDuration = 0;
 
-		changeSpineAnimation(curAction, new Vector2(startPoint, endPoint), new Vector2(destPoint, destPoint2), destination);
+		changeSpineAnimation(curAction, new Vector2(fromRow, fromCol), new Vector2(toRow, toCol), destination);
 
 		if(curAction != Board.ACTION_TELEPORT){
-			animateTween(destPoint, destPoint2, curAction, destination, objToMove, objSource, "action_" + curAction + "_" + unique, moveSpeed);
+			animateTween(toRow, toCol, curAction, destination, objToMove, objSource, "action_" + curAction + "_" + actionIndex, moveSpeed);
 		}
 		if(curAction == Board.ACTION_TELEPORT){
 			//teleport
 			objToMove.transform.position = destination;
-			objSource.row = (int)destPoint;
-			objSource.col = (int)destPoint2;
-			actionCompleted(curAction, destPoint, destPoint2, objToMove, objSource, destination);
+			objSource.row = (int)toRow;
+			objSource.col = (int)toCol;
+			actionCompleted(curAction, toRow, toCol, objToMove, objSource, destination);
 		}
 	}
 
@@ -914,13 +914,13 @@ public class MovementSource : MonoBehaviour {
 		float shieldX = destCol * GameManagerSource.snapX;
 		float shieldY = destRow * GameManagerSource.snapY;
 		Vector3 shieldPos = new Vector3(startTileX + shieldX, startTileY + shieldY, 0);
-		GameObject shieldPref = Instantiate(shieldPrefab, shieldPos, Quaternion.identity);
+		GameObject shield = Instantiate(shieldPrefab, shieldPos, Quaternion.identity);
 
 		GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
 		foreach(GameObject enemy in enemies){
-			HeroSource tempHS = enemy.GetComponent<HeroSource>();
-			if(tempHS.objID == deflectorID){
-				PinSource shieldPinSource = shieldPref.GetComponent<PinSource>();
+			HeroSource curEnemySource = enemy.GetComponent<HeroSource>();
+			if(curEnemySource.objID == deflectorID){
+				PinSource shieldPinSource = shield.GetComponent<PinSource>();
 				shieldPinSource.objToFollow = enemy;
 			}
 		}
@@ -995,7 +995,7 @@ public class MovementSource : MonoBehaviour {
 			objSource.spineAnimation = objToMove.GetComponent<SkeletonAnimation>();
 		}
 
-		AudioSource SMAudio = objToMove.GetComponent<AudioSource>();
+		AudioSource objAudio = objToMove.GetComponent<AudioSource>();
 		if(curRow < destRow){
 			objSource.spineAnimation.skeleton.FlipX = false;                    
 		}
@@ -1015,9 +1015,9 @@ public class MovementSource : MonoBehaviour {
 				switch (curAction){
 					case Board.ACTION_MOVE:
 						objSource.spineAnimation.state.SetAnimation(0, "Strike_Move" , false).TimeScale = 0.4f;
-						GameObject temporary = Instantiate(dashPrefab, objToMove.transform.position, Quaternion.identity);
-						SpriteRenderer tempRenderer = temporary.GetComponent<SpriteRenderer>();
-						tempRenderer.flipX = objSource.spineAnimation.skeleton.FlipX;
+						GameObject dash = Instantiate(dashPrefab, objToMove.transform.position, Quaternion.identity);
+						SpriteRenderer dashRend = dash.GetComponent<SpriteRenderer>();
+						dashRend.flipX = objSource.spineAnimation.skeleton.FlipX;
 						break;
 					case Board.ACTION_STRIKE:
 						objSource.spineAnimation.state.SetAnimation(0, "Strike_Attack" , false);
@@ -1057,8 +1057,8 @@ public class MovementSource : MonoBehaviour {
 				switch (curAction){
 					case Board.ACTION_HURT:
 						objSource.spineAnimation.AnimationName = "Hitted";
-						if(SMAudio != null){
-							SMAudio.Play();
+						if(objAudio != null){
+							objAudio.Play();
 						}
 						break;
 				default:
@@ -1066,14 +1066,14 @@ public class MovementSource : MonoBehaviour {
 				}
 
 				if(prevObjID > 0){
-					GameObject playerSource = GameObject.FindGameObjectWithTag("Player");
-					if(playerSource){
-						HeroSource playerSourceComponent = playerSource.GetComponent<HeroSource>();
+					GameObject playerObject = GameObject.FindGameObjectWithTag("Player");
+					if(playerObject){
+						HeroSource playerSource = playerObject.GetComponent<HeroSource>();
 
-						if(playerSourceComponent.col < objSource.col){
-							playerSourceComponent.spineAnimation.skeleton.FlipX = false;
-						} else if(playerSourceComponent.col > objSource.col){
-							playerSourceComponent.spineAnimation.skeleton.FlipX = true;
+						if(playerSource.col < objSource.col){
+							playerSource.spineAnimation.skeleton.FlipX = false;
+						} else if(playerSource.col > objSource.col){
+							playerSource.spineAnimation.skeleton.FlipX = true;
 						}
 					}
 				}
