@@ -135,12 +135,10 @@ public class Board : MonoBehaviour {
 	static GameManagerSource gmSource;
 	
 	public static Tile[][] makeEmptyArray(){
-		Tile[][] newArr;
-		newArr = new Tile[10][];
+		Tile[][] newArr = new Tile[10][];
 		
 		for(int i = 0; i < 10; ++i){
-			Tile[] newRow;
-			newRow = new Tile[10];
+			Tile[] newRow = new Tile[10];
 			for(int j = 0; j < 10; ++j){
 				Tile newTile = new Tile();
 				newRow[j] = newTile;
@@ -313,8 +311,7 @@ public class Board : MonoBehaviour {
 	static Vector2 findOtherTeleporter(Vector2 otherPos, int checkType, Tile[][] tiles){
 		int r = (int)otherPos.y;
 		int c = (int)otherPos.x;
-		Vector2 getTele;
-		getTele = new Vector2();
+		Vector2 getTele = new Vector2();
 		
 		for(int i = 0; i < 10; ++i){
 			for(int j = 0; j < 10; ++j){
@@ -466,11 +463,11 @@ public class Board : MonoBehaviour {
 				continue;
 			}
 			
-			Tile tileName = tiles[r2][c2];
+			Tile nextTile = tiles[r2][c2];
 			Tile t1 = tiles[r1_i][c1_i];
-			int tileOB = tileName.ob;
-			int tileType = tileName.type;
-			string tileSpecialType = tileName.enemySpecialType;
+			int tileOB = nextTile.ob;
+			int tileType = nextTile.type;
+			string tileSpecialType = nextTile.enemySpecialType;
 			string t1SpecialType = t1.enemySpecialType;
 			
 			List<Dictionary<string, int[]>> move = new List<Dictionary<string, int[]>>();
@@ -697,7 +694,7 @@ public class Board : MonoBehaviour {
 								newDict.Add("action", new int[]{ACTION_STRIKE, 0});
 								newDict.Add("strikeTarget", new int[]{tileOB, 0});
 								actionType = ACTION_STRIKE;
-								targetId = tileName.ob;
+								targetId = nextTile.ob;
 							}else{
 								int playerTarget = 0;
 								if(currentOrder == Board.ORDER_PLAYER){
@@ -712,7 +709,7 @@ public class Board : MonoBehaviour {
 									newDict.Add("action", new int[]{ACTION_STRIKE, 0});
 									newDict.Add("strikeTarget", new int[]{tileOB, 0});
 									actionType = ACTION_STRIKE;
-									targetId = tileName.ob;
+									targetId = nextTile.ob;
 								}
 							}
 						}
@@ -741,7 +738,7 @@ public class Board : MonoBehaviour {
 							if(!isCustomTarget){
 								newDict.Add("action", new int[]{ ACTION_STRIKE, 0 });
 								actionType = ACTION_STRIKE;
-								targetId = tileName.ob;
+								targetId = nextTile.ob;
 							}else{
 								newDict.Add("action", new int[]{ ACTION_MOVE, 0 });
 								haulHand3_switch = true;
@@ -760,7 +757,7 @@ public class Board : MonoBehaviour {
 							if(!isCustomTarget){
 								newDict.Add("action", new int[]{ ACTION_STRIKE, 0 });
 								actionType = ACTION_STRIKE;
-								targetId = tileName.ob;
+								targetId = nextTile.ob;
 							}else{
 								newDict.Add("action", new int[]{ ACTION_MOVE, 0 });
 								haulHand3_switch = true;
@@ -779,7 +776,7 @@ public class Board : MonoBehaviour {
 							if(!isCustomTarget){
 								newDict.Add("action", new int[]{ ACTION_STRIKE, 0 });
 								actionType = ACTION_STRIKE;
-								targetId = tileName.ob;
+								targetId = nextTile.ob;
 							}else{
 								newDict.Add("action", new int[]{ ACTION_MOVE, 0 });
 								haulHand3_switch = true;
@@ -798,7 +795,7 @@ public class Board : MonoBehaviour {
 							if(!isCustomTarget){
 								newDict.Add("action", new int[]{ ACTION_STRIKE, 0 });
 								actionType = ACTION_STRIKE;
-								targetId = tileName.ob;
+								targetId = nextTile.ob;
 							}else{
 								newDict.Add("action", new int[]{ ACTION_MOVE, 0 });
 								haulHand3_switch = true;
@@ -813,7 +810,7 @@ public class Board : MonoBehaviour {
 							if(!isCustomTarget){
 								newDict.Add("action", new int[]{ACTION_STRIKE, 0});
 								actionType = ACTION_STRIKE;
-								targetId = tileName.ob;
+								targetId = nextTile.ob;
 							}else{
 								newDict.Add("action", new int[]{ACTION_MOVE, 0});
 								haulHand3_switch = true;
@@ -837,7 +834,7 @@ public class Board : MonoBehaviour {
 							if(!isCustomTarget){
 								newDict.Add("action", new int[]{ACTION_STRIKE, 0});
 								actionType = ACTION_STRIKE;
-								targetId = tileName.ob;
+								targetId = nextTile.ob;
 							}else{
 								newDict.Add("action", new int[]{ACTION_MOVE, 0});
 								haulHand3_switch = true;
@@ -859,7 +856,7 @@ public class Board : MonoBehaviour {
 							if(!isCustomTarget){
 								newDict.Add("action", new int[]{ACTION_STRIKE, 0});
 								actionType = ACTION_STRIKE;
-								targetId = tileName.ob;
+								targetId = nextTile.ob;
 							}else{
 								newDict.Add("action", new int[]{ACTION_MOVE, 0});
 								haulHand3_switch = true;
@@ -881,7 +878,7 @@ public class Board : MonoBehaviour {
 							if(!isCustomTarget){
 								newDict.Add("action", new int[]{ACTION_STRIKE, 0});
 								actionType = ACTION_STRIKE;
-								targetId = tileName.ob;
+								targetId = nextTile.ob;
 							}else{
 								newDict.Add("action", new int[]{ACTION_MOVE, 0});
 								haulHand3_switch = true;
@@ -986,11 +983,11 @@ public class Board : MonoBehaviour {
 					// A struck deflector sends the hurt to the acting unit instead: the enemy id
 					// on an enemy turn, otherwise object 1.
 					if(tileSpecialType == Tile.SPECIAL_DEFLECTOR){
-						int xtraBombForPlayer = enemyObjectId;
-						if(xtraBombForPlayer == 0){
-							xtraBombForPlayer = 1;
+						int hurtTargetId = enemyObjectId;
+						if(hurtTargetId == 0){
+							hurtTargetId = 1;
 						}
-						strikedTarget.Add("target", new int[]{xtraBombForPlayer, 0});
+						strikedTarget.Add("target", new int[]{hurtTargetId, 0});
 						strikedTarget.Add("specialDeflector", new int[]{1, 0});
 						strikedTarget.Add("deflectorID", new int[]{targetId, 0});
 					}else{
@@ -1056,8 +1053,8 @@ public class Board : MonoBehaviour {
 								newDict.Add("action", new int[]{ACTION_MOVE, 0});
 							}else{
 								if(tileSpecialType == Tile.SPECIAL_DEFLECTOR){
-									int deflectorId = tileName.ob;
-									Vector2 deflector = new Vector2(tileName.col, tileName.row);
+									int deflectorId = nextTile.ob;
+									Vector2 deflector = new Vector2(nextTile.col, nextTile.row);
 									// A deflector makes this call re-run as a custom-target move
 									// of the deflector toward dest. Its steps are woven into the
 									// fireball steps one per step below, and any left over are
@@ -1085,7 +1082,7 @@ public class Board : MonoBehaviour {
 									}
 								}else{
 									newDict.Add("action", new int[]{ACTION_FIREBALL_HIT_ENEMY, 0}); //animasi hit
-									targetId = tileName.ob;
+									targetId = nextTile.ob;
 									justAttacked = true;
 									actionType = ACTION_MOVE;
 								}
@@ -1096,8 +1093,8 @@ public class Board : MonoBehaviour {
 								newDict.Add("action", new int[]{ACTION_MOVE, 0});
 							}else{
 								if(tileSpecialType == Tile.SPECIAL_DEFLECTOR){
-									int deflectorId = tileName.ob;
-									Vector2 deflector = new Vector2(tileName.col, tileName.row);
+									int deflectorId = nextTile.ob;
+									Vector2 deflector = new Vector2(nextTile.col, nextTile.row);
 									removeDeflectorFx = applyMove(tiles, ACTION_MOVE, deflector, dest, deflectorId);
 									isFireballDeflected = true;
 									moveRowDir *= -1;
@@ -1118,7 +1115,7 @@ public class Board : MonoBehaviour {
 									}
 								}else{
 									newDict.Add("action", new int[]{ACTION_FIREBALL_HIT_ENEMY, 0}); //animasi hit
-									targetId = tileName.ob;
+									targetId = nextTile.ob;
 									justAttacked = true;
 									actionType = ACTION_MOVE;
 								}
@@ -1131,8 +1128,8 @@ public class Board : MonoBehaviour {
 					}
 				}else{
 					if(tileSpecialType == Tile.SPECIAL_DEFLECTOR){
-						int deflectorId = tileName.ob;
-						Vector2 deflector = new Vector2(tileName.col, tileName.row);
+						int deflectorId = nextTile.ob;
+						Vector2 deflector = new Vector2(nextTile.col, nextTile.row);
 						removeDeflectorFx = applyMove(tiles, ACTION_MOVE, deflector, dest, deflectorId);
 						isFireballDeflected = true;
 						moveRowDir *= -1;
@@ -1234,7 +1231,7 @@ public class Board : MonoBehaviour {
 						newDict.Add("action", new int[]{ACTION_MOVE, 0});
 					}else{
 						Dictionary<string, int[]> pulling = new Dictionary<string, int[]>();
-						pulling.Add("grabbedID", new int[]{ tileName.ob, 0 });
+						pulling.Add("grabbedID", new int[]{ nextTile.ob, 0 });
 						pulling.Add("target", new int[]{ targetId, 0 });
 						pulling.Add("enemyPullerID", new int[]{ enemyPullerID, 0 });
 						pulling.Add("from", new int[]{ r1_i, c1_i });
@@ -1280,8 +1277,7 @@ public class Board : MonoBehaviour {
 			}
 
 			if(actionType == Board.ACTION_HAUL_SPECIAL_2){
-				List< Dictionary<string, int[]> > haul2 = new List< Dictionary<string, int[]> >();
-				haul2 = haul2Actions(i, moveLength, r1_i, c1_i, r2, c2, dest);
+				List< Dictionary<string, int[]> > haul2 = haul2Actions(i, moveLength, r1_i, c1_i, r2, c2, dest);
 				for(int j = 0; j < haul2.Count; ++j){
 					Dictionary<string, int[]> newElm = haul2[j];
 					move.Add(newElm);
@@ -1309,8 +1305,7 @@ public class Board : MonoBehaviour {
 				// the grabbed object's steps are added.
 				int xtraMove = haul2DataForHaul3.Count;
 				if(i < xtraMove){
-					List< Dictionary<string, int[]> > haul3 = new List< Dictionary<string, int[]> >();
-					haul3 = haul2Actions(i, xtraMove, r1_i, c1_i, r2, c2, dest);
+					List< Dictionary<string, int[]> > haul3 = haul2Actions(i, xtraMove, r1_i, c1_i, r2, c2, dest);
 					for(int j = 0; j < haul3.Count; ++j){
 						Dictionary<string, int[]> newElm = haul3[j];
 						move.Add(newElm);
@@ -1339,9 +1334,9 @@ public class Board : MonoBehaviour {
 				movePull.AddRange(haul1.ToArray());
 				if(haul1Final.ContainsKey("grabbedID")){
 					enemyHaul3ID = haul1Final["grabbedID"][0];
-					Vector2 getXY = new Vector2(c2_haul1, r2_haul1);
-					List<Tile> possibleMovement = getMovementList(tiles, ACTION_MOVE, getXY);
-					Tile destTile = tiles[(int)getXY.y][(int)getXY.x];
+					Vector2 grabbedPos = new Vector2(c2_haul1, r2_haul1);
+					List<Tile> possibleMovement = getMovementList(tiles, ACTION_MOVE, grabbedPos);
+					Tile destTile = tiles[(int)grabbedPos.y][(int)grabbedPos.x];
 					string grabbedSpecialType = destTile.enemySpecialType;
 					if(grabbedSpecialType == Tile.SPECIAL_FLYING){
 						haulHand3_isFlying = true;
@@ -1367,31 +1362,31 @@ public class Board : MonoBehaviour {
 					if(getDest_c > 9){
 						getDest_c = 9;
 					}
-					int getDest_targetRange_c = (int)getXY.x;
-					int getDest_targetRange_r = (int)getXY.y;
+					int getDest_targetRange_c = (int)grabbedPos.x;
+					int getDest_targetRange_r = (int)grabbedPos.y;
 					// If the clamped target is not a legal move for the grabbed object, fall back
 					// to the reachable tile on the same row or column that lies nearest to it.
 					for(int checkIdx = 0; checkIdx < possibleMovement.Count; ++checkIdx){
-						Tile dup = possibleMovement[checkIdx];
-						if(dup.row == getDest_r && dup.col == getDest_c){
-							getDest.x = dup.col;
-							getDest.y = dup.row;
+						Tile reachable = possibleMovement[checkIdx];
+						if(reachable.row == getDest_r && reachable.col == getDest_c){
+							getDest.x = reachable.col;
+							getDest.y = reachable.row;
 							break;
 						}
-						if(dup.row == getDest_r){
-							if(getDest_c < dup.col && getDest_targetRange_c > dup.col){
-								getDest_targetRange_c = dup.col;
+						if(reachable.row == getDest_r){
+							if(getDest_c < reachable.col && getDest_targetRange_c > reachable.col){
+								getDest_targetRange_c = reachable.col;
 							}
-							if(getDest_c > dup.col && getDest_targetRange_c < dup.col){
-								getDest_targetRange_c = dup.col;
+							if(getDest_c > reachable.col && getDest_targetRange_c < reachable.col){
+								getDest_targetRange_c = reachable.col;
 							}
 						}
-						if(dup.col == getDest_c){
-							if(getDest_r < dup.row && getDest_targetRange_r > dup.row){
-								getDest_targetRange_r = dup.row;
+						if(reachable.col == getDest_c){
+							if(getDest_r < reachable.row && getDest_targetRange_r > reachable.row){
+								getDest_targetRange_r = reachable.row;
 							}
-							if(getDest_r > dup.row && getDest_targetRange_r < dup.row){
-								getDest_targetRange_r = dup.row;
+							if(getDest_r > reachable.row && getDest_targetRange_r < reachable.row){
+								getDest_targetRange_r = reachable.row;
 							}
 						}
 					}
@@ -1403,7 +1398,7 @@ public class Board : MonoBehaviour {
 					// Haul 3 reads this copy for its step count, so it must be set before the
 					// recursive call.
 					haul2DataForHaul3 = new List<List<Dictionary<string, int[]>>>(haul2);
-					List<List<Dictionary<string, int[]>>> haul3 = applyMove(tiles, Board.ACTION_HAUL_SPECIAL_3, getXY, getDest);
+					List<List<Dictionary<string, int[]>>> haul3 = applyMove(tiles, Board.ACTION_HAUL_SPECIAL_3, grabbedPos, getDest);
 					
 					// Reset after haul 3 so the next haul does not inherit the flying, fall or
 					// switch state of this one.
@@ -1493,11 +1488,9 @@ public class Board : MonoBehaviour {
 	/// This is a deep copy, one clone per tile. The source must be a full 10x10 board.
 	/// </summary>
 	public static Tile[][] cloneTiles(Tile[][] tiles){
-		Tile[][] clone;
-		clone = new Tile[10][];
+		Tile[][] clone = new Tile[10][];
 		for(int i = 0 ; i < 10; ++i){
-			Tile[] newRow;
-			newRow = new Tile[10];
+			Tile[] newRow = new Tile[10];
 			for(int j = 0 ; j < 10; ++j){
 				Tile getTile = tiles[i][j];
 				newRow[j] =	getTile.clone();

@@ -63,17 +63,17 @@ public class InteractionManager : MonoBehaviour {
 	}
 
 	static void checkPlayerDead(){
-		GameObject thisGo = GameObject.FindGameObjectWithTag("Player");
-		if(thisGo!=null){
-		HeroSource hSource = thisGo.GetComponent<HeroSource>();
+		GameObject playerObject = GameObject.FindGameObjectWithTag("Player");
+		if(playerObject!=null){
+		HeroSource hSource = playerObject.GetComponent<HeroSource>();
 		if(hSource.HP <= 0){
-		Destroy(thisGo);
+		Destroy(playerObject);
 		}else{
 			// Survivors on the check tile fall: effect spawned, HP zeroed, board rescanned.
 			if(hSource.row ==checkTileRow && hSource.col == checkTileCol){
 			Instantiate(fallPrefab,hSource.transform.position,Quaternion.identity);
 			hSource.HP = 0;
-			Destroy(thisGo);
+			Destroy(playerObject);
 			scanTheLevel();
 			}
 		}
@@ -105,26 +105,26 @@ public class InteractionManager : MonoBehaviour {
 }
 
 static void objectInteraction(string tag){
-	GameObject[] buttons = GameObject.FindGameObjectsWithTag(tag);
+	GameObject[] tileObjects = GameObject.FindGameObjectsWithTag(tag);
 	if(tag =="button"){
 	
 	}
-	for(int i=0; i < buttons.Length;i++){
-		GameObject buttonGo = buttons[i];
-		TileSource bSource = buttonGo.GetComponent<TileSource>();
-		Tile buttonTile = Board.tilesArray[bSource.row][bSource.col];
+	for(int i=0; i < tileObjects.Length;i++){
+		GameObject tileObject = tileObjects[i];
+		TileSource tSource = tileObject.GetComponent<TileSource>();
+		Tile tile = Board.tilesArray[tSource.row][tSource.col];
 
 			// Occupied tiles activate with the occupant's id unless it flies; flying or empty
 			// releases them.
-			if(buttonTile.ob >0){
-				if(buttonTile.enemySpecialType == Tile.SPECIAL_FLYING){
-					bSource.tileInteraction(false);
+			if(tile.ob >0){
+				if(tile.enemySpecialType == Tile.SPECIAL_FLYING){
+					tSource.tileInteraction(false);
 				}else{
-				bSource.setObjID(buttonTile.ob);
-				bSource.tileInteraction(true);
+				tSource.setObjID(tile.ob);
+				tSource.tileInteraction(true);
 				}
 			}else{
-				bSource.tileInteraction(false);
+				tSource.tileInteraction(false);
 			}
 	}
 }
