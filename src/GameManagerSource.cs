@@ -427,8 +427,7 @@ public class GameManagerSource : MonoBehaviour {
 
 	List<Tile> checkAttackPos (int row, int col, EnemyActions actionSource) {
 		Tile[][] allTiles = Board.tilesArray;
-		List<Tile> posMoves = Board.getMoveList(allTiles, row, col, actionSource, (int)actionSource.attackType);
-		return posMoves;
+		return Board.getMoveList(allTiles, row, col, actionSource, (int)actionSource.attackType);
 	}
 
 	/// <summary>
@@ -495,10 +494,8 @@ public class GameManagerSource : MonoBehaviour {
 					}
 
 					if (attackType == Board.ACTION_TELEPORT) {
-						int childFromRow =  data ["from"][0];
-						int childFromCol =  data ["from"][1];
-						pointsData.row = childFromRow;
-						pointsData.col = childFromCol;
+						pointsData.row = fromRow;
+						pointsData.col = fromCol;
 						pointsData.points = 100;
 					}
 				}

@@ -28,7 +28,7 @@ public class InPauseButtonSource : MonoBehaviour {
     /// sprite.
     /// </summary>
     public void setSprite(){
-        Sprite theSprite = new Sprite();
+        Sprite theSprite;
         if (type == buttonType.credit){
             theSprite = buttonSprites[0];
         } else if (type == buttonType.music){

@@ -20,8 +20,7 @@ public class RaycastTouch : MonoBehaviour {
 			Vector2 touchPosWorld2D = new Vector2 (touchPosWorld.x, touchPosWorld.y);
 			RaycastHit2D hitInformation = Physics2D.Raycast (touchPosWorld2D, Camera.main.transform.forward);
 			if (hitInformation.collider != null) {
-				GameObject hitObject = hitInformation.transform.gameObject;
-				return hitObject;
+				return hitInformation.transform.gameObject;
 			}
 		}
 		return null;

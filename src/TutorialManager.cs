@@ -85,7 +85,6 @@ public class TutorialManager : MonoBehaviour {
     /// </summary>
     private void pulseOut()
     {        
-        GameObject hand = this.hand;
         Vector3 startScale = hand.transform.localScale;
         Vector3 endScale = new Vector3(1.1f, 1.1f, 1f);
         hand.Tween("pulseOut", startScale, endScale, pulseDuration, TweenScaleFunctions.Linear, (t) =>
@@ -99,7 +98,6 @@ public class TutorialManager : MonoBehaviour {
 
     private void pulseIn()
     {        
-        GameObject hand = this.hand;
         Vector3 startScale = hand.transform.localScale;
         Vector3 endScale = new Vector3(1f, 1f, 1f);
         hand.Tween("pulseOut", startScale, endScale, pulseDuration, TweenScaleFunctions.Linear, (t) =>
@@ -164,7 +162,6 @@ public class TutorialManager : MonoBehaviour {
 
     public void moveTutorialHand()
     {
-        GameObject hand = this.hand;
         // Once handStep runs past the last position, the hand stays where it is.
         if (handStep < handPositions.Length)
         {

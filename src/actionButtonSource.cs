@@ -120,8 +120,7 @@ public class actionButtonSource : MonoBehaviour {
         Tile[][] tiles = Board.tilesArray;        
         Vector2 plPos = new Vector2(plSource.col, plSource.row);
         
-        List<Tile> movement = new List<Tile>();        
-        movement = Board.getMovementList(tiles, type, plPos);
+        List<Tile> movement = Board.getMovementList(tiles, type, plPos);
         
         plSource.createMarker(type, movement, this);       
     }
@@ -144,8 +143,7 @@ public class actionButtonSource : MonoBehaviour {
             // At 0 the sound and button change fire once the pop has finished.
             if (plSource.quakeCountDown == 0)
             {
-                AudioSource temp = sources[1];
-                temp.Play();
+                sources[1].Play();
                 plSource.changeJumpButton();
             }            
         });
