@@ -145,14 +145,14 @@ public class GameManagerSource : MonoBehaviour {
 	public Tile[][] cloneTiles(Tile[][] tiles) {
 		Tile[][] newTiles = new Tile[10][];
 
-		for (int x = 0; x < 10; x++) {
-			Tile[] t = new Tile[10];
+		for (int row = 0; row < 10; row++) {
+			Tile[] newRow = new Tile[10];
 
-			for (int y = 0; y < 10; y++) {
-				Tile tile = tiles[x][y];
-				t[y] = tile.clone();
+			for (int col = 0; col < 10; col++) {
+				Tile tile = tiles[row][col];
+				newRow[col] = tile.clone();
 			}
-			newTiles[x] = t;
+			newTiles[row] = newRow;
 		}
 
 		return newTiles;
@@ -691,7 +691,7 @@ public class GameManagerSource : MonoBehaviour {
 				allPointsData.AddRange(tempPointsData.ToArray());
 			}
 
-			List<Tile> enemyPusherChar = getPusherMaxRange (actionSource, eSource, posAttacks);
+			List<Tile> pusherMaxTiles = getPusherMaxRange (actionSource, eSource, posAttacks);
 
 
 			// attack
@@ -710,24 +710,24 @@ public class GameManagerSource : MonoBehaviour {
 						if (tile.row == eSource.row) {
 							if (tile.col > eSource.col) {
 								// Right
-								tile = enemyPusherChar[0];
+								tile = pusherMaxTiles[0];
 							}
 							
 							if (tile.col < eSource.col) {
 								// Left
-								tile = enemyPusherChar[2];
+								tile = pusherMaxTiles[2];
 							}
 						}
 						
 						if(tile.col == eSource.col) {
 							if (tile.row < eSource.row) {
 								// Down
-								tile = enemyPusherChar[3];
+								tile = pusherMaxTiles[3];
 							}
 							
 							if (tile.row > eSource.row) {
 								// Up
-								tile = enemyPusherChar[1];
+								tile = pusherMaxTiles[1];
 							}
 						}
 
@@ -759,7 +759,7 @@ public class GameManagerSource : MonoBehaviour {
 
 			// right the best decision
 			int moveActionType = Board.ACTION_MOVE;
-			PointsData allPointTemp = new PointsData ();
+			PointsData bestPoint = new PointsData ();
 			List<PointsData> bestChoice = new List<PointsData> ();
 			// Picks the highest score. A new best is stored as its points plus its index n, so a
 			// 300 at n = 4 is kept as 304, and a later 300 neither beats nor ties it. Equal scores
@@ -767,28 +767,28 @@ public class GameManagerSource : MonoBehaviour {
 			for (int n = 0; n < allPointsData.Count; n++) {
 				PointsData pointsData = allPointsData [n];
 				if (n == 0) {
-					allPointTemp.row = pointsData.row;
-					allPointTemp.col = pointsData.col;
+					bestPoint.row = pointsData.row;
+					bestPoint.col = pointsData.col;
 				}
 
-				if (pointsData.points > allPointTemp.points) {
-					allPointTemp.points = pointsData.points + n;
-					allPointTemp.row = pointsData.row;
-					allPointTemp.col = pointsData.col;
-				} else if (pointsData.points == allPointTemp.points) {
+				if (pointsData.points > bestPoint.points) {
+					bestPoint.points = pointsData.points + n;
+					bestPoint.row = pointsData.row;
+					bestPoint.col = pointsData.col;
+				} else if (pointsData.points == bestPoint.points) {
 					bestChoice.Add (pointsData);
 					int randomIdx = UnityEngine.Random.Range (0, bestChoice.Count);
 					PointsData choosenBestChoice = bestChoice[randomIdx];
 
-					allPointTemp.points = choosenBestChoice.points;
-					allPointTemp.row = choosenBestChoice.row;
-					allPointTemp.col = choosenBestChoice.col;
+					bestPoint.points = choosenBestChoice.points;
+					bestPoint.row = choosenBestChoice.row;
+					bestPoint.col = choosenBestChoice.col;
 					moveActionType = choosenBestChoice.actionType;
 				}
 			}
 
-			int endTileRow = allPointTemp.row;
-			int endTileCol = allPointTemp.col;
+			int endTileRow = bestPoint.row;
+			int endTileCol = bestPoint.col;
 
 			// An attack always uses the enemy's own attack type, whatever tile won.
 			if (isPlayerAttacked == true) {

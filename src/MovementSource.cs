@@ -954,8 +954,8 @@ public class MovementSource : MonoBehaviour {
 
 			if(curAction == Board.ACTION_FIREBALL_HIT_ENEMY || curAction == Board.ACTION_FIREBALL_HIT_PLAYER){
 				if(Board.currentOrder == Board.ORDER_PLAYER){
-					FireballSource fireballScrprt = objToMove.GetComponent<FireballSource>();
-					GameObject blastEffect = fireballScrprt.blastPrefab;
+					FireballSource fireballSource = objToMove.GetComponent<FireballSource>();
+					GameObject blastEffect = fireballSource.blastPrefab;
 					Instantiate(blastEffect, dest, Quaternion.identity);
 				}
 			}
