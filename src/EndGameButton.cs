@@ -104,7 +104,7 @@ public class EndGameButton : MonoBehaviour {
 
 			Vector3 gateStop = new Vector3(3.6f, -1f, 0f); //tengah
 
-			gate.gameObject.Tween("gateClose", gate.transform.position, gateStop, 0.5f, TweenScaleFunctions.Linear, delegate(ITween<Vector3> t) {
+			gate.Tween("gateClose", gate.transform.position, gateStop, 0.5f, TweenScaleFunctions.Linear, delegate(ITween<Vector3> t) {
 				gate.transform.position = t.CurrentValue;
 			},
 			//setelah end animations

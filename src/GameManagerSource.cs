@@ -127,7 +127,7 @@ public class GameManagerSource : MonoBehaviour {
 			float duration = 0.5f;
 
 			// When the gate reaches y 45, the stage label is shown and the gate is removed.
-			gate.gameObject.Tween ("gateOpen", gate.transform.position, toValue, duration, TweenScaleFunctions.Linear, t => {
+			gate.Tween ("gateOpen", gate.transform.position, toValue, duration, TweenScaleFunctions.Linear, t => {
 							gate.transform.position = t.CurrentValue;
 					}, t => {
 						if (stgText) {
@@ -957,7 +957,7 @@ public class GameManagerSource : MonoBehaviour {
 		endScreen.transform.localScale = backScale;
 
 		// Buttons appear only after the board has landed, and the next button only on a win.
-		endBoard.gameObject.Tween ("endBoard", endBoard.transform.position, toValue, duration, TweenScaleFunctions.QuarticEaseOut, t => {
+		endBoard.Tween ("endBoard", endBoard.transform.position, toValue, duration, TweenScaleFunctions.QuarticEaseOut, t => {
 			endBoard.transform.position = t.CurrentValue;
 		}, t => {
 			GameObject backButton = Instantiate (endGameBackButton, new Vector3 (-3.15f, -21, 0), Quaternion.identity);
@@ -985,7 +985,7 @@ public class GameManagerSource : MonoBehaviour {
 		Vector3 endScale = new Vector3 (1.8f, 1.8f, 1.8f);
 		Vector3 endToValue = new Vector3 (3.8f, -5f, 0);
 		endTile.transform.localScale = endScale;
-		endTile.gameObject.Tween ("endTile", endTile.transform.position, endToValue, duration, TweenScaleFunctions.Linear, t => {
+		endTile.Tween ("endTile", endTile.transform.position, endToValue, duration, TweenScaleFunctions.Linear, t => {
 			endTile.transform.position = t.CurrentValue;
 		}, t => {
 			GameObject heroAnimation = Instantiate (endHeroAnimation, endTile.transform.position, Quaternion.identity);
@@ -1026,7 +1026,7 @@ public class GameManagerSource : MonoBehaviour {
 
 				// Stars grow from zero scale over 0.8, 1.0 and 1.2 s, so they land one after
 				// another. Filled ones then swap their sprite and play their sound.
-				starObj.gameObject.Tween ("star_" + i, new Vector3 (0, 0, 0), starScale, duration + (0.2f * i), TweenScaleFunctions.Linear, s => {
+				starObj.Tween ("star_" + i, new Vector3 (0, 0, 0), starScale, duration + (0.2f * i), TweenScaleFunctions.Linear, s => {
 					starObj.transform.localScale = s.CurrentValue;
 				}, s => {
 					if (isStarChange == true) {

@@ -276,7 +276,7 @@ public class InPauseButtonSource : MonoBehaviour {
         }
         Vector3 to = new Vector3(gateX, gateY, 0);
 
-        gate.gameObject.Tween("gateClose", gate.transform.position, to, 0.5f, TweenScaleFunctions.Linear,  delegate(ITween<Vector3> t)
+        gate.Tween("gateClose", gate.transform.position, to, 0.5f, TweenScaleFunctions.Linear,  delegate(ITween<Vector3> t)
         {
            gate.transform.position = t.CurrentValue;
         },

@@ -264,7 +264,7 @@ public class MovementSource : MonoBehaviour {
 
 		// The tween key must differ between actions that run at once; reusing a key on the same
 		// object would replace the running tween instead of starting a second one.
-		obj.gameObject.Tween(tweenKey, obj.transform.position, dest, duration, TweenScaleFunctions.Linear, (t) =>{
+		obj.Tween(tweenKey, obj.transform.position, dest, duration, TweenScaleFunctions.Linear, (t) =>{
 			if(obj != null){
 				obj.transform.position = t.CurrentValue;
 			} else {
