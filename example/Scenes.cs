@@ -47,7 +47,9 @@ public static class Scenes {
 	static readonly Vector2[] tutorialSteps = {
 		new Vector2(5, 4), new Vector2(3, 4), new Vector2(3, 6), new Vector2(1, 5), new Vector2(5, 5), new Vector2(4, 5)
 	};
-	static readonly int[] tutorialButtons = { 0, 0, 0, 2, 3, 5 };
+	static readonly int[] tutorialButtons = {
+		Board.ACTION_MOVE, Board.ACTION_MOVE, Board.ACTION_MOVE, Board.ACTION_HAUL, Board.ACTION_BLAST, Board.ACTION_QUAKE
+	};
 
 	public static void Register(List<string[]> levels) {
 		Engine.RegisterScene(MAIN_MENU, "mainMenu", buildMainMenu);
@@ -350,8 +352,8 @@ public static class Scenes {
 		settingButton(settingType.inGame, 12.5f, 15.5f, new[] { "Setting1", "Setting2", "Music", "Sound", "Restart", "Quit" });
 
 		GameObject[] buttons = {
-			actionButton("Button_Move", 0, -4.8f), actionButton("Button_Haul", 2, 0f),
-			actionButton("Button_Blast", 3, 4.8f), actionButton("jumpButton", 5, 9.6f)
+			actionButton("Button_Move", Board.ACTION_MOVE, -4.8f), actionButton("Button_Haul", Board.ACTION_HAUL, 0f),
+			actionButton("Button_Blast", Board.ACTION_BLAST, 4.8f), actionButton("jumpButton", Board.ACTION_QUAKE, 9.6f)
 		};
 
 		GameObject markerPrefab = prefab("Marker", "marker");
@@ -457,7 +459,7 @@ public static class Scenes {
 		ab.pressedSprite = sprite("actionButtonPressed");
 		ab.normalChild = sprite("icon" + type);
 		ab.pressedChild = sprite("icon" + type + "Pressed");
-		if (type == 5) {
+		if (type == Board.ACTION_QUAKE) {
 			rend(obj("count", x + 1f, -14f, "Untagged", b), "count3");
 			ab.jumpNormal = sprite("jump");
 			ab.jumpPressed = sprite("jumpPressed");
