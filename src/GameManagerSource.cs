@@ -314,8 +314,9 @@ public class GameManagerSource : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Phases cycle player, trap, enemy, player, with Board.currentOrder ORDER_PLAYER, ORDER_TRAP, ORDER_ENEMY. While
-	/// enemies are still acting, each call moves the next enemy instead of changing phase.
+	/// Phases cycle player, trap, enemy, player, with Board.currentOrder ORDER_PLAYER, ORDER_TRAP,
+	/// ORDER_ENEMY. While enemies are still acting, each call moves the next enemy instead of
+	/// changing phase.
 	/// </summary>
 	public void nextTurn () {
 		if (order == "enemy" && isEnemyMoving == true) {
@@ -647,8 +648,8 @@ public class GameManagerSource : MonoBehaviour {
 		GameObject enemy = enemyArray[enemyMovingIdx];
 		enemySource eSource = enemy.GetComponent<enemySource> ();
 		EnemyActions actionSource = enemy.GetComponent<EnemyActions> ();
-		// Set before scoring so a hurt and a fireball's end can tell a hit on this enemy itself from a hit on
-		// someone else.
+		// Set before scoring so a hurt and a fireball's end can tell a hit on this enemy itself
+		// from a hit on someone else.
 		Board.enemyObjectId = eSource.objID;
 
 		GameObject player = GameObject.FindGameObjectWithTag ("Player");

@@ -185,8 +185,8 @@ public class MovementSource : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Target ID_BOMB leaves the previous object selected; other IDs not found among enemies also leave
-	/// objToMove unchanged.
+	/// Target ID_BOMB leaves the previous object selected; other IDs not found among enemies also
+	/// leave objToMove unchanged.
 	/// </summary>
 	private void checkChangeTarget(int nextTarget){
 		if(nextTarget == 1){
@@ -417,8 +417,8 @@ public class MovementSource : MonoBehaviour {
 
 		}
 
-		// An instant kill takes three HP at once and always spawns the defeated effect unless the source
-		// is deflecting.
+		// An instant kill takes three HP at once and always spawns the defeated effect unless the
+		// source is deflecting.
 		if(curAction == Board.ACTION_INSTANT_KILL){
 			if(!source.isDeflect){
 				source.HP -= 3;
@@ -487,8 +487,9 @@ public class MovementSource : MonoBehaviour {
 			}
 		}
 
-		// In this branch objSource is the hand with ID_HAND_HAUL; handBack 0 lays a line segment at each
-		// tile the hand reaches, and handBack 1 removes the segment at that tile on the way back.
+		// In this branch objSource is the hand with ID_HAND_HAUL; handBack 0 lays a line segment at
+		// each tile the hand reaches, and handBack 1 removes the segment at that tile on the way
+		// back.
 		if(curAction == Board.ACTION_MOVE && objSource.objID == Board.ID_HAND_HAUL){
 			if(handBack == 0){
 				GameObject templateHandLine = null;
@@ -670,8 +671,8 @@ public class MovementSource : MonoBehaviour {
 		if (source.HP <= 0){
             Debug.Log("ID = " + source.objID + ", HP habis, aksi yg barusan adalah " + curAction);
             if(source.objID == 1){		//Hero
-            	// For the hero, a fall, a teleport entrance and a move remove the object outright; other causes play
-            	// the Defeat animation and leave the hero in the scene.
+            	// For the hero, a fall, a teleport entrance and a move remove the object outright;
+            	// other causes play the Defeat animation and leave the hero in the scene.
             	if(curAction == Board.ACTION_FALL || curAction == Board.ACTION_ENEMY_TELEPORT_PLAYER || curAction == Board.ACTION_MOVE){ //hauled jatuh || teleport entrance || hauled ke spike
             		Destroy(obj);
             	} else {
@@ -694,7 +695,8 @@ public class MovementSource : MonoBehaviour {
 		currentMoveCompletedAction++;
 		// A step ends only when every action in it has reported completion, so the last tween to
 		// finish is the one that advances the list; on the enemies' turn a moving object with an ID
-		// below ID_FIREBALL gets a 0.3 second pause before the next step unless the action was a move.
+		// below ID_FIREBALL gets a 0.3 second pause before the next step unless the action was a
+		// move.
 		if(currentMoveCompletedAction == currentMove.Count){
 			if(Board.currentOrder == Board.ORDER_PLAYER){
 				processMoveList();
@@ -730,8 +732,8 @@ public class MovementSource : MonoBehaviour {
 		GameObject eBomb = Instantiate(enemyBombPrefab, new Vector3(bombX, bombY), Quaternion.identity);
 		EnemyBombSource bombSource = eBomb.GetComponent<EnemyBombSource>();
 		bombSource.bombCountDown = 3;
-		// Bomb IDs start at ID_BOMB + 1 and increase by one per bomb created by this component, keeping
-		// them above the ranges used for enemies, ID_FIREBALL and ID_HAND_HAUL.
+		// Bomb IDs start at ID_BOMB + 1 and increase by one per bomb created by this component,
+		// keeping them above the ranges used for enemies, ID_FIREBALL and ID_HAND_HAUL.
 		bombSource.objID = Board.ID_BOMB + bombCount;		//diusahain gak ada yg sama. bakalan dicek total bomb dulu
 		bombCount++;
 
@@ -835,8 +837,8 @@ public class MovementSource : MonoBehaviour {
 				totalStepTemp = Mathf.Abs((int)offsetY);
 			}
 
-			// An end of a haul is carried out as the hand's return for the moved object while haulSwitchPosition
-			// tweens the other object into the vacated spot.
+			// An end of a haul is carried out as the hand's return for the moved object while
+			// haulSwitchPosition tweens the other object into the vacated spot.
 			if(curAction == Board.ACTION_ENEMY_END_HAULED){
 				curAction = Board.ACTION_HAUL_HAND_RETURN;
 				haulSwitchPosition(toRow, toCol);
@@ -869,8 +871,8 @@ public class MovementSource : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Only hauls by objects with IDs below ID_FIREBALL play a sound for a move or a strike; actions with no
-	/// listed clip stay silent.
+	/// Only hauls by objects with IDs below ID_FIREBALL play a sound for a move or a strike;
+	/// actions with no listed clip stay silent.
 	/// </summary>
 	private void playSFX(int curAction, int targetID){
 		SMClip = null;
